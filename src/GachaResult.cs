@@ -206,7 +206,7 @@ public class GachaResult : MonoBehaviour
 		) );
 		// The colour panel slides in only when the racket has a colour; otherwise it stays off
 		// screen at x 800.
-		if( sceneGacha.GetRacketDataColor != GameSaveData.RACKET_COLOR_TYPE.UDEFINED ) {
+		if( sceneGacha.GetRacketDataColor != GameSaveData.RACKET_COLOR_TYPE.MAX ) {
 			iTween.MoveTo( this.color , iTween.Hash (
 				"x" , 187f ,
 				"time" , 0.2f ,

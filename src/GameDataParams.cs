@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -79,6 +80,13 @@ public static class GameDataParams
 	public const string SOUND_OFF_TEX_NAME = "btn_sound_off";
 	public const int MAX_HOLE_NUM = 18;
 	private static readonly int[] PLAY_HOLE_NUM = { 9, 18 };
+
+	/// <summary>一人用のエリアごとのCPUの強さ(5エリアごとに一段階上がる)</summary>
+	public static readonly CpuArtificialIntelligence.AiStrength[] arraySingleAreaAiStrength =
+		Enumerable.Range(0, 5 * (int)CpuArtificialIntelligence.AiStrength.GIVE_UP_NOW).Select(i => (CpuArtificialIntelligence.AiStrength)(i / 5)).ToArray();
+
+	/// <summary>一人用のエリアごとにCPUが使うラケット番号</summary>
+	public static readonly int[] arraySingleModeCpuUseRacket = Enumerable.Range(0, 45).ToArray();
 
 	/// <summary>通信対戦の勝利数で解放されるラケット(ラケット番号, 必要勝利数)</summary>
 	public static readonly Dictionary<int, int> RACKET_UNLOCK_NEED_NUM = new Dictionary<int, int>

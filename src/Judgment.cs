@@ -160,7 +160,7 @@ public class Judgment : MonoBehaviour
             // 正解の順番通りに色を変える
             hitCheckList[TargetNo[Flash]].GetComponent<SpriteRenderer>().color = CHANGE_COLOR;
             // 対象の場所のSEを鳴らしたいです
-            SingletonCustom<AudioManager>.Instance.SePlay((AudioManager.SE_INDEX)((int)AudioManager.SE_INDEX.SE_TARGET_0 + TargetNo[Flash]), false, 0.0f, 1.0f, 1.0f);
+            SingletonCustom<AudioManager>.Instance.SePlay((AudioManager.SE_INDEX)((int)AudioManager.SE_INDEX.SE_PIANO_DO + TargetNo[Flash]), false, 0.0f, 1.0f, 1.0f);
             // ちょっと待つ
             yield return new WaitForSeconds(1.0f);
             // 色をデフォルトに戻す

@@ -221,7 +221,7 @@ public class PointGetManager : SingletonCustom< PointGetManager >
 			//サウンドオンだったら再生
 			if( SingletonCustom< AudioManager >.Instance.IsSound() == true )
 			{
-				SingletonCustom< AudioManager >.Instance.BgmPlay( AudioManager.BGM_INDEX.MENU , isFadeIn : true );
+				SingletonCustom< AudioManager >.Instance.BgmPlay( AudioManager.BGM_INDEX.MENU , true );
 			}
 		}
 	}

@@ -548,7 +548,7 @@ public class Racket : MonoBehaviourExtension
 	}
 
 	protected void PlayReceiveSe() {
-		SingletonCustom< AudioManager >.Instance.SePlay( AudioManager.SE_INDEX.RACKET_1 + ((int)GameDataParams.GetRacketData( selectNo ).seType), false );
+		SingletonCustom< AudioManager >.Instance.SePlay( AudioManager.SE_INDEX.SE_BALL_SHOT_NORMAL + ((int)GameDataParams.GetRacketData( selectNo ).seType), false );
 	}
 	protected void Update()
 	{

@@ -419,7 +419,7 @@ public class Result : MonoBehaviourExtension
 			// A win picks one of two faces at random; a loss always uses SP_2.
 			if (CalcManager.GetHalfProbability())
 			{
-				faceType = CharacterManager.FaceType.NORMAL_1;
+				faceType = CharacterManager.FaceType.NORMAL;
 			}
 			else
 			{

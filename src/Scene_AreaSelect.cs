@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public partial class Scene_AreaSelect : MonoBehaviour
+public partial class Scene_AreaSelect : MonoBehaviourExtension
 {
 
 	//スクロールマネージャー

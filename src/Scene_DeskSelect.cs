@@ -1,7 +1,7 @@
 using UnityEngine;
 
 //デスク選択
-public partial class Scene_DeskSelect : MonoBehaviour
+public partial class Scene_DeskSelect : MonoBehaviourExtension
 {
 	[SerializeField][Header( "スクロール" )]
 	ScrollManager scrollManager = null;

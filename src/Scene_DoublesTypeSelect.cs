@@ -1,7 +1,7 @@
 using UnityEngine;
 
 //ダブルスタイプ選択
-public partial class Scene_DoublesTypeSelect : MonoBehaviour
+public partial class Scene_DoublesTypeSelect : MonoBehaviourExtension
 {
 	//ingame生成関連
 	bool areaCreateFlg = false;

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public partial class Scene_MultiMenu : MonoBehaviour
+public partial class Scene_MultiMenu : MonoBehaviourExtension
 {
     private bool areaCreateFlg;
 

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// メニューシーン管理クラス
 /// </summary>
-public partial class Scene_Title : MonoBehaviour
+public partial class Scene_Title : MonoBehaviourExtension
 {
 
     public const string TEST_MODE_TYPE = "TEST_MODE_TYPE";                      // 選択しているキャラ用キー

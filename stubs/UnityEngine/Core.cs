@@ -83,7 +83,8 @@ namespace UnityEngine
 	{
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+		public static SystemLanguage systemLanguage { get { return SystemLanguage.ChineseSimplified; } }
 		public static string persistentDataPath { get { return Directory.GetCurrentDirectory(); } }
 		public static bool Quitting { get; private set; }
 		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
@@ -199,3 +200,5 @@ namespace UnityEngine.SceneManagement
 		public static void LoadScene(string sceneName) { Engine.LoadScene(sceneName); }
 	}
 }
+// Ball.cs imports this namespace and uses nothing from it.
+namespace UnityEngine.SocialPlatforms { public interface ISocialPlatform { } }

@@ -29,8 +29,6 @@ namespace UnityEngine
 		/// <summary>True while a prefab is built: its objects are kept out of the scene.</summary>
 		public static bool BuildingPrefab { get; private set; }
 		public static string ActiveScene { get; private set; }
-		/// <summary>Called once a frame, after the scripts' Update, to run the physics step.</summary>
-		public static Action PhysicsStep;
 
 		public static void RegisterScene(string name, Action builder) { sceneBuilders[name] = builder; }
 
@@ -53,8 +51,8 @@ namespace UnityEngine
 			pendingScene = null;
 			ActiveScene = null;
 			loading = 0;
-			PhysicsStep = null;
 			Time.Reset();
+			Physics.Reset();
 			Input.Reset();
 			Resources.Reset();
 			PlayerPrefs.Reload();
@@ -307,7 +305,7 @@ namespace UnityEngine
 				}
 			}
 			foreach (var mb in Behaviours()) if (Alive(mb)) Call(mb, "FixedUpdate");
-			PhysicsStep?.Invoke();
+			Physics.Simulate(Time.deltaTime);
 			RunCoroutines(Phase.Fixed);
 			foreach (var mb in Behaviours()) if (Alive(mb)) Call(mb, "Update");
 			RunInvokes();

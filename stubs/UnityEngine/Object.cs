@@ -35,6 +35,14 @@ namespace UnityEngine
 		{
 			return (T)Instantiate((Object)original, position, rotation);
 		}
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
+		{
+			return (T)Instantiate((Object)original, position, rotation, parent);
+		}
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
+		{
+			return Engine.Clone(original, parent, position, rotation);
+		}
 		public static Object Instantiate(Object original, Transform parent)
 		{
 			return Engine.Clone(original, parent, null, null);

@@ -1,7 +1,10 @@
 // Stand-in for the engine's rendering, animation and sound components: they hold their values and
-// draw or play nothing; a played clip reports isPlaying for its length.
+// draw or play nothing; a played clip reports isPlaying for its length. Textures encode to
+// PNG/JPEG through StbImageWriteSharp.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using StbImageWriteSharp;
 
 namespace UnityEngine
 {
@@ -58,6 +61,36 @@ namespace UnityEngine
 					pixels[(destY + y) * width + destX + x] = Color.black;
 		}
 		public void Apply() { }
+
+		// Rows bottom-up in the texture, top-down in the file.
+		byte[] Rgba()
+		{
+			var data = new byte[width * height * 4];
+			for (int y = 0; y < height; y++)
+				for (int x = 0; x < width; x++)
+				{
+					Color32 c = pixels[(height - 1 - y) * width + x];
+					int i = (y * width + x) * 4;
+					data[i] = c.r; data[i + 1] = c.g; data[i + 2] = c.b; data[i + 3] = c.a;
+				}
+			return data;
+		}
+		public byte[] EncodeToPNG()
+		{
+			using (var ms = new MemoryStream())
+			{
+				new ImageWriter().WritePng(Rgba(), width, height, ColorComponents.RedGreenBlueAlpha, ms);
+				return ms.ToArray();
+			}
+		}
+		public byte[] EncodeToJPG(int quality = 75)
+		{
+			using (var ms = new MemoryStream())
+			{
+				new ImageWriter().WriteJpg(Rgba(), width, height, ColorComponents.RedGreenBlueAlpha, ms, quality);
+				return ms.ToArray();
+			}
+		}
 	}
 
 	public class Sprite : Object
@@ -99,6 +132,7 @@ namespace UnityEngine
 	{
 		public string text = "";
 		public Color color = Color.white;
+		public float characterSize = 1f;
 	}
 
 	public class ParticleSystem : Component
