@@ -119,11 +119,12 @@ namespace Host
 				output.WriteLine("no button " + name + " on the screen");
 				return;
 			}
-			button.Click();
+			try { button.Click(); }
+			catch (Exception e) { Debug.LogException(e); }
 			Frame();
 		}
 
-		/// <summary>The active screen, the texts and buttons shown on it.</summary>
+		/// <summary>The active screen, the texts and buttons shown on it, and an open dialog.</summary>
 		public string Show()
 		{
 			var sb = new System.Text.StringBuilder();
@@ -132,8 +133,17 @@ namespace Host
 			var shown = Shown().ToList();
 			var texts = shown.Select(g => g.GetComponent<TextMesh>()).Where(t => t != null && !string.IsNullOrEmpty(t.text)).Select(t => t.name + "=" + t.text.Replace("\n", " "));
 			sb.AppendLine("texts: " + string.Join(" | ", texts));
-			var buttons = shown.Where(g => g.GetComponent<tk2dButtonController>() != null).Select(g => g.name);
+			var buttons = shown.Select(g => g.GetComponent<tk2dButtonController>()).Where(b => b != null)
+				.Select(b => string.IsNullOrEmpty(b.TextureName) ? b.name : b.name + "(" + b.TextureName + ")");
 			sb.AppendLine("buttons: " + string.Join(" ", buttons));
+			var images = shown.Select(g => g.GetComponent<SpriteRenderer>()).Where(r => r != null && r.sprite != null).Select(r => r.name + "=" + r.sprite.name);
+			sb.AppendLine("images: " + string.Join(" ", images));
+			var dm = SingletonCustom<DM>.Instance;
+			if (dm != null && dm.IsOpen())
+			{
+				var labels = Build.Get<TextMesh[]>(dm, "arrayButtonText").Where(t => t.gameObject.activeInHierarchy).Select(t => t.transform.parent.name + "=" + t.text);
+				sb.AppendLine("dialog: " + Build.Get<TextMesh>(dm, "dialogText").text.Replace("\n", " ") + " [" + string.Join(" ", labels) + "]");
+			}
 			return sb.ToString();
 		}
 	}

@@ -14,6 +14,7 @@ namespace Host
 			Engine.RegisterScene("Scene_Main", BuildMain);
 			Engine.RegisterScene("Scene_TableTennis", BuildTableTennis);
 			Resources.Register(ResourceName.AUDIO_MANAGER, () => Engine.BuildPrefab(AudioManagerPrefab));
+			Resources.Register("RoginBonusDialog", () => Engine.BuildPrefab(RoginBonusPrefab));
 		}
 
 		static GameObject AudioManagerPrefab()
@@ -22,6 +23,16 @@ namespace Host
 			Add<AudioManager>(go,
 				"arrayBgmName", Names<AudioManager.BGM_INDEX>("BGM/"),
 				"arraySeName", Names<AudioManager.SE_INDEX>("SE/"));
+			return go;
+		}
+
+		static GameObject RoginBonusPrefab()
+		{
+			var go = Obj("RoginBonusDialog");
+			var dialog = Obj("Dialog", go.transform, false);
+			Child<TextMesh>(dialog.transform, "Text").text = "登录奖励";
+			var bonus = Add<RoginBonus>(go, "dialog", dialog);
+			Button("RoginBonusCloseButton", dialog.transform, bonus.ClickClose);
 			return go;
 		}
 
@@ -36,12 +47,65 @@ namespace Host
 			UnityEngine.Object.Instantiate(Resources.Load(ResourceName.AUDIO_MANAGER));
 		}
 
+		/// <summary>
+		/// The game scene: the managers, and one layer object for each SceneManager.SceneType that
+		/// the game's SceneManager switches between.
+		/// </summary>
 		static void BuildTableTennis()
 		{
 			var root = Obj("Scene_TableTennis").transform;
+			var uiCamera = Obj("UICamera", root);
+			uiCamera.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, -10f);
+			var camera = Add<Camera>(uiCamera, "orthographic", true, "orthographicSize", Screen.height / 2f);
+			var tk2dCamera = Add<tk2dCamera>(uiCamera);
+			Fill(Add<TouchManager>(Obj("TouchManager", root), "mTk2dCamera", tk2dCamera, "myCamera", camera));
+			Add<TouchHelper>(Obj("TouchHelper", root));
+
 			var layers = Enum.GetNames(typeof(SceneManager.SceneType)).Where(n => n != "MAX")
 				.Select(n => Obj(n, root, false)).ToArray();
-			Add<SceneManager>(Obj("SceneManager", root), "arrayLayer", layers, "spFade", Child<tk2dSprite>(root, "SceneFade"));
+			Fill(Add<SceneManager>(Obj("SceneManager", root), "arrayLayer", layers));
+			BuildDialog(root);
+			Fill(Add<CharacterManager>(Obj("CharacterManager", root), "exclamationSprite", new GameObject[3]));
+			BuildHelp(root);
+			Title.Build(layers[(int)SceneManager.SceneType.TITLE]);
+			Add<Scene_SchoolSeries>(layers[(int)SceneManager.SceneType.SCHOOL_SERIES]);
+		}
+
+		/// <summary>A tappable sprite whose tap runs the given click.</summary>
+		public static tk2dButtonController Button(string name, Transform parent, Action click = null)
+		{
+			var go = Obj(name, parent);
+			go.AddComponent<tk2dSprite>();
+			var button = go.AddComponent<tk2dButtonController>();
+			if (click != null) button.AddClickEvent(click);
+			return button;
+		}
+
+		static void BuildDialog(Transform root)
+		{
+			var go = Obj("DM", root);
+			var dialog = Obj("Dialog", go.transform);
+			var buttons = new[] { Button("DialogButton0", dialog.transform), Button("DialogButton1", dialog.transform) };
+			Fill(Add<DM>(go, "rootDialog", dialog, "arrayButton", buttons,
+				"arrayButtonText", buttons.Select(b => Child<TextMesh>(b.transform, "Label")).ToArray(),
+				"dialogText", Child<TextMesh>(dialog.transform, "DialogText")));
+		}
+
+		const int HELP_PAGES = 3;
+
+		static void BuildHelp(Transform root)
+		{
+			var go = Obj("Scene_Help", root);
+			var help = Add<Scene_Help>(go);
+			var page = Child<SpriteRenderer>(go.transform, "HelpPage");
+			var pages = Enumerable.Range(0, HELP_PAGES).Select(i => new Sprite { name = "help_" + i }).ToArray();
+			Set(help, "spriteRenderer", page, "helpSpriteJp", pages, "helpSpriteEn", pages,
+				"mSelectedIconList", Enumerable.Range(0, HELP_PAGES).Select(i => Obj("PageIcon" + i, go.transform, false)).ToArray(),
+				"mReturnButton", Button("HelpCloseButton", go.transform, help.ClickCloseHelp).gameObject);
+			Button("HelpNextButton", page.transform, help.ClickHelp);
+			Fill(help);
+			page.gameObject.SetActive(false);
+			foreach (var name in new[] { "mReturnButton", "mBackGround", "mSelectedIcon" }) Get<GameObject>(help, name).SetActive(false);
 		}
 	}
 }

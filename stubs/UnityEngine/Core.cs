@@ -34,6 +34,7 @@ namespace UnityEngine
 		public static void Log(object message) { Output(message == null ? "Null" : message.ToString()); }
 		public static void LogWarning(object message) { Log(message); }
 		public static void LogError(object message) { Log(message); }
+		public static void LogException(Exception e) { Log("Exception: " + e); }
 		public static void DrawLine(Vector3 a, Vector3 b, Color c = default(Color)) { }
 		public static void DrawRay(Vector3 a, Vector3 d, Color c = default(Color)) { }
 	}
@@ -86,7 +87,7 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.ChineseSimplified; } }
 		public static string persistentDataPath { get { return Directory.GetCurrentDirectory(); } }
-		public static bool Quitting { get; private set; }
+		public static bool Quitting { get; internal set; }
 		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 		public static void Quit() { Quitting = true; Debug.Log("Application.Quit"); }
 		public static void LoadLevel(string name) { Engine.LoadScene(name); }

@@ -44,7 +44,11 @@ namespace UnityEngine
 		/// <summary>Drops every object and setting of an earlier run (a fresh start of the player).</summary>
 		public static void Reset()
 		{
-			foreach (var go in objects) go.destroyed = true;
+			foreach (var go in objects)
+			{
+				go.destroyed = true;
+				foreach (var c in go.components) c.destroyed = true;
+			}
 			objects.Clear();
 			destroyQueue.Clear();
 			sceneBuilders.Clear();
@@ -53,6 +57,7 @@ namespace UnityEngine
 			loading = 0;
 			Time.Reset();
 			Physics.Reset();
+			Application.Quitting = false;
 			Input.Reset();
 			Resources.Reset();
 			PlayerPrefs.Reload();
@@ -222,6 +227,10 @@ namespace UnityEngine
 					{
 						if (map.TryGetValue(o, out var n)) f.SetValue(c, n);
 					}
+					else if (v is Delegate d)
+					{
+						f.SetValue(c, RemapDelegate(d, map));
+					}
 					else if (v is Array arr)
 					{
 						var copy = (Array)arr.Clone();
@@ -234,11 +243,18 @@ namespace UnityEngine
 					else if (v is IList list && v.GetType().IsGenericType)
 					{
 						var copy = (IList)Activator.CreateInstance(v.GetType());
-						foreach (var e in list) copy.Add(e is Object eo && map.TryGetValue(eo, out var n) ? n : e);
+						foreach (var e in list) copy.Add(e is Object eo && map.TryGetValue(eo, out var n) ? n : e is Delegate ed ? RemapDelegate(ed, map) : e);
 						f.SetValue(c, copy);
 					}
 				}
 			}
+		}
+
+		// A method of an object in the copied tree is bound to that object's copy.
+		static Delegate RemapDelegate(Delegate d, Dictionary<Object, Object> map)
+		{
+			if (d.Target is Object t && map.TryGetValue(t, out var n)) return Delegate.CreateDelegate(d.GetType(), n, d.Method);
+			return d;
 		}
 
 		internal static void Destroy(Object obj, float t)
@@ -383,7 +399,8 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException ex)
 			{
-				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
+				// As the engine does: the script's exception is logged and the frame goes on.
+				Debug.LogException(ex.InnerException);
 			}
 			return true;
 		}

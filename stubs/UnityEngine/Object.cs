@@ -314,7 +314,16 @@ namespace UnityEngine
 			{
 				if (stack.Count == 0) { Finish(); return; }
 				var top = stack.Peek();
-				if (!top.MoveNext())
+				bool more;
+				try { more = top.MoveNext(); }
+				catch (Exception e)
+				{
+					// As the engine does: the exception is logged and the coroutine ends.
+					Debug.LogException(e);
+					Finish();
+					return;
+				}
+				if (!more)
 				{
 					stack.Pop();
 					continue;

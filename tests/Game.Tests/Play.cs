@@ -29,9 +29,11 @@ namespace Game.Tests
 			return this;
 		}
 
+		/// <summary>A script's exception is logged by the engine and the game goes on; a test fails on it.</summary>
 		public void Dispose()
 		{
 			Game.Quit();
+			Assert.DoesNotContain("Exception:", Log.ToString());
 		}
 	}
 }
