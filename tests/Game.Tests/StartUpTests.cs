@@ -22,6 +22,11 @@ namespace Game.Tests
 			Assert.True(fade.color.a <= 0.025f);
 			Assert.True(SingletonCustom<AudioManager>.Instance.IsLoadResource);
 			Assert.Contains("Scene loaded: Scene_TableTennis", play.Log.ToString());
+
+			var screen = play.Game.Show();
+			Assert.Contains("screen: TITLE", screen);
+			Assert.Contains("HavePoint=300P", screen);
+			Assert.Contains("SingleButton", screen);
 		}
 
 		[Fact]
