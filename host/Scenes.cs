@@ -67,6 +67,9 @@ namespace Host
 			BuildDialog(root);
 			Fill(Add<CharacterManager>(Obj("CharacterManager", root), "exclamationSprite", new GameObject[3]));
 			BuildHelp(root);
+			BuildPoints(root);
+			BuildScreenShot(root);
+			Add<NiftyNetwork>(Obj("NiftyNetwork", root));
 			Title.Build(layers[(int)SceneManager.SceneType.TITLE]);
 			Add<Scene_SchoolSeries>(layers[(int)SceneManager.SceneType.SCHOOL_SERIES]);
 		}
@@ -89,6 +92,33 @@ namespace Host
 			Fill(Add<DM>(go, "rootDialog", dialog, "arrayButton", buttons,
 				"arrayButtonText", buttons.Select(b => Child<TextMesh>(b.transform, "Label")).ToArray(),
 				"dialogText", Child<TextMesh>(dialog.transform, "DialogText")));
+		}
+
+		static void BuildPoints(Transform root)
+		{
+			var go = Obj("PointGetManager", root);
+			var dialog = Obj("PointGetDialog", go.transform, false);
+			var manager = Add<PointGetManager>(go, "mDialogAnchor", dialog, "mTouchBlock", Obj("TouchBlock", go.transform, false),
+				"mHavePointText", Child<TextMesh>(dialog.transform, "PointGetHavePoint"));
+			Set(manager, "videoAdButton", Button("VideoAdButton", dialog.transform, manager.ClickMovieAdButton).GetComponent<tk2dSprite>(),
+				"offerWallButton", Button("OfferWallButton", dialog.transform, manager.ClickRewardButton).gameObject);
+			Button("PointGetCloseButton", dialog.transform, manager.DialogContract);
+
+			var production = Obj("PointGetProduction", root);
+			var shown = Obj("Production", production.transform, false);
+			Add<PointGetProduction>(production, "root", shown, "textPoint", Child<TextMesh>(shown.transform, "GotPoint"));
+		}
+
+		static void BuildScreenShot(Transform root)
+		{
+			var go = Obj("ScreenShotManager", root);
+			var frame = Obj("ScreenShotFrame", go.transform);
+			var fade = Obj("ScreenShotFade", go.transform);
+			var preview = Add<GachaScreenShot>(Obj("GachaScreenShot", go.transform), "backFrame", frame,
+				"backFade", fade, "screenShotSprite", Child<SpriteRenderer>(frame.transform, "ScreenShot"));
+			var share = Button("ScreenShotShareButton", fade.transform, preview.ClickSocial);
+			var manager = Add<ScreenShotManager>(go, "screenShot", preview, "shareButton", share.gameObject);
+			Button("ScreenShotCloseButton", fade.transform, manager.ClickClose);
 		}
 
 		const int HELP_PAGES = 3;
