@@ -131,7 +131,7 @@ namespace Host
 			var sceneManager = SingletonCustom<SceneManager>.Instance;
 			sb.AppendLine("screen: " + (sceneManager != null ? sceneManager.GetNowScene().ToString() : Engine.ActiveScene));
 			var shown = Shown().ToList();
-			var texts = shown.Select(g => g.GetComponent<TextMesh>()).Where(t => t != null && !string.IsNullOrEmpty(t.text)).Select(t => t.name + "=" + t.text.Replace("\n", " "));
+			var texts = shown.Select(g => g.GetComponent<TextMesh>()).Where(t => t != null && !string.IsNullOrEmpty(t.text) && t.color.a > 0f).Select(t => t.name + "=" + t.text.Replace("\n", " "));
 			sb.AppendLine("texts: " + string.Join(" | ", texts));
 			var buttons = shown.Select(g => g.GetComponent<tk2dButtonController>()).Where(b => b != null)
 				.Select(b => string.IsNullOrEmpty(b.TextureName) ? b.name : b.name + "(" + b.TextureName + ")");

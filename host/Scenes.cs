@@ -15,6 +15,7 @@ namespace Host
 			Engine.RegisterScene("Scene_TableTennis", BuildTableTennis);
 			Resources.Register(ResourceName.AUDIO_MANAGER, () => Engine.BuildPrefab(AudioManagerPrefab));
 			Resources.Register("RoginBonusDialog", () => Engine.BuildPrefab(RoginBonusPrefab));
+			Resources.Register("RacketListManager", () => Engine.BuildPrefab(RacketListPrefab));
 		}
 
 		static GameObject AudioManagerPrefab()
@@ -33,6 +34,23 @@ namespace Host
 			Child<TextMesh>(dialog.transform, "Text").text = "登录奖励";
 			var bonus = Add<RoginBonus>(go, "dialog", dialog);
 			Button("RoginBonusCloseButton", dialog.transform, bonus.ClickClose);
+			return go;
+		}
+
+		/// <summary>The racket models, blank: a mesh with a material a colour and the hit box the rackets measure.</summary>
+		static GameObject RacketListPrefab()
+		{
+			var go = Obj("RacketListManager");
+			var models = Enumerable.Range(0, GameDataParams.GetRacketNum()).Select(i =>
+			{
+				var model = Obj("Racket" + i, go.transform);
+				model.AddComponent<MeshFilter>();
+				model.AddComponent<MeshRenderer>();
+				Add<BoxCollider>(model, "size", new Vector3(0.4f, 0.2f, 1.4f));
+				Add<RacketScript>(model, "colorMaterial", Enumerable.Range(0, 3).Select(c => new Material { name = "racket" + i + "_" + c }).ToArray());
+				return model;
+			}).ToList();
+			Add<RacketListManager>(go, "objList", models);
 			return go;
 		}
 
@@ -71,6 +89,7 @@ namespace Host
 			BuildScreenShot(root);
 			Add<NiftyNetwork>(Obj("NiftyNetwork", root));
 			Title.Build(layers[(int)SceneManager.SceneType.TITLE]);
+			Menus.BuildRacketSelect(layers[(int)SceneManager.SceneType.RACKET_SELECT]);
 			Add<Scene_SchoolSeries>(layers[(int)SceneManager.SceneType.SCHOOL_SERIES]);
 		}
 

@@ -39,6 +39,14 @@ public class StateBaseClass : MonoBehaviourExtension
 		get { return CheckPauseFlg(PAUSE_LEVEL.GAME) ? 0f : Time.deltaTime; }
 	}
 
+	/// <summary>
+	/// 有効になるたびに初期化する
+	/// </summary>
+	protected void OnEnable()
+	{
+		Init();
+	}
+
 	public virtual void Init()
 	{
 		mStateInit = null;

@@ -4,7 +4,6 @@
 // SDK's own quit dialog is never there.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 public class AdManager : MonoBehaviour
@@ -33,7 +32,6 @@ public class AdManager : MonoBehaviour
 	public const float VIDEO_TIME = 1f;
 
 	static AdManager instance;
-	readonly HashSet<int> shownNative = new HashSet<int>();
 
 	public static AdManager Instance
 	{
@@ -52,12 +50,9 @@ public class AdManager : MonoBehaviour
 	public void ShowBanner(BANNER_POS pos, bool show) { Debug.Log("Ad: banner " + pos + (show ? " shown" : " hidden")); }
 	public void ShowFullScreen(int kind = 0) { Debug.Log("Ad: full screen " + kind); }
 
-	public void ShowNativeAd(int kind, bool show = true)
-	{
-		if (show) shownNative.Add(kind); else shownNative.Remove(kind);
-		Debug.Log("Ad: native " + kind + (show ? " shown" : " hidden"));
-	}
-	public bool IsShowNativeAd(int kind) { return shownNative.Contains(kind); }
+	public void ShowNativeAd(int kind, bool show = true) { Debug.Log("Ad: native " + kind + (show ? " shown" : " hidden")); }
+	/// <summary>Nothing is ever on the screen, so no native ad covers it.</summary>
+	public bool IsShowNativeAd(int kind) { return false; }
 
 	public void NativeLoadStart(Action onLoaded)
 	{
