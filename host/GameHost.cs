@@ -136,6 +136,9 @@ namespace Host
 			var buttons = shown.Select(g => g.GetComponent<tk2dButtonController>()).Where(b => b != null)
 				.Select(b => string.IsNullOrEmpty(b.TextureName) ? b.name : b.name + "(" + b.TextureName + ")");
 			sb.AppendLine("buttons: " + string.Join(" ", buttons));
+			var sprites = shown.Where(g => g.GetComponent<tk2dButtonController>() == null).Select(g => g.GetComponent<tk2dSprite>())
+				.Where(sp => sp != null && !string.IsNullOrEmpty(sp.spriteName) && sp.color.a > 0f).Select(sp => sp.name + "=" + sp.spriteName);
+			sb.AppendLine("sprites: " + string.Join(" ", sprites));
 			var images = shown.Select(g => g.GetComponent<SpriteRenderer>()).Where(r => r != null && r.sprite != null).Select(r => r.name + "=" + r.sprite.name);
 			sb.AppendLine("images: " + string.Join(" ", images));
 			var dm = SingletonCustom<DM>.Instance;

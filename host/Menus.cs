@@ -7,6 +7,40 @@ namespace Host
 	/// <summary>The menu layers: each screen's class, what it looks up, and its buttons wired to its Click methods.</summary>
 	public static class Menus
 	{
+		public const int AREA_BUTTONS_PER_PAGE = 5;
+
+		/// <summary>A horizontal page scroller: a content object moved between one anchor a page.</summary>
+		public static ScrollManager PageScroll(Transform parent, int pages, float pageWidth)
+		{
+			var go = Obj("Scroll", parent);
+			var content = Obj("ScrollContent", go.transform);
+			var end = Obj("ScrollEnd", go.transform);
+			end.transform.localPosition = new Vector3(-pageWidth * (pages - 1), 0f, 0f);
+			var scroll = Add<ScrollManager>(go, "mScrollTypeHorizon", ScrollManager.SCROLL_TYPE.LEFT, "mScrollObj", content,
+				"mEndAnchor", end, "mAutoScrollAnchor", Enumerable.Range(0, pages).Select(i => new Vector3(-pageWidth * i, 0f, 0f)).ToArray(),
+				"mEffectAreaSize", new Vector2(Screen.width, Screen.height));
+			return Fill(scroll);
+		}
+
+		public static void BuildAreaSelect(GameObject layer)
+		{
+			var t = layer.transform;
+			var area = Add<Scene_AreaSelect>(layer);
+			var scroll = PageScroll(t, 2, Screen.width);
+			var content = Get<GameObject>(scroll, "mScrollObj").transform;
+			for (int no = 1; no <= AREA_BUTTONS_PER_PAGE * 2; no++)
+			{
+				int areaNo = no;
+				var button = Scenes.Button("AreaButton" + no, content, () => area.ClickAreaButton(areaNo));
+				button.transform.localPosition = new Vector3(Screen.width * ((no - 1) / AREA_BUTTONS_PER_PAGE), -150f * ((no - 1) % AREA_BUTTONS_PER_PAGE), 0f);
+			}
+			Set(area, "scrollManager", scroll,
+				"rightArrow", Scenes.Button("RightArrow", t, area.ClickRightArrow).gameObject,
+				"leftArrow", Scenes.Button("LeftArrow", t, area.ClickLeftArrow).gameObject);
+			Scenes.Button("AreaReturnButton", t, area.ClickReturnButton);
+			Scenes.Button("AreaTitleButton", t, area.ClickTitleButton);
+		}
+
 		public static void BuildRacketSelect(GameObject layer)
 		{
 			var t = layer.transform;

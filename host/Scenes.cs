@@ -16,6 +16,7 @@ namespace Host
 			Resources.Register(ResourceName.AUDIO_MANAGER, () => Engine.BuildPrefab(AudioManagerPrefab));
 			Resources.Register("RoginBonusDialog", () => Engine.BuildPrefab(RoginBonusPrefab));
 			Resources.Register("RacketListManager", () => Engine.BuildPrefab(RacketListPrefab));
+			MainGame.Register();
 		}
 
 		static GameObject AudioManagerPrefab()
@@ -46,7 +47,7 @@ namespace Host
 				var model = Obj("Racket" + i, go.transform);
 				model.AddComponent<MeshFilter>();
 				model.AddComponent<MeshRenderer>();
-				Add<BoxCollider>(model, "size", new Vector3(0.4f, 0.2f, 1.4f));
+				Add<BoxCollider>(model, "size", new Vector3(0.4f, 0.2f, 1.4f), "isTrigger", true);
 				Add<RacketScript>(model, "colorMaterial", Enumerable.Range(0, 3).Select(c => new Material { name = "racket" + i + "_" + c }).ToArray());
 				return model;
 			}).ToList();
@@ -90,6 +91,8 @@ namespace Host
 			Add<NiftyNetwork>(Obj("NiftyNetwork", root));
 			Title.Build(layers[(int)SceneManager.SceneType.TITLE]);
 			Menus.BuildRacketSelect(layers[(int)SceneManager.SceneType.RACKET_SELECT]);
+			Menus.BuildAreaSelect(layers[(int)SceneManager.SceneType.AREA_SELECT]);
+			MainGame.BuildLayer(layers[(int)SceneManager.SceneType.MAIN_GAME], root);
 			Add<Scene_SchoolSeries>(layers[(int)SceneManager.SceneType.SCHOOL_SERIES]);
 		}
 

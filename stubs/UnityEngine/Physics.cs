@@ -58,9 +58,17 @@ namespace UnityEngine
 		internal void WakeUp() { sleeping = false; }
 	}
 
+	public class PhysicMaterial : Object
+	{
+		public float bounciness;
+	}
+
 	public abstract class Collider : Component
 	{
 		public bool isTrigger;
+		/// <summary>How much of the speed into a surface comes back out; the two surfaces' values are averaged.</summary>
+		public PhysicMaterial sharedMaterial;
+		internal float Bounciness { get { return sharedMaterial != null ? sharedMaterial.bounciness : 0f; } }
 		public bool enabled = true;
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 		public abstract Bounds bounds { get; }
@@ -135,8 +143,6 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
-		/// <summary>How much of the speed into a surface comes back out of it.</summary>
-		public const float Bounce = 0.8f;
 
 		static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
@@ -202,7 +208,7 @@ namespace UnityEngine
 						Send(b, msg, a);
 						continue;
 					}
-					Resolve(ra, rb, contact);
+					Resolve(ra, rb, contact, (a.Bounciness + b.Bounciness) / 2f);
 					string cmsg = entered ? "OnCollisionEnter" : "OnCollisionStay";
 					var va = ra != null ? ra.velocity : Vector3.zero;
 					var vb = rb != null ? rb.velocity : Vector3.zero;
@@ -230,19 +236,19 @@ namespace UnityEngine
 		}
 
 		// Pushes the moving bodies apart along the normal (from b to a) and bounces them off it.
-		static void Resolve(Rigidbody ra, Rigidbody rb, Contact c)
+		static void Resolve(Rigidbody ra, Rigidbody rb, Contact c, float bounce)
 		{
 			bool da = Dynamic(ra), db = Dynamic(rb);
 			if (!da && !db) return;
 			float share = da && db ? 0.5f : 1f;
-			if (da) { ra.transform.position += c.normal * c.depth * share; Reflect(ra, c.normal); }
-			if (db) { rb.transform.position -= c.normal * c.depth * share; Reflect(rb, -c.normal); }
+			if (da) { ra.transform.position += c.normal * c.depth * share; Reflect(ra, c.normal, bounce); }
+			if (db) { rb.transform.position -= c.normal * c.depth * share; Reflect(rb, -c.normal, bounce); }
 		}
 
-		static void Reflect(Rigidbody body, Vector3 normal)
+		static void Reflect(Rigidbody body, Vector3 normal, float bounce)
 		{
 			float vn = Vector3.Dot(body.velocity, normal);
-			if (vn < 0f) body.velocity -= (1f + Bounce) * vn * normal;
+			if (vn < 0f) body.velocity -= (1f + bounce) * vn * normal;
 		}
 
 		static bool Overlap(Collider a, Collider b, out Contact contact)

@@ -15,6 +15,7 @@ public class tk2dSpriteCollectionData : MonoBehaviour
 	public int Count { get { return spriteDefinitions.Length; } }
 }
 
+[RequireComponent(typeof(MeshRenderer))]
 public class tk2dBaseSprite : MonoBehaviour
 {
 	public Color color = Color.white;
@@ -50,6 +51,7 @@ public class tk2dSlicedSprite : tk2dBaseSprite
 	public Vector2 dimensions = new Vector2(100, 100);
 }
 
+[RequireComponent(typeof(MeshRenderer))]
 public class tk2dTextMesh : MonoBehaviour
 {
 	public string text = "";

@@ -1,0 +1,189 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using static Host.Build;
+
+namespace Host
+{
+	/// <summary>
+	/// The match: the desk world of the MAIN_GAME layer (desk, net, ball, the two rackets, the
+	/// camera), the managers beside it and the prefabs the match loads, in their plainest form.
+	/// Sizes follow the numbers the game's scripts use: the desk top at height 7.35, each half
+	/// 2.37 wide and 3.35 long, the net across z = 0, the player at negative z.
+	/// </summary>
+	public static class MainGame
+	{
+		public const int BALL_LAYER = 8;
+		public const float DESK_TOP = 7.35f;
+		public const float DESK_WIDTH = 2.37f;
+		public const float DESK_HALF_LENGTH = 3.35f;
+		public const float NET_HEIGHT = 0.15f;
+		public static readonly Vector3 CAMERA_POS = new Vector3(0f, 16.48f, -5.06f);
+		/// <summary>Most of the match's UI arrays hold one entry a racket.</summary>
+		const int UI_ARRAY = 2;
+
+		/// <summary>The project's physics settings: a light gravity and a soft ball.</summary>
+		public const float GRAVITY = -5f;
+		public const float BALL_BOUNCINESS = 0.5f;
+
+		public static void Register()
+		{
+			Physics.gravity = new Vector3(0f, GRAVITY, 0f);
+			for (int i = 0; i < GameDataParams.DESK_NUM; i++)
+			{
+				int no = i;
+				Resources.Register("Desk/Desk_" + no, () => Engine.BuildPrefab(() => Desk((GameDataParams.DeskType)no)));
+			}
+			for (int i = 0; i < GameDataParams.AREA_NUM; i++)
+			{
+				int no = i;
+				Resources.Register("Desk/Desk_single_" + no, () => Engine.BuildPrefab(() => Desk((GameDataParams.DeskType)no)));
+			}
+			Resources.Register(ResourceName.NET_NORAML, () => Engine.BuildPrefab(() => Net("net_00")));
+			Resources.Register(ResourceName.NET_BOSS, () => Engine.BuildPrefab(() => Net("net_01")));
+			foreach (GameDataParams.BallTrailColorType c in Enum.GetValues(typeof(GameDataParams.BallTrailColorType)))
+			{
+				int no = (int)c;
+				Resources.Register("Trail/Trail_" + no, () => Engine.BuildPrefab(() => Add<TrailRenderer>(Obj("Trail_" + no)).gameObject));
+			}
+			foreach (var name in new[] { "WaveEffect", "SmashWaveEffect" })
+			{
+				Resources.Register(name, () => Engine.BuildPrefab(() => Add<ParticleSystem>(Obj(name)).gameObject));
+			}
+			Resources.Register("EffectRuleText", () => Engine.BuildPrefab(RuleText));
+			Resources.Register("EffectAreaNum", () => Engine.BuildPrefab(() => Fill(Add<EffectAreaNum>(Obj("EffectAreaNum"))).gameObject));
+			Resources.Register("EffectBossWarning", () => Engine.BuildPrefab(() => Fill(Add<EffectBossWarning>(Obj("EffectBossWarning"))).gameObject));
+		}
+
+		/// <summary>A desk: its two halves' colliders on the root, which the match renames fbx_Desk.</summary>
+		static GameObject Desk(GameDataParams.DeskType type)
+		{
+			var go = Obj("Desk_" + (int)type);
+			var size = new Vector3(DESK_WIDTH, DESK_TOP, DESK_HALF_LENGTH);
+			var front = Add<BoxCollider>(go, "center", new Vector3(0f, DESK_TOP / 2f, -DESK_HALF_LENGTH / 2f), "size", size);
+			var back = Add<BoxCollider>(go, "center", new Vector3(0f, DESK_TOP / 2f, DESK_HALF_LENGTH / 2f), "size", size);
+			Add<DeskSetting>(go, "deskType", type, "colFront", front, "colBack", back,
+				"arrayAreaObj", new GameObject[0], "arrayObjFront", new GameObject[0], "arrayObjBack", new GameObject[0]);
+			return go;
+		}
+
+		static GameObject Net(string name)
+		{
+			var go = Obj(name);
+			Add<BoxCollider>(go, "center", new Vector3(0f, DESK_TOP + NET_HEIGHT / 2f, 0f), "size", new Vector3(DESK_WIDTH + 0.2f, NET_HEIGHT, 0.04f));
+			go.name = "net";
+			return go;
+		}
+
+		/// <summary>The rule call (net, out, serve miss): one caption a kind, shown by its animation.</summary>
+		static GameObject RuleText()
+		{
+			var go = Obj("EffectRuleText");
+			var kinds = Enum.GetNames(typeof(EffectRuleText.Type));
+			var captions = kinds.Select(k => Obj("Caption_" + k, go.transform, false)).ToArray();
+			for (int i = 0; i < kinds.Length; i++) Child<TextMesh>(captions[i].transform, "RuleText", "text", kinds[i].Replace('_', ' '));
+			var anims = kinds.Select(k => Add<Animation>(Obj("Anim_" + k, go.transform), "clip", new AnimationClip { name = k })).ToArray();
+			Add<EffectRuleText>(go, "arrayAnim", anims, "arrayObjSprite", captions, "textOut", Child<TextMesh>(captions[(int)EffectRuleText.Type.OUT].transform, "OutReason"));
+			return go;
+		}
+
+		/// <summary>The MAIN_GAME layer: the match's scene class and the desk world.</summary>
+		public static void BuildLayer(GameObject layer, Transform managers)
+		{
+			Add<Scene_MainGame>(layer);
+			var world = Obj("World", layer.transform).transform;
+
+			var cameraRoot = Obj("CameraRoot", world);
+			cameraRoot.transform.localPosition = CAMERA_POS;
+			var camera = Add<Camera>(Obj("MainCamera", cameraRoot.transform), "fieldOfView", 60f);
+			var animCamera = Add<Animation>(cameraRoot, "clip", new AnimationClip { name = "CameraIn" });
+
+			var ball = BuildBall(world);
+			var rackets = new[] { BuildRacket(world, 0, camera), BuildRacket(world, 1, camera) };
+			Add<BoxCollider>(Obj("PointChecker", world), "isTrigger", true, "center", new Vector3(0f, -5f, 0f), "size", new Vector3(100f, 20f, 100f));
+
+			var manager = Add<MainGameManager>(Obj("MainGameManager", world), "ball", ball, "arrayRacket", rackets,
+				"cameraTarget", camera, "animCamera", animCamera,
+				"arrayBoxColAreaObj", new[] { DropArea(world, -1f), DropArea(world, 1f) },
+				"arrayTexFloor", Enumerable.Range(0, 3).Select(i => new Texture2D { name = "floor_" + i }).ToArray(),
+				"arrayShadowRenderer", new Renderer[0]);
+			Fill(manager);
+			BuildLayout(managers);
+		}
+
+		/// <summary>One root a main game mode (single, multi, network).</summary>
+		static GameObject[] Modes(Transform parent, string name)
+		{
+			return Enumerable.Range(0, 3).Select(i => Obj(name + i, parent)).ToArray();
+		}
+
+		static tk2dSprite[] Digits(Transform parent, string name)
+		{
+			return Enumerable.Range(0, 4).Select(i => Add<tk2dSprite>(Obj(name + i, parent))).ToArray();
+		}
+
+		static BoxCollider DropArea(Transform world, float side)
+		{
+			var area = Add<BoxCollider>(Obj("DropArea", world), "isTrigger", true, "size", new Vector3(DESK_WIDTH, 0.1f, DESK_HALF_LENGTH));
+			area.transform.localPosition = new Vector3(0f, DESK_TOP, side * DESK_HALF_LENGTH / 2f);
+			return area;
+		}
+
+		static Ball BuildBall(Transform world)
+		{
+			var root = Obj("BallRoot", world);
+			var go = Obj("Ball", root.transform);
+			go.layer = BALL_LAYER;
+			go.AddComponent<MeshRenderer>();
+			var rigid = Add<Rigidbody>(go, "useGravity", false);
+			Add<SphereCollider>(go, "radius", 0.01f, "sharedMaterial", new PhysicMaterial { name = "Ball", bounciness = BALL_BOUNCINESS });
+			var ball = Add<Ball>(go, "rigid", rigid,
+				"rendererShadow", Add<MeshRenderer>(Obj("Shadow", root.transform)),
+				"rendererFloorShadow", Add<MeshRenderer>(Obj("FloorShadow", root.transform)),
+				"smashEffect", Obj("SmashEffect", go.transform, false));
+			return ball;
+		}
+
+		static MainRacket BuildRacket(Transform world, int no, Camera camera)
+		{
+			var root = Obj("RacketRoot" + no, world);
+			if (no == 1) root.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
+			var go = Obj("Racket" + no, root.transform);
+			var baseRot = Obj("BaseRot", go.transform);
+			// Each side's serve line, on its own end of the desk.
+			var servePoint = Obj("ServePoint" + no, world);
+			servePoint.transform.localPosition = new Vector3(0f, DESK_TOP, no == 0 ? -4.1f : 4.1f);
+			var racket = Add<MainRacket>(go, "racketNo", no, "cameraTarget", camera, "rootBaseRot", baseRot.transform,
+				"rootModel", Obj("Model", baseRot.transform).transform, "checkPoint", Obj("CheckPoint", go.transform).transform,
+				"checkLayer", (LayerMask)(1 << BALL_LAYER), "servePoint", servePoint.transform,
+				"playType", no == 0 ? Racket.PlayType.Player : Racket.PlayType.Cpu);
+			if (no == 1) Set(racket, "cpuAi", go.AddComponent<CpuArtificialIntelligence>());
+			return racket;
+		}
+
+		/// <summary>The match's screen parts: the layout, score boards, result and pause.</summary>
+		static void BuildLayout(Transform managers)
+		{
+			var fade = Obj("TransFade", managers);
+			Add<TransFade>(fade, "matTransition", new[] { new Material { name = "transition" } }, "touchObj", Obj("TouchBlock", fade.transform, false));
+			var layout = Add<LayoutManager>(Obj("LayoutManager", managers));
+			var accessGo = Obj("OnlineAccessDialog", layout.transform);
+			var access = Add<OnlineAccessDialog>(accessGo, "dialog", Obj("Dialog", accessGo.transform, false), "findDialog", Obj("FindDialog", accessGo.transform, false));
+			Fill(access, 2, 0, Get<GameObject>(access, "dialog").transform);
+			Get<AccessAnimation>(access, "accessAnimation").gameObject.SetActive(false);
+			layout.dialog = access;
+			var resultGo = Obj("Result", layout.transform);
+			var result = Add<Result>(resultGo, "arrayRoot", Modes(resultGo.transform, "ResultRoot"),
+				"arraySingleCurrentSpAreaNum", Digits(resultGo.transform, "CurrentArea"), "arraySingleRecordSpAreaNum", Digits(resultGo.transform, "RecordArea"));
+			Fill(result, 2, UI_ARRAY);
+			var displayGo = Obj("ScoreDisplay", layout.transform);
+			Fill(Add<ScoreDisplay>(displayGo, "arrayRoot", Modes(displayGo.transform, "DisplayRoot")), 2, UI_ARRAY);
+			Set(layout, "result", result, "scoreDisplay", displayGo.GetComponent<ScoreDisplay>(), "arrayLayoutRoot", Modes(layout.transform, "LayoutRoot"));
+			Fill(layout, 2, UI_ARRAY);
+			var pauseGo = Obj("PauseManager", managers);
+			var pause = Add<PauseManager>(pauseGo, "rootPause", Obj("Pause", pauseGo.transform, false));
+			pause.arraySupporterButton = Enumerable.Range(0, 3).Select(i => Obj("SupporterButton" + i, pauseGo.transform).transform).ToArray();
+			Fill(pause, 2, UI_ARRAY, Get<GameObject>(pause, "rootPause").transform);
+		}
+	}
+}
