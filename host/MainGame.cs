@@ -111,6 +111,48 @@ namespace Host
 			BuildLayout(managers);
 		}
 
+		/// <summary>The result: one layout a mode, its captions, numbers and buttons.</summary>
+		static Result BuildResult(LayoutManager layout)
+		{
+			var go = Obj("Result", layout.transform);
+			var roots = Modes(go.transform, "ResultRoot");
+			var single = roots[0].transform;
+			var multi = roots[1].transform;
+			var network = roots[2].transform;
+			var result = Add<Result>(go, "arrayRoot", roots,
+				"rootSingleCurrentAreaNum", Obj("CurrentAreaNum", single).transform,
+				"rootSingleCurrentSpriteRoot", Obj("CurrentAreaSprites", single).transform,
+				"arraySingleCurrentSpAreaNum", Digits(single, "CurrentArea"),
+				"rootSingleRecordAreaNum", Obj("RecordAreaNum", single).transform,
+				"arraySingleRecordSpAreaNum", Digits(single, "RecordArea"),
+				"textGetPoint", Child<TextMesh>(single, "GetPoint"),
+				"captionTitle", Obj("CaptionTitle", single),
+				"captionCurrentArea", Add<SpriteColorSetter>(Obj("CaptionCurrentArea", single)).gameObject,
+				"spNewRecordMark", Child<tk2dSprite>(single, "NewRecord"),
+				"objRecordEffectRoot", Obj("RecordEffect", single),
+				"arrayPlayerResultSp", new[] { Child<tk2dSprite>(multi, "Player0Result"), Child<tk2dSprite>(multi, "Player1Result") },
+				"arrayNetworkResultSp", new[] { Child<tk2dSprite>(network, "MyResult"), Child<tk2dSprite>(network, "RivalResult") },
+				"charAnchor", Obj("CharAnchor", go.transform));
+			Get<tk2dSprite>(result, "spNewRecordMark").SetSprite("new_record");
+			var pointGet = Scenes.Button("ResultPointGetButton", single, result.ClickPoingGet);
+			Set(result, "pointGetButton", pointGet.GetComponent<tk2dSprite>(),
+				"arrayAnimButton", new[]
+				{
+					Scenes.Button("ResultRetryButton", single, layout.ClickRetry).gameObject,
+					Scenes.Button("ResultTitleButton", single, layout.ClickTitle).gameObject,
+					Scenes.Button("ResultTwitterButton", single, layout.ClickTwitter).gameObject,
+					Scenes.Button("ResultLINEButton", single, layout.ClickLINE).gameObject,
+					pointGet.gameObject,
+				},
+				"arrayAnimButtonMulti", new[]
+				{
+					Scenes.Button("MultiRetryButton", multi, layout.ClickRetry).gameObject,
+					Scenes.Button("MultiTitleButton", multi, layout.ClickTitle).gameObject,
+				});
+			Scenes.Button("NetworkCloseButton", network, layout.ClickNetworkClose);
+			return Fill(result, 2, UI_ARRAY);
+		}
+
 		/// <summary>One root a main game mode (single, multi, network).</summary>
 		static GameObject[] Modes(Transform parent, string name)
 		{
@@ -172,10 +214,7 @@ namespace Host
 			Fill(access, 2, 0, Get<GameObject>(access, "dialog").transform);
 			Get<AccessAnimation>(access, "accessAnimation").gameObject.SetActive(false);
 			layout.dialog = access;
-			var resultGo = Obj("Result", layout.transform);
-			var result = Add<Result>(resultGo, "arrayRoot", Modes(resultGo.transform, "ResultRoot"),
-				"arraySingleCurrentSpAreaNum", Digits(resultGo.transform, "CurrentArea"), "arraySingleRecordSpAreaNum", Digits(resultGo.transform, "RecordArea"));
-			Fill(result, 2, UI_ARRAY);
+			var result = BuildResult(layout);
 			var displayGo = Obj("ScoreDisplay", layout.transform);
 			Fill(Add<ScoreDisplay>(displayGo, "arrayRoot", Modes(displayGo.transform, "DisplayRoot")), 2, UI_ARRAY);
 			Set(layout, "result", result, "scoreDisplay", displayGo.GetComponent<ScoreDisplay>(), "arrayLayoutRoot", Modes(layout.transform, "LayoutRoot"));

@@ -1,0 +1,45 @@
+using Xunit;
+
+namespace Game.Tests
+{
+	public class MatchTests
+	{
+		[Fact]
+		public void TheCpuReturnsTheServeAndTheRulesGiveThePoint()
+		{
+			using var play = Match.StartSingle();
+			Match.Serve(play);
+			bool cpuReturned = false;
+			Match.PlayUntil(play, () =>
+			{
+				cpuReturned |= Match.Ball.LastTouchRacketNo == MainGameManager.CPU_RACKET_NO;
+				return Match.Manager.ArrayPoint[0] + Match.Manager.ArrayPoint[1] > 0;
+			}, false);
+			Assert.True(cpuReturned);
+			Assert.Equal(new[] { 0, 1 }, Match.Manager.ArrayPoint);
+			play.Do("wait 2");
+			Assert.Contains("arraySinglePointText1=1", play.Game.Show());
+		}
+
+		[Fact]
+		public void WinningTheAreaGoesOnToTheNextWithItsAreaPoints()
+		{
+			using var play = Match.StartSingle();
+			Match.PlayUntil(play, () => Match.Manager.SingleAreaNum == 2, true);
+			Assert.Equal(20, GameSaveData.GetSingleAreaPoint());
+			play.Do("wait 2");
+			Assert.Contains("textSingleArea=2", play.Game.Show());
+		}
+
+		[Fact]
+		public void EveryFifthAreaIsABossPlayedToFivePoints()
+		{
+			using (var play = Match.StartSingle())
+			{
+				Assert.Equal(3, GameSaveData.GetMainGamePointSetting());
+			}
+			using var boss = Match.StartSingle("AreaButton5");
+			Assert.Equal(5, GameSaveData.GetMainGamePointSetting());
+		}
+	}
+}
