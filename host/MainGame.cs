@@ -153,6 +153,31 @@ namespace Host
 			return Fill(result, 2, UI_ARRAY);
 		}
 
+		/// <summary>The pause menu, its buttons wired to PauseManager's Click methods.</summary>
+		static void BuildPause(Transform managers)
+		{
+			var go = Obj("PauseManager", managers);
+			var root = Obj("Pause", go.transform, false).transform;
+			var pause = Add<PauseManager>(go, "rootPause", root.gameObject);
+			var suspend = Scenes.Button("PauseSuspendButton", root, pause.ClickInterruptionButton);
+			Set(pause, "soundButton", Scenes.Button("PauseSoundButton", root, pause.ClickSoundButton),
+				"suspendButton", suspend.gameObject.AddComponent<tk2dSlicedSprite>(),
+				"arraySupporterButton", new[]
+				{
+					Scenes.Button("SupporterGirlButton", root, pause.ClickSupporterFemaleButton).transform,
+					Scenes.Button("SupporterBoyButton", root, pause.ClickSupporterMaleButton).transform,
+					Scenes.Button("SupporterRandomButton", root, pause.ClickSupporterRandomButton).transform,
+				});
+			Scenes.Button("PauseCloseButton", root, pause.ClickCloseButton);
+			Scenes.Button("PauseHelpButton", root, pause.ClickHelpButton);
+			Scenes.Button("PauseTitleButton", root, pause.ClickTitleButton);
+			var challenge = Obj("ChallengeAnchor", root);
+			Scenes.Button("PauseRetryButton", challenge.transform, pause.ClickRetryButton);
+			Scenes.Button("PauseChallengeButton", challenge.transform, pause.ClickChallengeButton);
+			Set(pause, "challengeAnchor", challenge);
+			Fill(pause, 2, UI_ARRAY, root);
+		}
+
 		/// <summary>One root a main game mode (single, multi, network).</summary>
 		static GameObject[] Modes(Transform parent, string name)
 		{
@@ -219,10 +244,11 @@ namespace Host
 			Fill(Add<ScoreDisplay>(displayGo, "arrayRoot", Modes(displayGo.transform, "DisplayRoot")), 2, UI_ARRAY);
 			Set(layout, "result", result, "scoreDisplay", displayGo.GetComponent<ScoreDisplay>(), "arrayLayoutRoot", Modes(layout.transform, "LayoutRoot"));
 			Fill(layout, 2, UI_ARRAY);
-			var pauseGo = Obj("PauseManager", managers);
-			var pause = Add<PauseManager>(pauseGo, "rootPause", Obj("Pause", pauseGo.transform, false));
-			pause.arraySupporterButton = Enumerable.Range(0, 3).Select(i => Obj("SupporterButton" + i, pauseGo.transform).transform).ToArray();
-			Fill(pause, 2, UI_ARRAY, Get<GameObject>(pause, "rootPause").transform);
+			BuildPause(managers);
+			foreach (var root in Get<GameObject[]>(layout, "arrayLayoutRoot").Take(2))
+			{
+				Scenes.Button("PauseButton", root.transform, layout.ClickPause);
+			}
 		}
 	}
 }

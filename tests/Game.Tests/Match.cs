@@ -28,16 +28,16 @@ namespace Game.Tests
 
 		/// <summary>
 		/// Plays until the condition holds or the frames run out: serves when it is the player's
-		/// serve, holds the racket in the middle, and when swing is set, swipes forward as the
-		/// ball comes to the racket after bouncing on the player's side.
+		/// serve (unless told not to), holds the racket in the middle, and when swing is set,
+		/// swipes forward as the ball comes to the racket after bouncing on the player's side.
 		/// </summary>
-		public static void PlayUntil(Play play, System.Func<bool> done, bool swing, int frames = 6000)
+		public static void PlayUntil(Play play, System.Func<bool> done, bool swing, int frames = 6000, bool serve = true)
 		{
 			bool swung = false;
 			for (int i = 0; i < frames && !done(); i++)
 			{
 				var ball = Ball;
-				if (Manager.ArrayRacket[0].IsServe && !Manager.IsWait) Serve(play);
+				if (serve && Manager.ArrayRacket[0].IsServe && !Manager.IsWait) Serve(play);
 				else if (swing && !swung && ball.BoundCnt == 1 && ball.Rigid.velocity.z < 0f && ball.transform.position.z < -3f)
 				{
 					swung = true;
