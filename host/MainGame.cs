@@ -8,27 +8,25 @@ namespace Host
 	/// <summary>
 	/// The match: the desk world of the MAIN_GAME layer (desk, net, ball, the two rackets, the
 	/// camera), the managers beside it and the prefabs the match loads, in their plainest form.
-	/// Sizes follow the numbers the game's scripts use: the desk top at height 7.35, each half
-	/// 2.37 wide and 3.35 long, the net across z = 0, the player at negative z.
+	/// Sizes follow the numbers the game's scripts use: the desk top at height 7.35, reaching
+	/// 2.37 to each side and 3.35 to each end, the net across z = 0, the player at negative z.
 	/// </summary>
 	public static class MainGame
 	{
 		public const int BALL_LAYER = 8;
 		public const float DESK_TOP = 7.35f;
-		public const float DESK_WIDTH = 2.37f;
+		public const float DESK_WIDTH = 2.37f * 2f;
 		public const float DESK_HALF_LENGTH = 3.35f;
 		public const float NET_HEIGHT = 0.15f;
 		public static readonly Vector3 CAMERA_POS = new Vector3(0f, 16.48f, -5.06f);
 		/// <summary>Most of the match's UI arrays hold one entry a racket.</summary>
 		const int UI_ARRAY = 2;
 
-		/// <summary>The project's physics settings: a light gravity and a soft ball.</summary>
-		public const float GRAVITY = -5f;
-		public const float BALL_BOUNCINESS = 0.5f;
+		/// <summary>The ball's bounce; the desk's is 0 and the two are averaged.</summary>
+		public const float BALL_BOUNCINESS = 0.7f;
 
 		public static void Register()
 		{
-			Physics.gravity = new Vector3(0f, GRAVITY, 0f);
 			for (int i = 0; i < GameDataParams.DESK_NUM; i++)
 			{
 				int no = i;
@@ -56,7 +54,7 @@ namespace Host
 		}
 
 		/// <summary>A desk: its two halves' colliders on the root, which the match renames fbx_Desk.</summary>
-		static GameObject Desk(GameDataParams.DeskType type)
+		public static GameObject Desk(GameDataParams.DeskType type)
 		{
 			var go = Obj("Desk_" + (int)type);
 			var size = new Vector3(DESK_WIDTH, DESK_TOP, DESK_HALF_LENGTH);
@@ -67,7 +65,7 @@ namespace Host
 			return go;
 		}
 
-		static GameObject Net(string name)
+		public static GameObject Net(string name)
 		{
 			var go = Obj(name);
 			Add<BoxCollider>(go, "center", new Vector3(0f, DESK_TOP + NET_HEIGHT / 2f, 0f), "size", new Vector3(DESK_WIDTH + 0.2f, NET_HEIGHT, 0.04f));
@@ -93,13 +91,10 @@ namespace Host
 			Add<Scene_MainGame>(layer);
 			var world = Obj("World", layer.transform).transform;
 
-			var cameraRoot = Obj("CameraRoot", world);
-			cameraRoot.transform.localPosition = CAMERA_POS;
-			var camera = Add<Camera>(Obj("MainCamera", cameraRoot.transform), "fieldOfView", 60f);
-			var animCamera = Add<Animation>(cameraRoot, "clip", new AnimationClip { name = "CameraIn" });
+			var camera = BuildCamera(world, out var animCamera);
 
-			var ball = BuildBall(world);
-			var rackets = new[] { BuildRacket(world, 0, camera), BuildRacket(world, 1, camera) };
+			var ball = BuildBall<Ball>(world);
+			var rackets = new[] { BuildRacket<MainRacket>(world, 0, camera), BuildRacket<MainRacket>(world, 1, camera) };
 			Add<BoxCollider>(Obj("PointChecker", world), "isTrigger", true, "center", new Vector3(0f, -5f, 0f), "size", new Vector3(100f, 20f, 100f));
 
 			var manager = Add<MainGameManager>(Obj("MainGameManager", world), "ball", ball, "arrayRacket", rackets,
@@ -178,15 +173,25 @@ namespace Host
 			Fill(pause, 2, UI_ARRAY, root);
 		}
 
-		/// <summary>One root a main game mode (single, multi, network).</summary>
+		/// <summary>One root a main game mode (single, multi, network), hidden until the match shows it.</summary>
 		static GameObject[] Modes(Transform parent, string name)
 		{
-			return Enumerable.Range(0, 3).Select(i => Obj(name + i, parent)).ToArray();
+			return Enumerable.Range(0, 3).Select(i => Obj(name + i, parent, false)).ToArray();
 		}
 
 		static tk2dSprite[] Digits(Transform parent, string name)
 		{
 			return Enumerable.Range(0, 4).Select(i => Add<tk2dSprite>(Obj(name + i, parent))).ToArray();
+		}
+
+		/// <summary>The match camera above the player's end, looking down the desk, and its opening animation.</summary>
+		public static Camera BuildCamera(Transform world, out Animation animCamera)
+		{
+			var cameraRoot = Obj("CameraRoot", world);
+			cameraRoot.transform.localPosition = CAMERA_POS;
+			cameraRoot.transform.localEulerAngles = new Vector3(68.395f, 0f, 0f);
+			animCamera = Add<Animation>(cameraRoot, "clip", new AnimationClip { name = "CameraIn" });
+			return Add<Camera>(Obj("MainCamera", cameraRoot.transform), "fieldOfView", 60f);
 		}
 
 		static BoxCollider DropArea(Transform world, float side)
@@ -196,7 +201,7 @@ namespace Host
 			return area;
 		}
 
-		static Ball BuildBall(Transform world)
+		public static T BuildBall<T>(Transform world) where T : MonoBehaviour
 		{
 			var root = Obj("BallRoot", world);
 			var go = Obj("Ball", root.transform);
@@ -204,14 +209,14 @@ namespace Host
 			go.AddComponent<MeshRenderer>();
 			var rigid = Add<Rigidbody>(go, "useGravity", false);
 			Add<SphereCollider>(go, "radius", 0.01f, "sharedMaterial", new PhysicMaterial { name = "Ball", bounciness = BALL_BOUNCINESS });
-			var ball = Add<Ball>(go, "rigid", rigid,
+			var ball = Add<T>(go, "rigid", rigid,
 				"rendererShadow", Add<MeshRenderer>(Obj("Shadow", root.transform)),
 				"rendererFloorShadow", Add<MeshRenderer>(Obj("FloorShadow", root.transform)),
 				"smashEffect", Obj("SmashEffect", go.transform, false));
 			return ball;
 		}
 
-		static MainRacket BuildRacket(Transform world, int no, Camera camera)
+		public static T BuildRacket<T>(Transform world, int no, Camera camera) where T : Racket
 		{
 			var root = Obj("RacketRoot" + no, world);
 			if (no == 1) root.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
@@ -220,11 +225,11 @@ namespace Host
 			// Each side's serve line, on its own end of the desk.
 			var servePoint = Obj("ServePoint" + no, world);
 			servePoint.transform.localPosition = new Vector3(0f, DESK_TOP, no == 0 ? -4.1f : 4.1f);
-			var racket = Add<MainRacket>(go, "racketNo", no, "cameraTarget", camera, "rootBaseRot", baseRot.transform,
+			var racket = Add<T>(go, "racketNo", no, "cameraTarget", camera, "rootBaseRot", baseRot.transform,
 				"rootModel", Obj("Model", baseRot.transform).transform, "checkPoint", Obj("CheckPoint", go.transform).transform,
 				"checkLayer", (LayerMask)(1 << BALL_LAYER), "servePoint", servePoint.transform,
 				"playType", no == 0 ? Racket.PlayType.Player : Racket.PlayType.Cpu);
-			if (no == 1) Set(racket, "cpuAi", go.AddComponent<CpuArtificialIntelligence>());
+			if (no == 1 && racket is MainRacket) Set(racket, "cpuAi", go.AddComponent<CpuArtificialIntelligence>());
 			return racket;
 		}
 

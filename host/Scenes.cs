@@ -84,7 +84,12 @@ namespace Host
 				.Select(n => Obj(n, root, false)).ToArray();
 			Fill(Add<SceneManager>(Obj("SceneManager", root), "arrayLayer", layers));
 			BuildDialog(root);
-			Fill(Add<CharacterManager>(Obj("CharacterManager", root), "exclamationSprite", new GameObject[3]));
+			var character = Obj("CharacterManager", root);
+			var foggy = Obj("FoggyEffect", character.transform, false);
+			var particle = Obj("Foggy", foggy.transform);
+			particle.AddComponent<ParticleSystem>();
+			particle.AddComponent<ParticleScaler>();
+			Fill(Add<CharacterManager>(character, "exclamationSprite", new GameObject[3], "foggyEffect", foggy));
 			BuildHelp(root);
 			BuildPoints(root);
 			BuildScreenShot(root);
@@ -93,6 +98,7 @@ namespace Host
 			Menus.BuildRacketSelect(layers[(int)SceneManager.SceneType.RACKET_SELECT]);
 			Menus.BuildAreaSelect(layers[(int)SceneManager.SceneType.AREA_SELECT]);
 			MainGame.BuildLayer(layers[(int)SceneManager.SceneType.MAIN_GAME], root);
+			Tutorial.BuildLayer(layers[(int)SceneManager.SceneType.TUTORIAL]);
 			Add<Scene_SchoolSeries>(layers[(int)SceneManager.SceneType.SCHOOL_SERIES]);
 		}
 

@@ -28,8 +28,9 @@ namespace Game.Tests
 
 		/// <summary>
 		/// Plays until the condition holds or the frames run out: serves when it is the player's
-		/// serve (unless told not to), holds the racket in the middle, and when swing is set,
-		/// swipes forward as the ball comes to the racket after bouncing on the player's side.
+		/// serve (unless told not to); when swing is set, holds the racket in the middle and swipes
+		/// forward as the ball comes to it after bouncing on the player's side, else holds it
+		/// aside so the returns go past.
 		/// </summary>
 		public static void PlayUntil(Play play, System.Func<bool> done, bool swing, int frames = 6000, bool serve = true)
 		{
@@ -46,7 +47,7 @@ namespace Game.Tests
 				else
 				{
 					if (ball.Rigid.velocity.z > 0f) swung = false;
-					play.Do("move 360 200");
+					play.Do(swing ? "move 360 200" : "move 700 200");
 				}
 			}
 			Assert.True(done());

@@ -15,10 +15,11 @@ namespace Game.Tests
 				cpuReturned |= Match.Ball.LastTouchRacketNo == MainGameManager.CPU_RACKET_NO;
 				return Match.Manager.ArrayPoint[0] + Match.Manager.ArrayPoint[1] > 0;
 			}, false);
+			// The CPU's return flies past the player's end without touching the desk: out, the player's point.
 			Assert.True(cpuReturned);
-			Assert.Equal(new[] { 0, 1 }, Match.Manager.ArrayPoint);
+			Assert.Equal(new[] { 1, 0 }, Match.Manager.ArrayPoint);
 			play.Do("wait 2");
-			Assert.Contains("arraySinglePointText1=1", play.Game.Show());
+			Assert.Contains("arraySinglePointText0=1 | arraySinglePointText1=0", play.Game.Show());
 		}
 
 		[Fact]
