@@ -44,7 +44,7 @@ namespace Host
 				int no = (int)c;
 				Resources.Register("Trail/Trail_" + no, () => Engine.BuildPrefab(() => Add<TrailRenderer>(Obj("Trail_" + no)).gameObject));
 			}
-			foreach (var name in new[] { "WaveEffect", "SmashWaveEffect" })
+			foreach (var name in new[] { "WaveEffect", "SmashWaveEffect", "PointEffect" })
 			{
 				Resources.Register(name, () => Engine.BuildPrefab(() => Add<ParticleSystem>(Obj(name)).gameObject));
 			}
@@ -247,7 +247,13 @@ namespace Host
 			var result = BuildResult(layout);
 			var displayGo = Obj("ScoreDisplay", layout.transform);
 			Fill(Add<ScoreDisplay>(displayGo, "arrayRoot", Modes(displayGo.transform, "DisplayRoot")), 2, UI_ARRAY);
-			Set(layout, "result", result, "scoreDisplay", displayGo.GetComponent<ScoreDisplay>(), "arrayLayoutRoot", Modes(layout.transform, "LayoutRoot"));
+			// A balloon for the single player, the single CPU and the versus back player; set marks for up to five sets.
+			var balloon = Fill(Add<Balloon>(Obj("Balloon", layout.transform)), 2, 3);
+			var multiGo = Obj("ScoreBoardMulti", layout.transform);
+			var multi = Add<ScoreBoardMulti>(multiGo, "arrayPointSprite", Enumerable.Range(0, 2).Select(i => Fill(Add<ScoreSprite>(Obj("MultiPoint" + i, multiGo.transform)), 2, 2)).ToArray());
+			Fill(multi, 2, 3);
+			Set(layout, "result", result, "scoreDisplay", displayGo.GetComponent<ScoreDisplay>(), "balloon", balloon, "scoreBoardMulti", multi,
+				"arrayLayoutRoot", Modes(layout.transform, "LayoutRoot"));
 			Fill(layout, 2, UI_ARRAY);
 			BuildPause(managers);
 			foreach (var root in Get<GameObject[]>(layout, "arrayLayoutRoot").Take(2))

@@ -22,6 +22,37 @@ namespace Host
 			return Fill(scroll);
 		}
 
+		/// <summary>The two-player menu: mode, game (points and sets) and desk pages side by side on one scroll.</summary>
+		public static void BuildMultiMenu(GameObject layer)
+		{
+			var t = layer.transform;
+			var menu = Add<Scene_MultiMenu>(layer);
+			var scroll = Obj("MultiScroll", t);
+			var pages = new[] { "ModePage", "DoublesPage", "GamePage", "DeskPage" }.Select((n, i) =>
+			{
+				var page = Obj(n, scroll.transform);
+				page.transform.localPosition = new Vector3(1000f * i, 0f, 0f);
+				return page;
+			}).ToArray();
+			Scenes.Button("SinglesButton", pages[0].transform, menu.ClickSinglesButton);
+			var points = new[] { 3, 5, 11 }.Select((n, i) => Scenes.Button("Point" + n + "Button", pages[2].transform, () => menu.ClickPointButton(i)).transform).ToArray();
+			var sets = new[] { 1, 3, 5 }.Select((n, i) => Scenes.Button("Set" + n + "Button", pages[2].transform, () => menu.ClickSetButton(i)).transform).ToArray();
+			for (int no = 0; no < GameDataParams.DESK_NUM; no++)
+			{
+				int deskNo = no;
+				Scenes.Button("Desk" + no + "Button", pages[3].transform, () => menu.ClickTableSelectButton(deskNo));
+			}
+			Scenes.Button("RandomDeskButton", pages[3].transform, () => menu.ClickTableSelectButton(100));
+			var racketSelect = Scenes.Button("MultiRacketSelectButton", t, menu.ClickRacketSelectButton);
+			racketSelect.gameObject.AddComponent<ObjectStress>();
+			Set(menu, "scrollObj", scroll, "pageObj", pages, "racketSelectButton", racketSelect.gameObject,
+				"pointSelectFrame", Obj("PointFrame", pages[2].transform).transform, "pointButtonAnchor", points,
+				"setSelectFrame", Obj("SetFrame", pages[2].transform).transform, "setButtonAnchor", sets,
+				"pageTitleSprite", Child<tk2dSprite>(t, "PageTitle"),
+				"titleButton", Scenes.Button("MultiTitleButton", t, menu.ClickTitleButton).gameObject,
+				"backButton", Scenes.Button("MultiBackButton", t, menu.ClickReturnButton).gameObject);
+		}
+
 		public static void BuildAreaSelect(GameObject layer)
 		{
 			var t = layer.transform;

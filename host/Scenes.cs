@@ -97,6 +97,7 @@ namespace Host
 			Title.Build(layers[(int)SceneManager.SceneType.TITLE]);
 			Menus.BuildRacketSelect(layers[(int)SceneManager.SceneType.RACKET_SELECT]);
 			Menus.BuildAreaSelect(layers[(int)SceneManager.SceneType.AREA_SELECT]);
+			Menus.BuildMultiMenu(layers[(int)SceneManager.SceneType.MULTI_MENU]);
 			MainGame.BuildLayer(layers[(int)SceneManager.SceneType.MAIN_GAME], root);
 			Tutorial.BuildLayer(layers[(int)SceneManager.SceneType.TUTORIAL]);
 			Add<Scene_SchoolSeries>(layers[(int)SceneManager.SceneType.SCHOOL_SERIES]);
