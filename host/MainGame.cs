@@ -90,6 +90,7 @@ namespace Host
 		{
 			Add<Scene_MainGame>(layer);
 			var world = Obj("World", layer.transform).transform;
+			Add<ThumbnailScreenShot>(Obj("ThumbnailScreenShot", world), "hideObj", new GameObject[0]);
 
 			var camera = BuildCamera(world, out var animCamera);
 
