@@ -53,6 +53,28 @@ namespace Host
 				"backButton", Scenes.Button("MultiBackButton", t, menu.ClickReturnButton).gameObject);
 		}
 
+		/// <summary>The school-series page: three scrolling lists, unbounded, bounded and looping.</summary>
+		public static void BuildSchoolSeries(GameObject layer)
+		{
+			Add<Scene_SchoolSeries>(layer);
+			ScrollList<ItemControllerInfinite>(layer.transform, "InfiniteList");
+			ScrollList<ItemControllerLimited>(layer.transform, "LimitedList");
+			ScrollList<ItemControllerLoop>(layer.transform, "LoopList");
+		}
+
+		static void ScrollList<T>(Transform parent, string name) where T : Component
+		{
+			var view = Obj(name, parent);
+			var rect = Add<UnityEngine.UI.ScrollRect>(view);
+			((RectTransform)view.transform).sizeDelta = new Vector2(300f, 500f);
+			var content = Obj(name + "Content", view.transform);
+			var row = Obj(name + "Row", content.transform);
+			Add<Item>(row, "text", Child<TextMesh>(row.transform, name + "Item"));
+			Add<T>(content);
+			Set(content.GetComponent<InfiniteScroll>(), "itemBase", (RectTransform)row.transform, "instantiateItemCount", 6, "ItemScale", 100f);
+			rect.content = (RectTransform)content.transform;
+		}
+
 		public static void BuildAreaSelect(GameObject layer)
 		{
 			var t = layer.transform;

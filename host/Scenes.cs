@@ -100,7 +100,7 @@ namespace Host
 			Menus.BuildMultiMenu(layers[(int)SceneManager.SceneType.MULTI_MENU]);
 			MainGame.BuildLayer(layers[(int)SceneManager.SceneType.MAIN_GAME], root);
 			Tutorial.BuildLayer(layers[(int)SceneManager.SceneType.TUTORIAL]);
-			Add<Scene_SchoolSeries>(layers[(int)SceneManager.SceneType.SCHOOL_SERIES]);
+			Menus.BuildSchoolSeries(layers[(int)SceneManager.SceneType.SCHOOL_SERIES]);
 		}
 
 		/// <summary>A tappable sprite whose tap runs the given click.</summary>

@@ -1,6 +1,7 @@
-// Stand-in for the uGUI InfiniteScroll list: it makes its rows from an item prefab, hands each row
-// its item number, and as the content scrolls past a row's size it moves the row that left to the
-// other end and hands it its new number.
+// Stand-in for the uGUI InfiniteScroll list: it makes its rows from an item prefab and hands each
+// row its item number through the setups on its object, then tells them the rows are set up; as
+// the content scrolls past a row's size it moves the row that left to the other end and announces
+// its new number through onUpdateItem.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
@@ -38,9 +39,14 @@ public class InfiniteScroll : UIBehaviour
 			item.gameObject.SetActive(true);
 			items.AddLast(item);
 		}
-		foreach (var setup in GetComponents<IInfiniteScrollSetup>()) setup.OnPostSetupItems();
+		var setups = GetComponents<IInfiniteScrollSetup>();
 		int no = 0;
-		foreach (var item in items) onUpdateItem.Invoke(no++, item.gameObject);
+		foreach (var item in items)
+		{
+			foreach (var setup in setups) setup.OnUpdateItem(no, item.gameObject);
+			no++;
+		}
+		foreach (var setup in setups) setup.OnPostSetupItems();
 	}
 
 	/// <summary>The content scrolled down (positive y) shows later rows.</summary>

@@ -67,6 +67,7 @@ namespace UnityEngine.UI
 		public float referencePixelsPerUnit = 100f;
 	}
 
+	/// <summary>A finger dragged up or down moves the content with it; Elastic and Clamped keep it within the content's height.</summary>
 	public class ScrollRect : UIBehaviour
 	{
 		public enum MovementType { Unrestricted, Elastic, Clamped }
@@ -74,5 +75,19 @@ namespace UnityEngine.UI
 		public RectTransform content;
 		public bool vertical = true;
 		public bool horizontal;
+
+		void Update()
+		{
+			if (content == null || Input.touchCount == 0 || Input.touches[0].phase != TouchPhase.Moved) return;
+			var pos = content.anchoredPosition;
+			if (vertical) pos.y += Input.touches[0].deltaPosition.y;
+			if (horizontal) pos.x += Input.touches[0].deltaPosition.x;
+			if (movementType != MovementType.Unrestricted)
+			{
+				float view = ((RectTransform)transform).sizeDelta.y;
+				pos.y = Mathf.Clamp(pos.y, 0f, Mathf.Max(0f, content.sizeDelta.y - view));
+			}
+			content.anchoredPosition = pos;
+		}
 	}
 }
