@@ -6,8 +6,9 @@ using static Host.Build;
 namespace Host
 {
 	/// <summary>
-	/// The match: the desk world of the MAIN_GAME layer (desk, net, ball, the two rackets, the
-	/// camera), the managers beside it and the prefabs the match loads, in their plainest form.
+	/// The match: the MAIN_GAME layer with its desk world (desk, net, ball, the two rackets, the
+	/// camera) and its screen layout, the pause and fade beside the other managers, and the
+	/// prefabs the match loads, in their plainest form.
 	/// Sizes follow the numbers the game's scripts use: the desk top at height 7.35, reaching
 	/// 2.37 to each side and 3.35 to each end, the net across z = 0, the player at negative z.
 	/// </summary>
@@ -104,7 +105,7 @@ namespace Host
 				"arrayTexFloor", Enumerable.Range(0, 3).Select(i => new Texture2D { name = "floor_" + i }).ToArray(),
 				"arrayShadowRenderer", new Renderer[0]);
 			Fill(manager);
-			BuildLayout(managers);
+			BuildLayout(layer.transform, managers);
 		}
 
 		/// <summary>The result: one layout a mode, its captions, numbers and buttons.</summary>
@@ -235,11 +236,11 @@ namespace Host
 		}
 
 		/// <summary>The match's screen parts: the layout, score boards, result and pause.</summary>
-		static void BuildLayout(Transform managers)
+		static void BuildLayout(Transform layer, Transform managers)
 		{
 			var fade = Obj("TransFade", managers);
 			Add<TransFade>(fade, "matTransition", new[] { new Material { name = "transition" } }, "touchObj", Obj("TouchBlock", fade.transform, false));
-			var layout = Add<LayoutManager>(Obj("LayoutManager", managers));
+			var layout = Add<LayoutManager>(Obj("LayoutManager", layer));
 			var accessGo = Obj("OnlineAccessDialog", layout.transform);
 			var access = Add<OnlineAccessDialog>(accessGo, "dialog", Obj("Dialog", accessGo.transform, false), "findDialog", Obj("FindDialog", accessGo.transform, false));
 			Fill(access, 2, 0, Get<GameObject>(access, "dialog").transform);

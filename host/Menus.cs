@@ -75,6 +75,26 @@ namespace Host
 			rect.content = (RectTransform)content.transform;
 		}
 
+		/// <summary>The online battle screen: the player's profile, the search dialog and the win rewards.</summary>
+		public static void BuildOnline(GameObject layer)
+		{
+			var t = layer.transform;
+			var scene = Add<Scene_Online>(layer, "myData", Add<OnlineUserData>(layer, "name", "玩家"));
+			var accessGo = Obj("OnlineAccess", t);
+			var access = Add<OnlineAccessDialog>(accessGo, "dialog", Obj("AccessDialog", accessGo.transform, false), "findDialog", Obj("FindDialog", accessGo.transform, false));
+			Fill(access, 2, 0, Get<GameObject>(access, "dialog").transform);
+			Get<AccessAnimation>(access, "accessAnimation").gameObject.SetActive(false);
+			var rewardGo = Obj("OnlineReward", t);
+			var dialog = Obj("RewardDialog", rewardGo.transform, false);
+			var reward = Add<OnlineRewardManager>(rewardGo, "mSceneOnline", scene, "mRewardDialog", dialog,
+				"mEraserCreateAnchor", Obj("RewardRacket", dialog.transform).transform, "mHeadingText", Child<TextMesh>(dialog.transform, "RewardHeading"),
+				"mBackBlock", Obj("RewardBlock", rewardGo.transform, false),
+				"racketListManager", ((GameObject)Resources.Load("RacketListManager")).GetComponent<RacketListManager>());
+			Scenes.Button("RewardCloseButton", dialog.transform, reward.CloseDialog);
+			Set(scene, "accessDialog", access, "rewardManager", reward);
+			Scenes.Button("OnlineBattleButton", t, scene.ClickBattleButton);
+		}
+
 		public static void BuildAreaSelect(GameObject layer)
 		{
 			var t = layer.transform;

@@ -98,6 +98,7 @@ namespace Host
 			Menus.BuildRacketSelect(layers[(int)SceneManager.SceneType.RACKET_SELECT]);
 			Menus.BuildAreaSelect(layers[(int)SceneManager.SceneType.AREA_SELECT]);
 			Menus.BuildMultiMenu(layers[(int)SceneManager.SceneType.MULTI_MENU]);
+			Menus.BuildOnline(layers[(int)SceneManager.SceneType.ONLINE_BATTLE]);
 			MainGame.BuildLayer(layers[(int)SceneManager.SceneType.MAIN_GAME], root);
 			Tutorial.BuildLayer(layers[(int)SceneManager.SceneType.TUTORIAL]);
 			Menus.BuildSchoolSeries(layers[(int)SceneManager.SceneType.SCHOOL_SERIES]);

@@ -472,7 +472,7 @@ public class CpuArtificialIntelligence : MonoBehaviour {
 		isInitData = false;
 		isInit = true;
 
-		if(aiType == AiType.NETWORK) {
+		if(_aiType == AiType.NETWORK) {
 
 			// The win ratio is taken over all recorded battles. For example, 45 wins and 15 losses
 			// gives 0.75, which reaches EXPERT only if battleWin is at least 40 or a 1% roll hits;
