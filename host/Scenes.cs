@@ -99,6 +99,9 @@ namespace Host
 			Menus.BuildAreaSelect(layers[(int)SceneManager.SceneType.AREA_SELECT]);
 			Menus.BuildMultiMenu(layers[(int)SceneManager.SceneType.MULTI_MENU]);
 			Menus.BuildOnline(layers[(int)SceneManager.SceneType.ONLINE_BATTLE]);
+			Gacha.BuildLayer(layers[(int)SceneManager.SceneType.GACHA]);
+			var fade = Obj("Fade", root);
+			Add<Fade>(fade, "spFade", Child<tk2dSprite>(fade.transform, "FadeSprite", "color", new Color(0f, 0f, 0f, 0f)));
 			MainGame.BuildLayer(layers[(int)SceneManager.SceneType.MAIN_GAME], root);
 			Tutorial.BuildLayer(layers[(int)SceneManager.SceneType.TUTORIAL]);
 			Menus.BuildSchoolSeries(layers[(int)SceneManager.SceneType.SCHOOL_SERIES]);

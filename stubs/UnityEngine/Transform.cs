@@ -24,6 +24,12 @@ namespace UnityEngine
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == parentT) return;
+			if (p != null && p.IsChildOf(this))
+			{
+				// As the engine does: a parent that would make a loop is refused.
+				Debug.LogError("Cannot make " + p.name + " the parent of " + name + ": it is a child of it");
+				return;
+			}
 			Vector3 pos = position;
 			Quaternion rot = rotation;
 			Vector3 scale = lossyScale;

@@ -1,0 +1,47 @@
+using Xunit;
+
+namespace Game.Tests
+{
+	public class GachaTests
+	{
+		static Play ToGacha(int extraPoints)
+		{
+			var play = new Play();
+			UnityEngine.Random.InitState(3);
+			play.Do("wait 4", "tap RoginBonusCloseButton", "wait 1");
+			GameSaveData.AddHavePoint(extraPoints);
+			play.Do("tap GachaButton", "wait 2");
+			return play;
+		}
+
+		[Fact]
+		public void APaidDrawIsHitIntoACapsuleWhoseRacketIsUnlockedAndShown()
+		{
+			using var play = ToGacha(700);
+			play.Do("tap GachaStartButton", "wait 10");
+			var gacha = SingletonCustom<Scene_Gacha>.Instance;
+			int prize = gacha.GetRacketDataNum;
+			Assert.Equal(500, GameSaveData.GetHavePoint());
+			Assert.True(GameSaveData.IsUnlockRacket(prize, gacha.GetRacketDataColor));
+			Assert.DoesNotContain(prize, GameDataParams.RACKET_UNLOCK_NEED_NUM.Keys);
+			var screen = play.Game.Show();
+			Assert.Contains("GachaRacketName=" + GameDataParams.GetRacketData(prize).name, screen);
+			Assert.Contains("GachaRetryButton", screen);
+
+			play.Do("tap GachaRetryButton", "wait 10");
+			Assert.Equal(0, GameSaveData.GetHavePoint());
+			Assert.Contains("GachaRetryButton", play.Game.Show());
+		}
+
+		[Fact]
+		public void TooFewPointsOfferThePointsInstead()
+		{
+			using var play = ToGacha(0);
+			play.Do("tap GachaStartButton");
+			Assert.Contains("dialog: 点数不足", play.Game.Show());
+			Assert.Equal(300, GameSaveData.GetHavePoint());
+			play.Do("tap DialogButton0");
+			Assert.Contains("VideoAdButton", play.Game.Show());
+		}
+	}
+}
