@@ -113,7 +113,9 @@ namespace Host
 
 		void Tap(string name)
 		{
-			var button = Shown().Where(g => g.name == name).Select(g => g.GetComponent<tk2dButtonController>()).FirstOrDefault(b => b != null);
+			// Of buttons with the same name (a scrolled page's neighbours), the one on the screen is tapped.
+			var button = Shown().Where(g => g.name == name).Select(g => g.GetComponent<tk2dButtonController>()).Where(b => b != null)
+				.OrderBy(b => b.transform.position.x < 0f || b.transform.position.x >= Screen.width).FirstOrDefault();
 			if (button == null)
 			{
 				output.WriteLine("no button " + name + " on the screen");

@@ -213,8 +213,8 @@ namespace Host
 			Add<SphereCollider>(go, "radius", 0.01f, "sharedMaterial", new PhysicMaterial { name = "Ball", bounciness = BALL_BOUNCINESS });
 			var ball = Add<T>(go, "rigid", rigid,
 				"rendererShadow", Add<MeshRenderer>(Obj("Shadow", root.transform)),
-				"rendererFloorShadow", Add<MeshRenderer>(Obj("FloorShadow", root.transform)),
-				"smashEffect", Obj("SmashEffect", go.transform, false));
+				"rendererFloorShadow", Add<MeshRenderer>(Obj("FloorShadow", root.transform)));
+			if (!(ball is ChallengeBall)) Set(ball, "smashEffect", Obj("SmashEffect", go.transform, false));
 			return ball;
 		}
 
@@ -231,7 +231,7 @@ namespace Host
 				"rootModel", Obj("Model", baseRot.transform).transform, "checkPoint", Obj("CheckPoint", go.transform).transform,
 				"checkLayer", (LayerMask)(1 << BALL_LAYER), "servePoint", servePoint.transform,
 				"playType", no == 0 ? Racket.PlayType.Player : Racket.PlayType.Cpu);
-			if (no == 1 && racket is MainRacket) Set(racket, "cpuAi", go.AddComponent<CpuArtificialIntelligence>());
+			if (no == 1 && (racket is MainRacket || racket is ChallengeRacket)) Set(racket, "cpuAi", go.AddComponent<CpuArtificialIntelligence>());
 			return racket;
 		}
 

@@ -82,7 +82,8 @@ namespace Host
 
 			var layers = Enum.GetNames(typeof(SceneManager.SceneType)).Where(n => n != "MAX")
 				.Select(n => Obj(n, root, false)).ToArray();
-			Fill(Add<SceneManager>(Obj("SceneManager", root), "arrayLayer", layers));
+			Fill(Add<SceneManager>(Obj("SceneManager", root), "arrayLayer", layers,
+				"arrayReloadScene", new[] { SceneManager.SceneType.CHALLENGE_SELECT, SceneManager.SceneType.CHALLENGE }));
 			BuildDialog(root);
 			var character = Obj("CharacterManager", root);
 			var foggy = Obj("FoggyEffect", character.transform, false);
@@ -105,6 +106,7 @@ namespace Host
 			MainGame.BuildLayer(layers[(int)SceneManager.SceneType.MAIN_GAME], root);
 			Tutorial.BuildLayer(layers[(int)SceneManager.SceneType.TUTORIAL]);
 			Menus.BuildSchoolSeries(layers[(int)SceneManager.SceneType.SCHOOL_SERIES]);
+			Challenge.Build(layers, root);
 		}
 
 		/// <summary>A tappable sprite whose tap runs the given click.</summary>

@@ -24,6 +24,8 @@ public class ChallengeStageManager : SingletonCustom<ChallengeStageManager>
 		// The prefab comes from the saved area and stage numbers, and the instance is parented to
 		// the anchor at the anchor's position.
 		challengeStage = Instantiate( SingletonCustom<ChallengeStageData>.Instance.GetStagePrefab(GameSaveData.GetSelectChallengeAreaNo(), GameSaveData.GetSelectChallengeStageNo()), this.stageCreateAnchor.transform.position, Quaternion.identity, stageCreateAnchor) as ChallengeStage;
+		// The first machine is picked once the stage and its serve machines exist.
+		this.serveMachineNo = Random.Range(0, challengeStage.serveMachineList.Count);
 	}
 	
 	/**
@@ -80,13 +82,6 @@ public class ChallengeStageManager : SingletonCustom<ChallengeStageManager>
 		return challengeStage.serveType == _type;
 	}
 	
-	void Awake()
-	{
-		// This reads challengeStage.serveMachineList, which needs challengeStage to be assigned
-		// before Awake runs.
-		this.serveMachineNo = Random.Range(0, challengeStage.serveMachineList.Count);
-	}
-
 	public void StartingServeMachine( ChallengeBall _ball)
 	{
 		_ball.STATE_STANDBY( this.challengeStage.serveMachineList[this.serveMachineNo].transform.position);

@@ -37,6 +37,10 @@ public class SceneManager : SingletonCustom<SceneManager>
 	[Header("各画面のルート(SceneType順)")]
 	[SerializeField]
 	private GameObject[] arrayLayer;
+	[Header("入るたびに作り直す画面")]
+	[SerializeField]
+	private SceneType[] arrayReloadScene;
+	private GameObject[] arrayLayerOrigin;
 	[Header("フェード画像")]
 	[SerializeField]
 	private tk2dSprite spFade;
@@ -51,6 +55,12 @@ public class SceneManager : SingletonCustom<SceneManager>
 		for (int i = 0; i < arrayLayer.Length; i++)
 		{
 			arrayLayer[i].SetActive(i == (int)mNowScene);
+		}
+		// 作り直す画面は手つかずの写しを取っておく
+		arrayLayerOrigin = new GameObject[arrayLayer.Length];
+		foreach (SceneType type in arrayReloadScene)
+		{
+			arrayLayerOrigin[(int)type] = Instantiate(arrayLayer[(int)type], arrayLayer[(int)type].transform.parent);
 		}
 		SetFadeAlpha(0f);
 	}
@@ -94,6 +104,12 @@ public class SceneManager : SingletonCustom<SceneManager>
 		mPrevScene = mNowScene;
 		mNowScene = _nextScene;
 		Debug.Log("NextScene : " + mPrevScene + " -> " + mNowScene);
+		if (arrayLayerOrigin[(int)mNowScene] != null)
+		{
+			// 前回の画面を捨て、写しから新しく作る
+			Destroy(arrayLayer[(int)mNowScene]);
+			arrayLayer[(int)mNowScene] = Instantiate(arrayLayerOrigin[(int)mNowScene], arrayLayerOrigin[(int)mNowScene].transform.parent);
+		}
 		arrayLayer[(int)mNowScene].SetActive(true);
 
 		yield return StartCoroutine(_Fade(1f, 0f, _fadeTime));

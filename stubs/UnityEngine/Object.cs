@@ -300,6 +300,7 @@ namespace UnityEngine
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object waitFor;
 		internal float resumeAt;
+		internal int yieldedFrame;
 		internal bool done;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
@@ -337,6 +338,7 @@ namespace UnityEngine
 				if (cur is IEnumerator nested) { stack.Push(nested); continue; }
 				if (cur is WaitForSeconds w) resumeAt = Time.time + w.seconds;
 				waitFor = cur;
+				yieldedFrame = Time.frameCount;
 				return;
 			}
 		}
@@ -351,7 +353,8 @@ namespace UnityEngine
 		{
 			switch (waitFor)
 			{
-				case null: return phase == Engine.Phase.Update;
+				// As the engine does: a yield of null resumes on the next frame, never the one it was made in.
+				case null: return phase == Engine.Phase.Update && Time.frameCount > yieldedFrame;
 				case WaitForEndOfFrame _: return phase == Engine.Phase.EndOfFrame;
 				case WaitForFixedUpdate _: return phase == Engine.Phase.Fixed;
 				case WaitForSeconds _: return phase == Engine.Phase.Update && Time.time >= resumeAt - 1e-5f;

@@ -240,6 +240,18 @@ namespace UnityEngine
 		{
 			bool da = Dynamic(ra), db = Dynamic(rb);
 			if (!da && !db) return;
+			if (da && db)
+			{
+				// Two moving bodies are pushed apart and trade momentum along the normal.
+				ra.transform.position += c.normal * c.depth * 0.5f;
+				rb.transform.position -= c.normal * c.depth * 0.5f;
+				float vn = Vector3.Dot(ra.velocity - rb.velocity, c.normal);
+				if (vn >= 0f) return;
+				float j = -(1f + bounce) * vn / (1f / ra.mass + 1f / rb.mass);
+				ra.velocity += c.normal * (j / ra.mass);
+				rb.velocity -= c.normal * (j / rb.mass);
+				return;
+			}
 			float share = da && db ? 0.5f : 1f;
 			if (da) { ra.transform.position += c.normal * c.depth * share; Reflect(ra, c.normal, bounce); }
 			if (db) { rb.transform.position -= c.normal * c.depth * share; Reflect(rb, -c.normal, bounce); }

@@ -1,0 +1,204 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using static Host.Build;
+using static Host.MainGame;
+
+namespace Host
+{
+	/// <summary>
+	/// The challenge mode: the stage data beside the managers, the CHALLENGE_SELECT layer (a
+	/// repeating page an area on a scroll), the CHALLENGE layer (the desk world, the stage anchor,
+	/// the stock and time texts) and the prefabs it makes (the stages, the start call, the result).
+	/// The stages are scene data in their plainest form: targets on the far half, serve machines at
+	/// the far end, a rival for the rally stages.
+	/// </summary>
+	public static class Challenge
+	{
+		const int AREA_NUM = 2;
+		static readonly float PAGE_WIDTH = Screen.width;
+
+		public static void Build(GameObject[] layers, Transform managers)
+		{
+			var areas = Enumerable.Range(0, AREA_NUM).Select(a => new ChallengeStageData.AreaList
+			{
+				stagePrefab = Enumerable.Range(0, ChallengeData.STAGE_ONESET_NUM).Select(s => Engine.BuildPrefab(() => Stage(a, s)).GetComponent<ChallengeStage>()).ToArray(),
+			}).ToArray();
+			Add<ChallengeStageData>(Obj("ChallengeStageData", managers), "stageList", areas);
+			BuildSelect(layers[(int)SceneManager.SceneType.CHALLENGE_SELECT]);
+			BuildLayer(layers[(int)SceneManager.SceneType.CHALLENGE]);
+		}
+
+		/// <summary>The area pages: the scroll repeats one page three times and refills them around the current area.</summary>
+		static void BuildSelect(GameObject layer)
+		{
+			var t = layer.transform;
+			var select = Add<Scene_ChallengeSelect>(layer);
+			var go = Obj("AreaScroll", t);
+			var content = Obj("AreaScrollContent", go.transform);
+			var scroll = Add<ScrollManager>(go, "mScrollTypeHorizon", ScrollManager.SCROLL_TYPE.LEFT, "mScrollObj", content,
+				"mEndAnchor", Obj("AreaScrollEnd", go.transform), "mAutoScrollAnchor", new[] { Vector3.zero, new Vector3(-PAGE_WIDTH, 0f, 0f) },
+				"mEffectAreaSize", new Vector2(Screen.width, Screen.height),
+				"isRepeatScroll", true, "repeatObject", Engine.BuildPrefab(AreaPage), "repeatInterval", PAGE_WIDTH);
+			Set(select, "scrollManager", Fill(scroll),
+				"rightArrow", Scenes.Button("RightArrowButton", t, select.ClickRightArrow).gameObject,
+				"leftArrow", Scenes.Button("LeftArrowButton", t, select.ClickLeftArrow).gameObject);
+			Scenes.Button("ChallengeTitleButton", t, select.ClickTitleButton);
+			Scenes.Button("ChallengeBackButton", t, select.ClickReturnButton);
+			Fill(select);
+		}
+
+		/// <summary>One area's page: its name, five stage buttons with their clear marks, the lock, and the coming-soon page past the last area.</summary>
+		static GameObject AreaPage()
+		{
+			var go = Obj("AreaPage");
+			var normal = Obj("NormalPage", go.transform);
+			var marks = new GameObject[ChallengeData.STAGE_ONESET_NUM];
+			var buttons = Enumerable.Range(0, ChallengeData.STAGE_ONESET_NUM).Select(i =>
+			{
+				var frame = Scenes.Button("StageButton" + i, normal.transform);
+				frame.transform.localPosition = new Vector3(0f, 900f - 150f * i, 0f);
+				Child<MeshRenderer>(frame.transform, "Thumbnail");
+				marks[i] = Child<tk2dSprite>(frame.transform, "ClearMark" + i, "spriteName", "clear_mark").gameObject;
+				return Add<ChallengeSelectButton>(frame.gameObject, "buttonFrame", frame);
+			}).ToArray();
+			var lockObj = Obj("Lock", normal.transform);
+			var area = Add<ChallengeSelectAreaBase>(go, "challengeSelectButton", buttons, "clearMark", marks,
+				"areaText", Child<TextMesh>(normal.transform, "AreaName"), "normalPage", normal, "lockObj", lockObj,
+				"lockSprite", Child<tk2dSprite>(lockObj.transform, "LockSprite", "spriteName", "lock").gameObject,
+				"comingSoonPage", Child<TextMesh>(go.transform, "ComingSoon", "text", "敬请期待").gameObject);
+			Scenes.Button("LockButton", lockObj.transform, area.ClickLockButton);
+			return go;
+		}
+
+		/// <summary>The stage world and its screen: the desk, the ball, the two rackets, the managers, the stock, time and rally texts.</summary>
+		static void BuildLayer(GameObject layer)
+		{
+			var world = Obj("ChallengeWorld", layer.transform).transform;
+			var camera = BuildCamera(world, out _);
+			var desk = new[] { -1f, 1f }.Select(side => Tagged(Add<BoxCollider>(Obj("fbx_Desk", world), "center", new Vector3(0f, DESK_TOP / 2f, side * DESK_HALF_LENGTH / 2f),
+				"size", new Vector3(DESK_WIDTH, DESK_TOP, DESK_HALF_LENGTH)), "Desk")).ToArray();
+			Tagged(Net("net_00").transform, "Net").SetParent(world, false);
+			Tagged(Add<BoxCollider>(Obj("Floor", world), "center", new Vector3(0f, -0.5f, 0f), "size", new Vector3(100f, 1f, 100f)), "Floor");
+			var ball = BuildBall<ChallengeBall>(world);
+			ball.tag = "Ball";
+			Set(ball, "trailRenderer", ball.gameObject.AddComponent<TrailRenderer>());
+			Fill(ball, 1, 2);
+			var rackets = new[] { BuildRacket<ChallengeRacket>(world, 0, camera), BuildRacket<ChallengeRacket>(world, 1, camera) };
+			foreach (var racket in rackets) Set(racket, "effectReceiveDefault", Obj("EffectReceiveDefault", racket.transform));
+
+			var ui = Obj("ChallengeUI", layer.transform);
+			var texts = new[] { "limitTimeText", "limitTimeValueText", "rallyText", "rallynumText", "customTitleText", "customText" }
+				.SelectMany(name => new object[] { name, Child<TextMesh>(ui.transform, name.Replace("Text", "")) }).ToList();
+			foreach (var text in texts.OfType<TextMesh>()) text.gameObject.AddComponent<MeshRenderer>();
+			var stock = Obj("StockNum", ui.transform);
+			var players = Add<ChallengePlayerManager>(Obj("ChallengePlayerManager", world), texts.Concat(new object[] { "ball", ball, "arrayRacket", rackets,
+				"cameraTarget", camera, "deskColliderList", desk, "rootEffect", Obj("EffectRoot", world).transform,
+				"displayStockNum", Add<DisplayStockNum>(stock, "stockMarkRoot", Child<tk2dSprite>(stock.transform, "StockMark", "spriteName", "stock").gameObject,
+					"endlessMark", Hidden(Child<tk2dSprite>(stock.transform, "EndlessMark", "spriteName", "endless").gameObject)) }).ToArray());
+			Add<ChallengeStageManager>(Obj("ChallengeStageManager", world), "stageCreateAnchor", Obj("StageAnchor", world).transform);
+
+			var scene = Add<Scene_Challenge>(layer, "uiAnchor", ui.transform, "invisibleScreenShotObj", new[] { ui },
+				"startProdutionPref", Engine.BuildPrefab(StartCall).GetComponent<StartProduction>(),
+				"resultManagerPref", Engine.BuildPrefab(ResultPrefab).GetComponent<ChallengeResult>());
+			Scenes.Button("ChallengePauseButton", ui.transform, scene.ClickPauseBtn);
+			Scenes.Button("ChallengeRetryButton", ui.transform, scene.ClickRetryBtn);
+			Scenes.Button("ChallengeScreenShotButton", ui.transform, scene.ClickScreenShotBtn);
+			Resources.Register("EffectReceive_0", () => Engine.BuildPrefab(() => Add<ParticleSystem>(Obj("EffectReceive_0")).gameObject));
+		}
+
+		static GameObject Hidden(GameObject go)
+		{
+			go.SetActive(false);
+			return go;
+		}
+
+		static T Tagged<T>(T component, string tag) where T : Component
+		{
+			component.gameObject.tag = tag;
+			return component;
+		}
+
+		static GameObject StartCall()
+		{
+			var go = Obj("StartProduction");
+			Add<StartProduction>(go, "text", new[] { Child<TextMesh>(go.transform, "StartText", "text", "开始！").gameObject });
+			return go;
+		}
+
+		/// <summary>The result: the clear or fail mark on its path, the buttons, the share and screenshot.</summary>
+		static GameObject ResultPrefab()
+		{
+			var go = Obj("ChallengeResult");
+			var paths = new[] { "ClearPath", "FailPath" }.Select(name =>
+			{
+				var path = Child<iTweenPath>(go.transform, name, "pathName", name);
+				path.nodes.Add(new Vector3(0f, 300f, 0f));
+				path.nodes.Add(Vector3.zero);
+				return path;
+			}).ToArray();
+			var result = Add<ChallengeResult>(go, "resultMarkMovePath", paths);
+			var screenShot = Scenes.Button("ResultScreenShotButton", go.transform, result.ClickScreenShotBtn);
+			screenShot.transform.localScale = Vector3.zero;
+			Set(result, "screenShotBtn", screenShot.gameObject, "retryBtn", Scenes.Button("ResultRetryButton", go.transform, result.ClickRetryBtn).gameObject);
+			Get<GameObject>(result, "retryBtn").SetActive(false);
+			Scenes.Button("ResultNextButton", go.transform, result.ClickNextBtn);
+			Scenes.Button("ResultChallengeButton", go.transform, result.ClickChallengeBtn);
+			Scenes.Button("ResultTitleButton", go.transform, result.ClickTitleBtn);
+			Scenes.Button("ResultTwitterButton", go.transform, result.ClickTwitterBtn);
+			Scenes.Button("ResultLINEButton", go.transform, result.ClickLineBtn);
+			Fill(result, 1, 2);
+			Get<tk2dSpriteController>(result, "resultMark").TextureName = "challenge_result_0";
+			return go;
+		}
+
+		/// <summary>What each stage asks: its clear type, its limits, and the things on the desk.</summary>
+		static GameObject Stage(int area, int no)
+		{
+			var go = Obj("ChallengeStage_" + area + "_" + no);
+			var stage = Add<ChallengeStage>(go, "thumbnail", new Texture2D { name = "thumbnail_" + area + "_" + no },
+				"objList", new List<ChallengeObj>(), "hitCheckList", new List<ChallengeHitCheck>(), "serveMachineList", new List<ServeMachine>(),
+				"stockNum", 3, "clearNeedNum", 1, "stopTimeLimit", 6f, "serveType", ChallengeData.ServeType.MACHINE);
+			int kind = (area * ChallengeData.STAGE_ONESET_NUM + no) % 4;
+			switch (kind)
+			{
+				case 0:
+					Set(stage, "clearType", ChallengeData.ClearType.TARGET_DROP, "clearConditions", "把目标打下桌子！");
+					Target(stage, new Vector3(0f, 0f, 1.5f), new Vector3(DESK_WIDTH - 0.2f, 0.5f, 0.3f));
+					break;
+				case 1:
+					Set(stage, "clearType", ChallengeData.ClearType.TARGET_FALL, "clearConditions", "把两个目标都打倒！", "clearNeedNum", 2,
+						"playType", ChallengeData.PlayType.STOCK_AND_LIMIT_TIME, "limitTime", 60, "stockNum", 5);
+					Target(stage, new Vector3(-1.2f, 0f, 1.5f), new Vector3(2f, 0.8f, 0.3f));
+					Target(stage, new Vector3(1.2f, 0f, 1.5f), new Vector3(2f, 0.8f, 0.3f));
+					break;
+				case 2:
+					Set(stage, "clearType", ChallengeData.ClearType.CONTACT_CHECK, "clearConditions", "把球打到目标上！", "stockNum", 5);
+					var panel = Tagged(Add<BoxCollider>(Obj("TargetPanel", go.transform), "isTrigger", true, "center", new Vector3(0f, DESK_TOP + 0.5f, 1.7f),
+						"size", new Vector3(DESK_WIDTH, 1f, 3f)), "Target");
+					stage.hitCheckList.Add(Add<ChallengeHitCheck>(panel.gameObject, "IS_MOMENT", true, "IS_BALL_CHECK", true, "IS_ONLY_ONE_CHECK", true));
+					break;
+				default:
+					Set(stage, "clearType", ChallengeData.ClearType.RALLY, "clearConditions", "和对手拉力4次！", "clearNeedNum", 4, "isEnemy", true,
+						"serveType", ChallengeData.ServeType.MYSELF, "playType", ChallengeData.PlayType.LIMIT_TIME, "limitTime", 90);
+					break;
+			}
+			var machine = Obj("ServeMachine", go.transform);
+			machine.transform.localPosition = new Vector3(0f, DESK_TOP + 1f, DESK_HALF_LENGTH + 0.5f);
+			stage.serveMachineList.Add(Add<ServeMachine>(machine, "servePos", new List<Vector3> { new Vector3(0f, -1f, -5.5f), new Vector3(0.8f, -1f, -5f) }));
+			return go;
+		}
+
+		/// <summary>A target standing on the desk, knocked about by the ball.</summary>
+		static void Target(ChallengeStage stage, Vector3 pos, Vector3 size)
+		{
+			var go = Obj("Target", stage.transform);
+			go.tag = "Target";
+			go.transform.localPosition = new Vector3(pos.x, DESK_TOP + size.y / 2f, pos.z);
+			Add<BoxCollider>(go, "size", size);
+			Add<Rigidbody>(go, "mass", 0.3f);
+			stage.objList.Add(Add<ChallengeObj>(go));
+		}
+	}
+}
