@@ -83,6 +83,9 @@ namespace Host
 			Tagged(Add<BoxCollider>(Obj("Floor", world), "center", new Vector3(0f, -0.5f, 0f), "size", new Vector3(100f, 1f, 100f)), "Floor");
 			var ball = BuildBall<ChallengeBall>(world);
 			ball.tag = "Ball";
+			// The ball waits above the player's end until the stage sets it.
+			ball.transform.localPosition = new Vector3(0f, 8.2f, -3.7f);
+			ball.Rigid.isKinematic = true;
 			Set(ball, "trailRenderer", ball.gameObject.AddComponent<TrailRenderer>());
 			Fill(ball, 1, 2);
 			var rackets = new[] { BuildRacket<ChallengeRacket>(world, 0, camera), BuildRacket<ChallengeRacket>(world, 1, camera) };
@@ -157,48 +160,120 @@ namespace Host
 		static GameObject Stage(int area, int no)
 		{
 			var go = Obj("ChallengeStage_" + area + "_" + no);
+			var t = go.transform;
 			var stage = Add<ChallengeStage>(go, "thumbnail", new Texture2D { name = "thumbnail_" + area + "_" + no },
 				"objList", new List<ChallengeObj>(), "hitCheckList", new List<ChallengeHitCheck>(), "serveMachineList", new List<ServeMachine>(),
 				"stockNum", 3, "clearNeedNum", 1, "stopTimeLimit", 6f, "serveType", ChallengeData.ServeType.MACHINE);
-			int kind = (area * ChallengeData.STAGE_ONESET_NUM + no) % 4;
-			switch (kind)
+			switch (area * ChallengeData.STAGE_ONESET_NUM + no)
 			{
 				case 0:
 					Set(stage, "clearType", ChallengeData.ClearType.TARGET_DROP, "clearConditions", "把目标打下桌子！");
-					Target(stage, new Vector3(0f, 0f, 1.5f), new Vector3(DESK_WIDTH - 0.2f, 0.5f, 0.3f));
+					Target(stage, "Target", new Vector3(0f, 0f, 1.5f), new Vector3(DESK_WIDTH - 0.2f, 0.5f, 0.3f));
 					break;
 				case 1:
-					Set(stage, "clearType", ChallengeData.ClearType.TARGET_FALL, "clearConditions", "把两个目标都打倒！", "clearNeedNum", 2,
+					Set(stage, "clearType", ChallengeData.ClearType.TARGET_FALL, "clearConditions", "在时间内把目标打倒！",
 						"playType", ChallengeData.PlayType.STOCK_AND_LIMIT_TIME, "limitTime", 60, "stockNum", 5);
-					Target(stage, new Vector3(-1.2f, 0f, 1.5f), new Vector3(2f, 0.8f, 0.3f));
-					Target(stage, new Vector3(1.2f, 0f, 1.5f), new Vector3(2f, 0.8f, 0.3f));
+					Target(stage, "Target", new Vector3(0f, 0f, 1.5f), new Vector3(DESK_WIDTH - 0.2f, 0.8f, 0.3f));
 					break;
 				case 2:
 					Set(stage, "clearType", ChallengeData.ClearType.CONTACT_CHECK, "clearConditions", "把球打到目标上！", "stockNum", 5);
-					var panel = Tagged(Add<BoxCollider>(Obj("TargetPanel", go.transform), "isTrigger", true, "center", new Vector3(0f, DESK_TOP + 0.5f, 1.7f),
-						"size", new Vector3(DESK_WIDTH, 1f, 3f)), "Target");
-					stage.hitCheckList.Add(Add<ChallengeHitCheck>(panel.gameObject, "IS_MOMENT", true, "IS_BALL_CHECK", true, "IS_ONLY_ONE_CHECK", true));
+					stage.hitCheckList.Add(Panel(t, "TargetPanel", new Vector3(0f, 0.5f, 1.7f), new Vector3(DESK_WIDTH, 1f, 3f), "IS_ONLY_ONE_CHECK", true));
 					break;
-				default:
-					Set(stage, "clearType", ChallengeData.ClearType.RALLY, "clearConditions", "和对手拉力4次！", "clearNeedNum", 4, "isEnemy", true,
+				case 3:
+					Set(stage, "clearType", ChallengeData.ClearType.RALLY, "clearConditions", "和对手拉力2次！", "clearNeedNum", 2, "isEnemy", true,
 						"serveType", ChallengeData.ServeType.MYSELF, "playType", ChallengeData.PlayType.LIMIT_TIME, "limitTime", 90);
 					break;
+				case 4:
+					Set(stage, "clearType", ChallengeData.ClearType.TARGET_DROP, "clearConditions", "别碰到花瓶，把目标打下桌子！", "isFailureStockNotEnough", true);
+					Target(stage, "Target", new Vector3(0f, 0f, 2.8f), new Vector3(DESK_WIDTH - 0.2f, 0.5f, 0.3f));
+					Target(stage, "Object", new Vector3(0f, 0f, 1.2f), new Vector3(1.2f, 0.4f, 0.3f), "IS_BALL_HIT_NG", true);
+					Add<ChallengeCheckNg>(Obj("TwoBoundNg", t), "IS_BALL_TWO_BOUND", true);
+					break;
+				case 5:
+					// The boxes light up in an order to hit them in; each is a note of the scale.
+					Set(stage, "clearType", ChallengeData.ClearType.CONTACT_CHECK, "clearConditions", "按闪光的顺序打中盒子！", "clearNeedNum", 3, "stockNum", 10);
+					var boxes = Enumerable.Range(0, 8).Select(i => Panel(t, "PianoBox" + i, new Vector3(-2.1f + 0.6f * i, 0.15f, 1.5f), new Vector3(0.6f, 0.3f, 2.5f),
+						"seIndex", AudioManager.SE_INDEX.SE_PIANO_DO + i)).ToArray();
+					foreach (var box in boxes)
+					{
+						box.tag = "Untagged";
+						box.gameObject.AddComponent<SpriteRenderer>();
+					}
+					stage.hitCheckList.AddRange(boxes);
+					Add<Judgment>(Obj("Judgment", t), "hitCheckList", boxes, "CHANGE_COLOR", Color.yellow);
+					break;
+				case 6:
+					Set(stage, "clearType", ChallengeData.ClearType.TARGET_FALL, "clearConditions", "从右到左依次打倒橡皮！", "clearNeedNum", 3, "stockNum", 6);
+					Add<Stage_EraserFallFromRightToLeft>(Obj("EraserOrder", t), "eraseList",
+						new[] { 1.5f, 0f, -1.5f }.Select(x => Target(stage, "Target", new Vector3(x, 0f, 1.5f), new Vector3(1.4f, 0.5f, 0.3f))).ToArray());
+					break;
+				case 7:
+					Set(stage, "clearType", ChallengeData.ClearType.TARGET_FALL, "clearConditions", "先打到墙，再把胶棒打倒！", "stockNum", 5);
+					var wall = Panel(t, "Wall", new Vector3(0f, 1f, DESK_HALF_LENGTH + 0.3f), new Vector3(DESK_WIDTH + 2f, 2f, 0.2f));
+					wall.tag = "Untagged";
+					Add<Stage_ReclectFallGlueStick>(Obj("GlueStickRule", t), "wall", wall,
+						"glueStick", new[] { Target(stage, "Target", new Vector3(0f, 0f, 1.5f), new Vector3(DESK_WIDTH - 0.2f, 0.9f, 0.2f)) });
+					break;
+				case 8:
+					Set(stage, "clearType", ChallengeData.ClearType.TARGET_FALL, "clearConditions", "打倒转盘上的棒子，合计150分！", "clearNeedNum", 15, "stockNum", 8);
+					var turntable = Obj("Turntable", t);
+					turntable.transform.localPosition = new Vector3(0f, 0f, 1.6f);
+					var sticks = new[] { -1.2f, 0f, 1.2f }.Select(x => Target(stage, "Target", new Vector3(x, 0f, 0f), new Vector3(1.1f, 0.7f, 0.3f), "ADD_VALUE", 5)).ToArray();
+					foreach (var stick in sticks) stick.transform.SetParent(turntable.transform, false);
+					Add<Stage_RollingPinponDrop>(turntable, "y", 0.5f, "sticklist", sticks);
+					Add<Stage_GetPointOneHundredFifty>(Obj("PointCounter", t));
+					break;
+				default:
+					// The dragon breathes fire balls at the player's racket; knock it off the desk first.
+					Set(stage, "clearType", ChallengeData.ClearType.TARGET_DROP, "clearConditions", "在龙的火球打到球拍前把龙打下桌子！", "stockNum", 5);
+					var dragon = Target(stage, "Target", new Vector3(0f, 0f, 2f), new Vector3(DESK_WIDTH - 0.4f, 0.8f, 0.4f));
+					// The dragon aims at its shadow ball behind the player's end.
+					var shadow = Obj("DragonShadow", t);
+					shadow.transform.localPosition = new Vector3(0f, DESK_TOP + 0.5f, -DESK_HALF_LENGTH - 0.5f);
+					shadow.AddComponent<MeshRenderer>();
+					Add<SphereCollider>(shadow, "isTrigger", true);
+					Fill(Add<DoragonShadow>(shadow, "rigid", Add<Rigidbody>(shadow, "isKinematic", true, "useGravity", false),
+						"trailRenderer", shadow.AddComponent<TrailRenderer>()), 1, 2);
+					var turret = Obj("Turret", dragon.transform);
+					var muzzle = Obj("Muzzle", turret.transform);
+					muzzle.transform.localPosition = new Vector3(0f, 0f, 0.5f);
+					var bullet = Engine.BuildPrefab(() =>
+					{
+						var fire = Obj("DragonFire");
+						Add<SphereCollider>(fire, "radius", 0.2f);
+						Add<Rigidbody>(fire, "useGravity", false);
+						Add<DragonBall>(fire, "ExploadObj", Engine.BuildPrefab(() => Add<ParticleSystem>(Obj("Explosion")).gameObject));
+						return fire;
+					});
+					Add<DragonBreath>(dragon.gameObject, "turret", turret.transform, "muzzle", muzzle.transform,
+						"DragonBulletPrefab", bullet, "SceneObj", go, "burnObj", Obj("Burn", dragon.transform, false), "ObjectTarget", shadow);
+					break;
 			}
-			var machine = Obj("ServeMachine", go.transform);
+			var machine = Obj("ServeMachine", t);
 			machine.transform.localPosition = new Vector3(0f, DESK_TOP + 1f, DESK_HALF_LENGTH + 0.5f);
 			stage.serveMachineList.Add(Add<ServeMachine>(machine, "servePos", new List<Vector3> { new Vector3(0f, -1f, -5.5f), new Vector3(0.8f, -1f, -5f) }));
 			return go;
 		}
 
-		/// <summary>A target standing on the desk, knocked about by the ball.</summary>
-		static void Target(ChallengeStage stage, Vector3 pos, Vector3 size)
+		/// <summary>A part of the desk that counts the ball's touches, tagged as a target.</summary>
+		static ChallengeHitCheck Panel(Transform stage, string name, Vector3 pos, Vector3 size, params object[] fields)
 		{
-			var go = Obj("Target", stage.transform);
-			go.tag = "Target";
+			var panel = Tagged(Add<BoxCollider>(Obj(name, stage), "isTrigger", true, "size", size), "Target");
+			panel.transform.localPosition = new Vector3(pos.x, DESK_TOP + pos.y, pos.z);
+			return Add<ChallengeHitCheck>(panel.gameObject, new object[] { "IS_MOMENT", true, "IS_BALL_CHECK", true }.Concat(fields).ToArray());
+		}
+
+		/// <summary>A thing standing on the desk, knocked about by the ball: a target, or an object not to be touched.</summary>
+		static ChallengeObj Target(ChallengeStage stage, string tag, Vector3 pos, Vector3 size, params object[] fields)
+		{
+			var go = Obj(tag, stage.transform);
+			go.tag = tag;
 			go.transform.localPosition = new Vector3(pos.x, DESK_TOP + size.y / 2f, pos.z);
 			Add<BoxCollider>(go, "size", size);
 			Add<Rigidbody>(go, "mass", 0.3f);
-			stage.objList.Add(Add<ChallengeObj>(go));
+			var obj = Add<ChallengeObj>(go, fields);
+			stage.objList.Add(obj);
+			return obj;
 		}
 	}
 }

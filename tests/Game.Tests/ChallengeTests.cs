@@ -19,24 +19,28 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Plays until the condition holds or the frames run out: holds the racket in the middle
-		/// and swipes forward as the served ball comes to it, or holds it aside when told not to hit.
+		/// Plays until the condition holds or the frames run out: serves when it is the player's
+		/// serve, holds the racket under the ball and swipes forward as it comes; or, told not to
+		/// hit, holds the racket aside and never serves.
 		/// </summary>
 		static void PlayUntil(Play play, Func<bool> done, bool hit = true, int frames = 3000)
 		{
+			var players = SingletonCustom<ChallengePlayerManager>.Instance;
 			bool swung = false;
 			for (int i = 0; i < frames && !done(); i++)
 			{
 				var ball = Ball;
-				if (hit && !swung && ball.Rigid.velocity.z < 0f && ball.transform.position.z < -3f && ball.transform.position.y > 7f)
+				int x = hit ? Math.Clamp((int)players.cameraTarget.WorldToScreenPoint(ball.transform.position).x, 0, UnityEngine.Screen.width) : 700;
+				if (hit && ball.IsServeStandby() && players.GetRacket().IsServe) Match.Serve(play);
+				else if (hit && !swung && ball.Rigid.velocity.z < 0f && ball.transform.position.z < -3f && ball.transform.position.y > 7f)
 				{
 					swung = true;
-					play.Do("move 360 260", "move 360 320", "move 360 380");
+					play.Do("move " + x + " 260", "move " + x + " 320", "move " + x + " 380");
 				}
 				else
 				{
 					if (ball.Rigid.velocity.z >= 0f) swung = false;
-					play.Do(hit ? "move 360 200" : "move 700 200");
+					play.Do("move " + x + " 200");
 				}
 			}
 			Assert.True(done());
@@ -57,7 +61,7 @@ namespace Game.Tests
 
 			play.Do("tap ResultNextButton", "wait 1");
 			Assert.Equal(1, GameSaveData.GetSelectChallengeStageNo());
-			Assert.Contains("dialog: 把两个目标都打倒！", play.Game.Show());
+			Assert.Contains("dialog: 在时间内把目标打倒！", play.Game.Show());
 			Assert.DoesNotContain("resultMark", play.Game.Show());
 		}
 
@@ -121,6 +125,95 @@ namespace Game.Tests
 				Assert.DoesNotContain("LockButton", play.Game.Show());
 				Assert.True(ChallengeSelectAreaBase.IsUnlockChallenge(1));
 			}
+		}
+	
+		/// <summary>Picks the stage of that area (area 1 opened by three clears in area 0) and closes its conditions.</summary>
+		static Play StartStage(int area, int no)
+		{
+			var play = ToSelect(0, 1, 2);
+			if (area == 1) play.Do("tap RightArrowButton", "wait 1");
+			play.Do("tap StageButton" + no, "wait 1", "tap DialogButton0", "touch 360 200");
+			return play;
+		}
+
+		static ChallengeStage Stage { get { return SingletonCustom<ChallengeStageManager>.Instance.GetStage(); } }
+
+		[Fact]
+		public void FallsContactsAndRalliesClearTheirStages()
+		{
+			using (var play = StartStage(0, 1))
+			{
+				Assert.Equal(ChallengeData.ClearType.TARGET_FALL, Stage.clearType);
+				PlayUntil(play, () => Scene_Challenge.isStageClear);
+				Assert.True(Stage.objList[0].IsFall());
+			}
+			using (var play = StartStage(0, 2))
+			{
+				PlayUntil(play, () => Scene_Challenge.isStageClear);
+				Assert.Equal(1, Stage.hitCheckList[0].GetHitCnt());
+			}
+			using (var play = StartStage(0, 3))
+			{
+				Assert.Contains("limitTime=剩余时间 | limitTimeValue=90.0秒 | rally=拉力 | rallynum=0次", play.Game.Show());
+				PlayUntil(play, () => Scene_Challenge.isStageClear);
+				Assert.Equal(2, Ball.GetRallyCnt());
+				Assert.Contains("rallynum=2次", play.Game.Show());
+			}
+		}
+
+		[Fact]
+		public void TheTimeLimitFailsTheStage()
+		{
+			using var play = StartStage(0, 3);
+			// The serve is never made.
+			PlayUntil(play, () => Scene_Challenge.isStageFailed, false, 6000);
+			Assert.True(SingletonCustom<ChallengePlayerManager>.Instance.GetLimitTime() <= 0f);
+			play.Do("release", "wait 3");
+			Assert.Contains("limitTimeValue=0秒", play.Game.Show());
+			Assert.Contains("resultMark=challenge_result_1", play.Game.Show());
+		}
+
+		[Fact]
+		public void TouchingWhatTheStageForbidsFailsAtOnce()
+		{
+			using (var play = StartStage(0, 4))
+			{
+				PlayUntil(play, () => Scene_Challenge.isStageOnceFailed);
+				Assert.Equal(3, SingletonCustom<ChallengePlayerManager>.Instance.GetStockNum());
+				play.Do("release", "wait 3");
+				Assert.Contains("resultMark=challenge_result_1", play.Game.Show());
+			}
+			// The middle eraser falls before the right one.
+			using (var play = StartStage(1, 1))
+			{
+				PlayUntil(play, () => Scene_Challenge.isStageOnceFailed);
+				Assert.False(Stage.objList[0].IsFall());
+			}
+			// The dragon's fire reaches the racket.
+			using (var play = StartStage(1, 4))
+			{
+				for (int i = 0; i < 1000 && !Scene_Challenge.isStageOnceFailed; i++) play.Do("move 360 200");
+				Assert.True(Scene_Challenge.isStageOnceFailed);
+				Assert.False(SingletonCustom<ChallengePlayerManager>.Instance.GetRacket().gameObject.activeSelf);
+			}
+		}
+
+		[Fact]
+		public void TheFlashingBoxesCountOnlyInTheirOrder()
+		{
+			using var play = StartStage(1, 0);
+			var boxes = Stage.hitCheckList;
+			Assert.Single(boxes, b => b.tag == "Target");
+			PlayUntil(play, () => boxes.Exists(b => b.GetHitCnt() > 0));
+			var hit = boxes.Find(b => b.GetHitCnt() > 0);
+			play.Do("wait 0.1");
+			if (hit.tag == "Target")
+			{
+				Assert.Equal(1, Stage.GetNowClearNum());
+				Assert.Equal(2, boxes.FindAll(b => b.tag == "Target").Count);
+				Assert.False(Scene_Challenge.isStageOnceFailed);
+			}
+			else Assert.True(Scene_Challenge.isStageOnceFailed);
 		}
 	}
 }
