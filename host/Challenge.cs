@@ -108,6 +108,15 @@ namespace Host
 			Scenes.Button("ChallengePauseButton", ui.transform, scene.ClickPauseBtn);
 			Scenes.Button("ChallengeRetryButton", ui.transform, scene.ClickRetryBtn);
 			Scenes.Button("ChallengeScreenShotButton", ui.transform, scene.ClickScreenShotBtn);
+			// The debug panel, shown only in a debug build (ChallengeData.DEBUG).
+			var debugGo = Obj("ChallengeDebug", ui.transform);
+			var debug = Add<ChallengeDebug>(debugGo, "invisibleScreenShotObj", new GameObject[0]);
+			Set(debug, "debugBtnList", new[]
+			{
+				Scenes.Button("DebugScreenShotButton", debugGo.transform, debug.ClickScreenShotBtn).gameObject,
+				Scenes.Button("DebugClearButton", debugGo.transform, debug.ClickChallengeClear).gameObject,
+			});
+			Scenes.Button("DebugButton", debugGo.transform, debug.ClickDebugBtn);
 			Resources.Register("EffectReceive_0", () => Engine.BuildPrefab(() => Add<ParticleSystem>(Obj("EffectReceive_0")).gameObject));
 		}
 
@@ -177,17 +186,19 @@ namespace Host
 					break;
 				case 2:
 					Set(stage, "clearType", ChallengeData.ClearType.CONTACT_CHECK, "clearConditions", "把球打到目标上！", "stockNum", 5);
-					stage.hitCheckList.Add(Panel(t, "TargetPanel", new Vector3(0f, 0.5f, 1.7f), new Vector3(DESK_WIDTH, 1f, 3f), "IS_ONLY_ONE_CHECK", true));
+					var panel = Panel(t, "TargetPanel", new Vector3(0f, 0.5f, 1.7f), new Vector3(DESK_WIDTH, 1f, 3f), "IS_ONLY_ONE_CHECK", true);
+					stage.hitCheckList.Add(panel);
+					Fill(Add<ChallengeSwitch>(Obj("Switch", t), "challengeHitCheck", panel, "buttonOnTex", new Texture2D { name = "switch_on" }), 1);
 					break;
 				case 3:
-					Set(stage, "clearType", ChallengeData.ClearType.RALLY, "clearConditions", "和对手拉力2次！", "clearNeedNum", 2, "isEnemy", true,
-						"serveType", ChallengeData.ServeType.MYSELF, "playType", ChallengeData.PlayType.LIMIT_TIME, "limitTime", 90);
-					break;
-				case 4:
 					Set(stage, "clearType", ChallengeData.ClearType.TARGET_DROP, "clearConditions", "别碰到花瓶，把目标打下桌子！", "isFailureStockNotEnough", true);
 					Target(stage, "Target", new Vector3(0f, 0f, 2.8f), new Vector3(DESK_WIDTH - 0.2f, 0.5f, 0.3f));
 					Target(stage, "Object", new Vector3(0f, 0f, 1.2f), new Vector3(1.2f, 0.4f, 0.3f), "IS_BALL_HIT_NG", true);
 					Add<ChallengeCheckNg>(Obj("TwoBoundNg", t), "IS_BALL_TWO_BOUND", true);
+					break;
+				case 4:
+					Set(stage, "clearType", ChallengeData.ClearType.RALLY, "clearConditions", "和对手拉力2次！", "clearNeedNum", 2, "isEnemy", true,
+						"serveType", ChallengeData.ServeType.MYSELF, "playType", ChallengeData.PlayType.LIMIT_TIME, "limitTime", 90);
 					break;
 				case 5:
 					// The boxes light up in an order to hit them in; each is a note of the scale.

@@ -46,23 +46,32 @@ namespace Game.Tests
 			Assert.True(done());
 		}
 
+		/// <summary>Lets go of the racket and waits for the result to come in and settle.</summary>
+		static void WaitResult(Play play)
+		{
+			play.Do("release");
+			for (int i = 0; i < 100 && !play.Game.Show().Contains("ResultTitleButton"); i++) play.Do("wait 0.1");
+			play.Do("wait 2");
+		}
+
 		[Fact]
-		public void AStageIsPickedClearedSavedAndTheNextOneFollows()
+		public void AStageIsPickedClearedAndMarkedOnItsArea()
 		{
 			using var play = ToSelect();
 			play.Do("tap StageButton0", "wait 1");
 			Assert.Contains("dialog: 把目标打下桌子！", play.Game.Show());
 			play.Do("tap DialogButton0", "touch 360 200");
 			PlayUntil(play, () => Scene_Challenge.isStageClear);
-			play.Do("release", "wait 3");
+			WaitResult(play);
 			Assert.True(GameSaveData.IsChallengeClear(0, 0));
 			Assert.Contains("resultMark=challenge_result_0", play.Game.Show());
 			Assert.DoesNotContain("ResultRetryButton", play.Game.Show());
 
-			play.Do("tap ResultNextButton", "wait 1");
-			Assert.Equal(1, GameSaveData.GetSelectChallengeStageNo());
-			Assert.Contains("dialog: 在时间内把目标打倒！", play.Game.Show());
-			Assert.DoesNotContain("resultMark", play.Game.Show());
+			play.Do("tap ResultChallengeButton", "wait 1");
+			Assert.Equal(SceneManager.SceneType.CHALLENGE_SELECT, SingletonCustom<SceneManager>.Instance.GetNowScene());
+			Assert.Contains("AreaName=区域1", play.Game.Show());
+			Assert.Contains("ClearMark0=clear_mark", play.Game.Show());
+			Assert.DoesNotContain("ClearMark1=clear_mark", play.Game.Show());
 		}
 
 		[Fact]
@@ -72,7 +81,7 @@ namespace Game.Tests
 			play.Do("tap StageButton0", "wait 1", "tap DialogButton0", "touch 700 200");
 			PlayUntil(play, () => Scene_Challenge.isStageFailed, false);
 			Assert.Equal(0, SingletonCustom<ChallengePlayerManager>.Instance.GetStockNum());
-			play.Do("release", "wait 3");
+			WaitResult(play);
 			Assert.False(GameSaveData.IsChallengeClear(0, 0));
 			Assert.Contains("resultMark=challenge_result_1", play.Game.Show());
 
@@ -83,21 +92,45 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ClearingTheLastStageOfAnAreaPaysTheReward()
+		public void ClearingTheLastStageOfAnAreaPaysTheRewardAndNextGoesOnToTheNextArea()
 		{
-			using var play = ToSelect(1, 2, 3, 4);
+			using var play = ToSelect(0, 1, 2, 3);
 			int before = GameSaveData.GetHavePoint();
-			play.Do("tap StageButton0", "wait 1", "tap DialogButton0", "touch 360 200");
+			play.Do("tap StageButton4", "wait 1", "tap DialogButton0", "touch 360 200");
 			PlayUntil(play, () => Scene_Challenge.isStageClear);
-			play.Do("release", "wait 3");
-			Assert.Equal(before + 1000, GameSaveData.GetHavePoint());
-			Assert.Contains("dialog: 区域完成奖励！ 获得了1000P", play.Game.Show());
+			WaitResult(play);
+						Assert.Equal(before + 1000, GameSaveData.GetHavePoint());
 			Assert.True(GameSaveData.IsChallengeGotAreaClearReward(0));
+			Assert.Contains("dialog: 区域完成奖励！ 获得了1000P", play.Game.Show());
 			// The buttons wait for the reward dialog.
 			play.Do("tap ResultNextButton");
-			Assert.Equal(0, GameSaveData.GetSelectChallengeStageNo());
+			Assert.Equal(0, GameSaveData.GetSelectChallengeAreaNo());
 			play.Do("tap DialogButton0", "tap ResultNextButton", "wait 1");
-			Assert.Equal(1, GameSaveData.GetSelectChallengeStageNo());
+			Assert.Equal(1, GameSaveData.GetSelectChallengeAreaNo());
+			Assert.Equal(0, GameSaveData.GetSelectChallengeStageNo());
+			Assert.Contains("dialog: 按闪光的顺序打中盒子！", play.Game.Show());
+		}
+
+		[Fact]
+		public void AShotOfTheStageIsSavedAndPreviewed()
+		{
+			var storage = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "storage-" + Guid.NewGuid());
+			Environment.SetEnvironmentVariable("ANDROID_STORAGE", storage);
+			try
+			{
+				using var play = StartStage(0, 0);
+				play.Do("wait 2", "tap ChallengeScreenShotButton", "wait 1");
+				var shot = Assert.Single(System.IO.Directory.GetFiles(System.IO.Path.Combine(storage, "DCIM", "Camera")));
+				Assert.StartsWith("TTOD_Challenge[0,0]_", System.IO.Path.GetFileName(shot));
+				Assert.EndsWith(".jpg", shot);
+				Assert.Contains("ScreenShotShareButton", play.Game.Show());
+				play.Do("tap ScreenShotCloseButton", "wait 1");
+				Assert.DoesNotContain("ScreenShotShareButton", play.Game.Show());
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("ANDROID_STORAGE", null);
+			}
 		}
 
 		[Fact]
@@ -152,7 +185,7 @@ namespace Game.Tests
 				PlayUntil(play, () => Scene_Challenge.isStageClear);
 				Assert.Equal(1, Stage.hitCheckList[0].GetHitCnt());
 			}
-			using (var play = StartStage(0, 3))
+			using (var play = StartStage(0, 4))
 			{
 				Assert.Contains("limitTime=剩余时间 | limitTimeValue=90.0秒 | rally=拉力 | rallynum=0次", play.Game.Show());
 				PlayUntil(play, () => Scene_Challenge.isStageClear);
@@ -164,11 +197,11 @@ namespace Game.Tests
 		[Fact]
 		public void TheTimeLimitFailsTheStage()
 		{
-			using var play = StartStage(0, 3);
+			using var play = StartStage(0, 4);
 			// The serve is never made.
 			PlayUntil(play, () => Scene_Challenge.isStageFailed, false, 6000);
 			Assert.True(SingletonCustom<ChallengePlayerManager>.Instance.GetLimitTime() <= 0f);
-			play.Do("release", "wait 3");
+			WaitResult(play);
 			Assert.Contains("limitTimeValue=0秒", play.Game.Show());
 			Assert.Contains("resultMark=challenge_result_1", play.Game.Show());
 		}
@@ -176,11 +209,11 @@ namespace Game.Tests
 		[Fact]
 		public void TouchingWhatTheStageForbidsFailsAtOnce()
 		{
-			using (var play = StartStage(0, 4))
+			using (var play = StartStage(0, 3))
 			{
 				PlayUntil(play, () => Scene_Challenge.isStageOnceFailed);
 				Assert.Equal(3, SingletonCustom<ChallengePlayerManager>.Instance.GetStockNum());
-				play.Do("release", "wait 3");
+				WaitResult(play);
 				Assert.Contains("resultMark=challenge_result_1", play.Game.Show());
 			}
 			// The middle eraser falls before the right one.
