@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 
 namespace Game.Tests
@@ -112,7 +113,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AShotOfTheStageIsSavedAndPreviewed()
+		public void AShotOfTheStageIsSavedPreviewedAndShared()
 		{
 			var storage = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "storage-" + Guid.NewGuid());
 			Environment.SetEnvironmentVariable("ANDROID_STORAGE", storage);
@@ -123,7 +124,8 @@ namespace Game.Tests
 				var shot = Assert.Single(System.IO.Directory.GetFiles(System.IO.Path.Combine(storage, "DCIM", "Camera")));
 				Assert.StartsWith("TTOD_Challenge[0,0]_", System.IO.Path.GetFileName(shot));
 				Assert.EndsWith(".jpg", shot);
-				Assert.Contains("ScreenShotShareButton", play.Game.Show());
+				play.Do("tap ScreenShotShareButton");
+				Assert.Contains(shot, play.Log.ToString().Split("\n").Single(l => l.StartsWith("Share:")));
 				play.Do("tap ScreenShotCloseButton", "wait 1");
 				Assert.DoesNotContain("ScreenShotShareButton", play.Game.Show());
 			}
