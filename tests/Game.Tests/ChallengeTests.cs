@@ -194,6 +194,14 @@ namespace Game.Tests
 				Assert.Equal(2, Ball.GetRallyCnt());
 				Assert.Contains("rallynum=2次", play.Game.Show());
 			}
+			// Each stick on the turntable is worth 5, shown as 50 points.
+			using (var play = StartStage(1, 3))
+			{
+				PlayUntil(play, () => Stage.GetNowClearNum() > 0);
+				play.Do("wait 0.1");
+				Assert.Equal(0, Stage.GetNowClearNum() % 5);
+				Assert.Contains("customTitle=合計 | custom=" + Stage.GetNowClearNum() * 10, play.Game.Show());
+			}
 		}
 
 		[Fact]
