@@ -96,7 +96,7 @@ namespace Host
 				.SelectMany(name => new object[] { name, Child<TextMesh>(ui.transform, name.Replace("Text", "")) }).ToList();
 			foreach (var text in texts.OfType<TextMesh>()) text.gameObject.AddComponent<MeshRenderer>();
 			var stock = Obj("StockNum", ui.transform);
-			var players = Add<ChallengePlayerManager>(Obj("ChallengePlayerManager", world), texts.Concat(new object[] { "ball", ball, "arrayRacket", rackets,
+			Add<ChallengePlayerManager>(Obj("ChallengePlayerManager", world), texts.Concat(new object[] { "ball", ball, "arrayRacket", rackets,
 				"cameraTarget", camera, "deskColliderList", desk, "rootEffect", Obj("EffectRoot", world).transform,
 				"displayStockNum", Add<DisplayStockNum>(stock, "stockMarkRoot", Child<tk2dSprite>(stock.transform, "StockMark", "spriteName", "stock").gameObject,
 					"endlessMark", Hidden(Child<tk2dSprite>(stock.transform, "EndlessMark", "spriteName", "endless").gameObject)) }).ToArray());
