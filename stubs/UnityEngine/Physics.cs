@@ -240,11 +240,12 @@ namespace UnityEngine
 		{
 			bool da = Dynamic(ra), db = Dynamic(rb);
 			if (!da && !db) return;
+			float share = da && db ? 0.5f : 1f;
+			if (da) ra.transform.position += c.normal * c.depth * share;
+			if (db) rb.transform.position -= c.normal * c.depth * share;
 			if (da && db)
 			{
-				// Two moving bodies are pushed apart and trade momentum along the normal.
-				ra.transform.position += c.normal * c.depth * 0.5f;
-				rb.transform.position -= c.normal * c.depth * 0.5f;
+				// Two moving bodies trade momentum along the normal.
 				float vn = Vector3.Dot(ra.velocity - rb.velocity, c.normal);
 				if (vn >= 0f) return;
 				float j = -(1f + bounce) * vn / (1f / ra.mass + 1f / rb.mass);
@@ -252,9 +253,8 @@ namespace UnityEngine
 				rb.velocity -= c.normal * (j / rb.mass);
 				return;
 			}
-			float share = da && db ? 0.5f : 1f;
-			if (da) { ra.transform.position += c.normal * c.depth * share; Reflect(ra, c.normal, bounce); }
-			if (db) { rb.transform.position -= c.normal * c.depth * share; Reflect(rb, -c.normal, bounce); }
+			if (da) Reflect(ra, c.normal, bounce);
+			if (db) Reflect(rb, -c.normal, bounce);
 		}
 
 		static void Reflect(Rigidbody body, Vector3 normal, float bounce)
