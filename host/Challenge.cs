@@ -186,7 +186,7 @@ namespace Host
 					break;
 				case 2:
 					Set(stage, "clearType", ChallengeData.ClearType.CONTACT_CHECK, "clearConditions", "把球打到目标上！", "stockNum", 5);
-					var panel = Panel(t, "TargetPanel", new Vector3(0f, 0.5f, 1.7f), new Vector3(DESK_WIDTH, 1f, 3f), "IS_ONLY_ONE_CHECK", true);
+					var panel = Panel(t, "TargetPanel", "Target", new Vector3(0f, 0.5f, 1.7f), new Vector3(DESK_WIDTH, 1f, 3f), "IS_ONLY_ONE_CHECK", true);
 					stage.hitCheckList.Add(panel);
 					Fill(Add<ChallengeSwitch>(Obj("Switch", t), "challengeHitCheck", panel, "buttonOnTex", new Texture2D { name = "switch_on" }), 1);
 					break;
@@ -203,13 +203,9 @@ namespace Host
 				case 5:
 					// The boxes light up in an order to hit them in; each is a note of the scale.
 					Set(stage, "clearType", ChallengeData.ClearType.CONTACT_CHECK, "clearConditions", "按闪光的顺序打中盒子！", "clearNeedNum", 3, "stockNum", 10);
-					var boxes = Enumerable.Range(0, 8).Select(i => Panel(t, "PianoBox" + i, new Vector3(-2.1f + 0.6f * i, 0.15f, 1.5f), new Vector3(0.6f, 0.3f, 2.5f),
+					var boxes = Enumerable.Range(0, 8).Select(i => Panel(t, "PianoBox" + i, "Untagged", new Vector3(-2.1f + 0.6f * i, 0.15f, 1.5f), new Vector3(0.6f, 0.3f, 2.5f),
 						"seIndex", AudioManager.SE_INDEX.SE_PIANO_DO + i)).ToArray();
-					foreach (var box in boxes)
-					{
-						box.tag = "Untagged";
-						box.gameObject.AddComponent<SpriteRenderer>();
-					}
+					foreach (var box in boxes) box.gameObject.AddComponent<SpriteRenderer>();
 					stage.hitCheckList.AddRange(boxes);
 					Add<Judgment>(Obj("Judgment", t), "hitCheckList", boxes, "CHANGE_COLOR", Color.yellow);
 					break;
@@ -220,8 +216,7 @@ namespace Host
 					break;
 				case 7:
 					Set(stage, "clearType", ChallengeData.ClearType.TARGET_FALL, "clearConditions", "先打到墙，再把胶棒打倒！", "stockNum", 5);
-					var wall = Panel(t, "Wall", new Vector3(0f, 1f, DESK_HALF_LENGTH + 0.3f), new Vector3(DESK_WIDTH + 2f, 2f, 0.2f));
-					wall.tag = "Untagged";
+					var wall = Panel(t, "Wall", "Untagged", new Vector3(0f, 1f, DESK_HALF_LENGTH + 0.3f), new Vector3(DESK_WIDTH + 2f, 2f, 0.2f));
 					Add<Stage_ReclectFallGlueStick>(Obj("GlueStickRule", t), "wall", wall,
 						"glueStick", new[] { Target(stage, "Target", new Vector3(0f, 0f, 1.5f), new Vector3(DESK_WIDTH - 0.2f, 0.9f, 0.2f)) });
 					break;
@@ -266,10 +261,10 @@ namespace Host
 			return go;
 		}
 
-		/// <summary>A part of the desk that counts the ball's touches, tagged as a target.</summary>
-		static ChallengeHitCheck Panel(Transform stage, string name, Vector3 pos, Vector3 size, params object[] fields)
+		/// <summary>A part of the desk that counts the ball's touches; tagged Target when its touches count to the clear.</summary>
+		static ChallengeHitCheck Panel(Transform stage, string name, string tag, Vector3 pos, Vector3 size, params object[] fields)
 		{
-			var panel = Tagged(Add<BoxCollider>(Obj(name, stage), "isTrigger", true, "size", size), "Target");
+			var panel = Tagged(Add<BoxCollider>(Obj(name, stage), "isTrigger", true, "size", size), tag);
 			panel.transform.localPosition = new Vector3(pos.x, DESK_TOP + pos.y, pos.z);
 			return Add<ChallengeHitCheck>(panel.gameObject, new object[] { "IS_MOMENT", true, "IS_BALL_CHECK", true }.Concat(fields).ToArray());
 		}
