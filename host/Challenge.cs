@@ -39,8 +39,8 @@ namespace Host
 			var content = Obj("AreaScrollContent", go.transform);
 			var scroll = Add<ScrollManager>(go, "mScrollTypeHorizon", ScrollManager.SCROLL_TYPE.LEFT, "mScrollObj", content,
 				"mEndAnchor", Obj("AreaScrollEnd", go.transform), "mAutoScrollAnchor", new[] { Vector3.zero, new Vector3(-PAGE_WIDTH, 0f, 0f) },
-				"mEffectAreaSize", new Vector2(Screen.width, Screen.height),
 				"isRepeatScroll", true, "repeatObject", Engine.BuildPrefab(AreaPage), "repeatInterval", PAGE_WIDTH);
+			Set(scroll, Menus.PAGE_SCROLL);
 			Set(select, "scrollManager", Fill(scroll),
 				"rightArrow", Scenes.Button("RightArrowButton", t, select.ClickRightArrow).gameObject,
 				"leftArrow", Scenes.Button("LeftArrowButton", t, select.ClickLeftArrow).gameObject);
@@ -63,7 +63,8 @@ namespace Host
 				marks[i] = Child<tk2dSprite>(frame.transform, "ClearMark" + i, "spriteName", "clear_mark").gameObject;
 				return Add<ChallengeSelectButton>(frame.gameObject, "buttonFrame", frame);
 			}).ToArray();
-			var lockObj = Obj("Lock", normal.transform);
+			// The lock lies over its own page's stage buttons.
+			var lockObj = Scenes.Cover(Scenes.Front(Obj("Lock", normal.transform), 1f), new Vector2(PAGE_WIDTH, Screen.height * 2f));
 			var area = Add<ChallengeSelectAreaBase>(go, "challengeSelectButton", buttons, "clearMark", marks,
 				"areaText", Child<TextMesh>(normal.transform, "AreaName"), "normalPage", normal, "lockObj", lockObj,
 				"lockSprite", Child<tk2dSprite>(lockObj.transform, "LockSprite", "spriteName", "lock").gameObject,
@@ -92,6 +93,7 @@ namespace Host
 			foreach (var racket in rackets) Set(racket, "effectReceiveDefault", Obj("EffectReceiveDefault", racket.transform));
 
 			var ui = Obj("ChallengeUI", layer.transform);
+			ui.transform.localPosition = new Vector3(Screen.width / 2f, Screen.height - 100f, 0f);
 			var texts = new[] { "limitTimeText", "limitTimeValueText", "rallyText", "rallynumText", "customTitleText", "customText" }
 				.SelectMany(name => new object[] { name, Child<TextMesh>(ui.transform, name.Replace("Text", "")) }).ToList();
 			foreach (var text in texts.OfType<TextMesh>()) text.gameObject.AddComponent<MeshRenderer>();

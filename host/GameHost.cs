@@ -64,25 +64,23 @@ namespace Host
 			for (int i = 0; i < frames && !Application.Quitting; i++) Frame();
 		}
 
-		/// <summary>One frame with the input set for it; a held finger stays down between frames.</summary>
-		void Frame()
+		/// <summary>
+		/// One frame with the input set for it; a held finger stays down between frames. A tap's
+		/// finger joins it for the frame, and what the tap touched runs at the frame's end.
+		/// </summary>
+		void Frame(Touch? tap = null, Action touched = null)
 		{
-			Input.touches = finger.HasValue ? new[] { finger.Value } : new Touch[0];
-			if (finger.HasValue)
-			{
-				Input.mousePosition = finger.Value.position;
-				Input.buttonsHeld.Add(0);
-				if (finger.Value.phase == TouchPhase.Began) Input.buttonsDown.Add(0);
-				if (finger.Value.phase == TouchPhase.Ended) { Input.buttonsUp.Add(0); Input.buttonsHeld.Remove(0); }
-			}
+			var touches = new List<Touch>();
+			if (finger.HasValue) touches.Add(finger.Value);
+			if (tap.HasValue) touches.Add(tap.Value);
+			Input.touches = touches.ToArray();
 			Engine.Step();
-			Input.buttonsDown.Clear();
-			Input.buttonsUp.Clear();
+			touched?.Invoke();
 			Input.keysDown.Clear();
 			if (finger.HasValue)
 			{
 				var f = finger.Value;
-				if (f.phase == TouchPhase.Ended) { finger = null; Input.buttonsHeld.Clear(); }
+				if (f.phase == TouchPhase.Ended) finger = null;
 				else { f.phase = TouchPhase.Stationary; f.deltaPosition = Vector2.zero; finger = f; }
 			}
 		}
@@ -106,24 +104,55 @@ namespace Host
 			Frame();
 		}
 
-		static IEnumerable<GameObject> Shown()
+		static Camera UiCamera()
 		{
-			return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject);
+			return SingletonCustom<TouchManager>.Instance.myCamera;
 		}
 
+		/// <summary>Where the object is on the screen, in pixels.</summary>
+		static Vector3 ScreenPos(Transform t)
+		{
+			var camera = UiCamera();
+			return camera != null ? camera.WorldToScreenPoint(t.position) : t.position;
+		}
+
+		/// <summary>The active objects that the screen shows: not at zero scale, and not off the screen.</summary>
+		static IEnumerable<GameObject> Shown()
+		{
+			return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t =>
+			{
+				var s = t.lossyScale;
+				var p = ScreenPos(t);
+				return s.x != 0f && s.y != 0f && p.x >= 0f && p.x < Screen.width && p.y >= 0f && p.y < Screen.height;
+			}).Select(t => t.gameObject);
+		}
+
+		/// <summary>
+		/// A finger goes down on the button and lifts in the next frame. The touch goes to what lies
+		/// nearest the camera there: the button clicks unless something stands in front of it.
+		/// </summary>
 		void Tap(string name)
 		{
-			// Of buttons with the same name (a scrolled page's neighbours), the one on the screen is tapped.
-			var button = Shown().Where(g => g.name == name).Select(g => g.GetComponent<tk2dButtonController>()).Where(b => b != null)
-				.OrderBy(b => b.transform.position.x < 0f || b.transform.position.x >= Screen.width).FirstOrDefault();
+			var button = Shown().Where(g => g.name == name).Select(g => g.GetComponent<tk2dButtonController>()).FirstOrDefault(b => b != null);
 			if (button == null)
 			{
 				output.WriteLine("no button " + name + " on the screen");
 				return;
 			}
-			try { button.Click(); }
-			catch (Exception e) { Debug.LogException(e); }
-			Frame();
+			var pos = ScreenPos(button.transform);
+			var ray = UiCamera().ScreenPointToRay(pos);
+			Collider cover = null;
+			if (Physics.Raycast(ray, out var hit, float.PositiveInfinity, 1 << Scenes.UI_LAYER) && hit.collider.gameObject != button.gameObject
+				&& hit.distance < Vector3.Dot(button.transform.position - ray.origin, ray.direction) - 0.01f) cover = hit.collider;
+			var tap = new Touch { fingerId = finger.HasValue ? 1 : 0, position = pos, phase = TouchPhase.Began };
+			Frame(tap, () =>
+			{
+				if (cover != null) { output.WriteLine(name + " is covered by " + cover.name); return; }
+				try { button.Click(); }
+				catch (Exception e) { Debug.LogException(e); }
+			});
+			tap.phase = TouchPhase.Ended;
+			Frame(tap);
 		}
 
 		/// <summary>The active screen, the texts and buttons shown on it, and an open dialog.</summary>

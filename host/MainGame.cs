@@ -153,8 +153,8 @@ namespace Host
 		/// <summary>The pause menu, its buttons wired to PauseManager's Click methods.</summary>
 		static void BuildPause(Transform managers)
 		{
-			var go = Obj("PauseManager", managers);
-			var root = Obj("Pause", go.transform, false).transform;
+			var go = Scenes.Centre(Obj("PauseManager", managers), 20f);
+			var root = Scenes.Cover(Obj("Pause", go.transform, false)).transform;
 			var pause = Add<PauseManager>(go, "rootPause", root.gameObject);
 			var suspend = Scenes.Button("PauseSuspendButton", root, pause.ClickInterruptionButton);
 			Set(pause, "soundButton", Scenes.Button("PauseSoundButton", root, pause.ClickSoundButton),
@@ -239,10 +239,10 @@ namespace Host
 		static void BuildLayout(Transform layer, Transform managers)
 		{
 			var fade = Obj("TransFade", managers);
-			Add<TransFade>(fade, "matTransition", new[] { new Material { name = "transition" } }, "touchObj", Obj("TouchBlock", fade.transform, false));
+			Add<TransFade>(Scenes.Front(fade, 60f), "matTransition", new[] { new Material { name = "transition" } }, "touchObj", Scenes.Cover(Obj("TouchBlock", fade.transform, false)));
 			var layout = Add<LayoutManager>(Obj("LayoutManager", layer));
-			var accessGo = Obj("OnlineAccessDialog", layout.transform);
-			var access = Add<OnlineAccessDialog>(accessGo, "dialog", Obj("Dialog", accessGo.transform, false), "findDialog", Obj("FindDialog", accessGo.transform, false));
+			var accessGo = Scenes.Front(Obj("OnlineAccessDialog", layout.transform), 40f);
+			var access = Add<OnlineAccessDialog>(accessGo, "dialog", Scenes.Cover(Obj("Dialog", accessGo.transform, false)), "findDialog", Scenes.Cover(Obj("FindDialog", accessGo.transform, false)));
 			Fill(access, 2, 0, Get<GameObject>(access, "dialog").transform);
 			Get<AccessAnimation>(access, "accessAnimation").gameObject.SetActive(false);
 			layout.dialog = access;

@@ -9,6 +9,17 @@ namespace Host
 	{
 		public const int AREA_BUTTONS_PER_PAGE = 5;
 
+		/// <summary>
+		/// A page scroll's settings: a drag of 10 px across starts it, a release snaps to the page
+		/// it is nearest (one page on when dragged past 100 px), an arrow's move eases in, and the
+		/// whole screen takes the swipe.
+		/// </summary>
+		public static readonly object[] PAGE_SCROLL =
+		{
+			"AUTO_SCROLL_FLG", true, "AUTO_SCROLL_SPEED", 10f, "EFFECTIVE_NEED_LENGTH", new Vector2(10f, 0f), "AUTO_SCROLL_NEED_LENGTH", 100f,
+			"mEffectAreaCenter", new Vector2(Screen.width / 2f, Screen.height / 2f), "mEffectAreaSize", new Vector2(Screen.width, Screen.height),
+		};
+
 		/// <summary>A horizontal page scroller: a content object moved between one anchor a page.</summary>
 		public static ScrollManager PageScroll(Transform parent, int pages, float pageWidth)
 		{
@@ -17,8 +28,8 @@ namespace Host
 			var end = Obj("ScrollEnd", go.transform);
 			end.transform.localPosition = new Vector3(-pageWidth * (pages - 1), 0f, 0f);
 			var scroll = Add<ScrollManager>(go, "mScrollTypeHorizon", ScrollManager.SCROLL_TYPE.LEFT, "mScrollObj", content,
-				"mEndAnchor", end, "mAutoScrollAnchor", Enumerable.Range(0, pages).Select(i => new Vector3(-pageWidth * i, 0f, 0f)).ToArray(),
-				"mEffectAreaSize", new Vector2(Screen.width, Screen.height));
+				"mEndAnchor", end, "mAutoScrollAnchor", Enumerable.Range(0, pages).Select(i => new Vector3(-pageWidth * i, 0f, 0f)).ToArray());
+			Set(scroll, PAGE_SCROLL);
 			return Fill(scroll);
 		}
 
@@ -80,15 +91,15 @@ namespace Host
 		{
 			var t = layer.transform;
 			var scene = Add<Scene_Online>(layer, "myData", Add<OnlineUserData>(layer, "name", "玩家"));
-			var accessGo = Obj("OnlineAccess", t);
-			var access = Add<OnlineAccessDialog>(accessGo, "dialog", Obj("AccessDialog", accessGo.transform, false), "findDialog", Obj("FindDialog", accessGo.transform, false));
+			var accessGo = Scenes.Front(Obj("OnlineAccess", t), 40f);
+			var access = Add<OnlineAccessDialog>(accessGo, "dialog", Scenes.Cover(Obj("AccessDialog", accessGo.transform, false)), "findDialog", Scenes.Cover(Obj("FindDialog", accessGo.transform, false)));
 			Fill(access, 2, 0, Get<GameObject>(access, "dialog").transform);
 			Get<AccessAnimation>(access, "accessAnimation").gameObject.SetActive(false);
-			var rewardGo = Obj("OnlineReward", t);
+			var rewardGo = Scenes.Front(Obj("OnlineReward", t), 40f);
 			var dialog = Obj("RewardDialog", rewardGo.transform, false);
 			var reward = Add<OnlineRewardManager>(rewardGo, "mSceneOnline", scene, "mRewardDialog", dialog,
 				"mEraserCreateAnchor", Obj("RewardRacket", dialog.transform).transform, "mHeadingText", Child<TextMesh>(dialog.transform, "RewardHeading"),
-				"mBackBlock", Obj("RewardBlock", rewardGo.transform, false),
+				"mBackBlock", Scenes.Cover(Obj("RewardBlock", rewardGo.transform, false)),
 				"racketListManager", ((GameObject)Resources.Load("RacketListManager")).GetComponent<RacketListManager>());
 			Scenes.Button("RewardCloseButton", dialog.transform, reward.CloseDialog);
 			Set(scene, "accessDialog", access, "rewardManager", reward);
@@ -105,7 +116,7 @@ namespace Host
 			{
 				int areaNo = no;
 				var button = Scenes.Button("AreaButton" + no, content, () => area.ClickAreaButton(areaNo));
-				button.transform.localPosition = new Vector3(Screen.width * ((no - 1) / AREA_BUTTONS_PER_PAGE), -150f * ((no - 1) % AREA_BUTTONS_PER_PAGE), 0f);
+				button.transform.localPosition = new Vector3(Screen.width * ((no - 1) / AREA_BUTTONS_PER_PAGE + 0.5f), 1000f - 150f * ((no - 1) % AREA_BUTTONS_PER_PAGE), 0f);
 			}
 			Set(area, "scrollManager", scroll,
 				"rightArrow", Scenes.Button("RightArrow", t, area.ClickRightArrow).gameObject,
@@ -125,7 +136,9 @@ namespace Host
 			Add<BoxCollider>(Get<GameObject>(Fill(select), "hitCheckArea"));
 			var button = Engine.BuildPrefab(() => Scenes.Button("RacketButton", null).gameObject).GetComponent<tk2dButtonController>();
 			Engine.BuildPrefab(() => Child<TextMesh>(button.transform, "Label").gameObject);
-			var scene = Add<Scene_RacketSelect>(layer, "racketSelectManager", select, "listRoot", Obj("RacketList", t).transform,
+			var list = Obj("RacketList", t).transform;
+			list.localPosition = new Vector3(Screen.width / 2f, Screen.height - 200f, 0f);
+			var scene = Add<Scene_RacketSelect>(layer, "racketSelectManager", select, "listRoot", list,
 				"buttonPrefab", button, "playerText", Child<TextMesh>(t, "Player"));
 			Scenes.Button("DecideButton", t, scene.ClickDecide);
 		}

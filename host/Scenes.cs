@@ -8,8 +8,14 @@ namespace Host
 	/// <summary>The game's scenes and prefabs in their plainest form: the objects and references its scripts look up.</summary>
 	public static class Scenes
 	{
+		/// <summary>The layer of the screen's parts, whose touch extents the match's bodies pass through.</summary>
+		public const int UI_LAYER = 5;
+		static readonly Vector2 BUTTON_SIZE = new Vector2(100f, 100f);
+		static readonly Vector2 WHOLE_SCREEN = new Vector2(Screen.width * 2f, Screen.height * 2f);
+
 		public static void Register()
 		{
+			for (int layer = 0; layer < 32; layer++) Physics.IgnoreLayerCollision(UI_LAYER, layer);
 			Engine.RegisterScene("Scene_Loading", () => Add<Scene_Loading>(Obj("Scene_Loading")));
 			Engine.RegisterScene("Scene_Main", BuildMain);
 			Engine.RegisterScene("Scene_TableTennis", BuildTableTennis);
@@ -31,7 +37,7 @@ namespace Host
 		static GameObject RoginBonusPrefab()
 		{
 			var go = Obj("RoginBonusDialog");
-			var dialog = Obj("Dialog", go.transform, false);
+			var dialog = Cover(Obj("Dialog", go.transform, false));
 			Child<TextMesh>(dialog.transform, "Text").text = "登录奖励";
 			var bonus = Add<RoginBonus>(go, "dialog", dialog);
 			Button("RoginBonusCloseButton", dialog.transform, bonus.ClickClose);
@@ -74,7 +80,7 @@ namespace Host
 		{
 			var root = Obj("Scene_TableTennis").transform;
 			var uiCamera = Obj("UICamera", root);
-			uiCamera.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, -10f);
+			uiCamera.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, -1000f);
 			var camera = Add<Camera>(uiCamera, "orthographic", true, "orthographicSize", Screen.height / 2f);
 			var tk2dCamera = Add<tk2dCamera>(uiCamera);
 			Fill(Add<TouchManager>(Obj("TouchManager", root), "mTk2dCamera", tk2dCamera, "myCamera", camera));
@@ -114,15 +120,39 @@ namespace Host
 		{
 			var go = Obj(name, parent);
 			go.AddComponent<tk2dSprite>();
+			Cover(go, BUTTON_SIZE);
 			var button = go.AddComponent<tk2dButtonController>();
 			if (click != null) button.AddClickEvent(click);
 			return button;
 		}
 
+		/// <summary>Gives a part of the screen the extent that takes the touch (the whole screen unless told).</summary>
+		public static GameObject Cover(GameObject go, Vector2? size = null)
+		{
+			var extent = size ?? WHOLE_SCREEN;
+			go.layer = UI_LAYER;
+			Add<BoxCollider>(go, "size", new Vector3(extent.x, extent.y, 0f));
+			return go;
+		}
+
+		/// <summary>Puts a part of the screen that far in front of what it shows over.</summary>
+		public static GameObject Front(GameObject part, float depth)
+		{
+			part.transform.localPosition += new Vector3(0f, 0f, -depth);
+			return part;
+		}
+
+		/// <summary>Puts a dialog's root in the middle of the screen, that far in front.</summary>
+		public static GameObject Centre(GameObject part, float depth)
+		{
+			part.transform.localPosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+			return Front(part, depth);
+		}
+
 		static void BuildDialog(Transform root)
 		{
-			var go = Obj("DM", root);
-			var dialog = Obj("Dialog", go.transform);
+			var go = Centre(Obj("DM", root), 50f);
+			var dialog = Cover(Obj("Dialog", go.transform));
 			var buttons = new[] { Button("DialogButton0", dialog.transform), Button("DialogButton1", dialog.transform) };
 			Fill(Add<DM>(go, "rootDialog", dialog, "arrayButton", buttons,
 				"arrayButtonText", buttons.Select(b => Child<TextMesh>(b.transform, "Label")).ToArray(),
@@ -131,9 +161,9 @@ namespace Host
 
 		static void BuildPoints(Transform root)
 		{
-			var go = Obj("PointGetManager", root);
+			var go = Centre(Obj("PointGetManager", root), 45f);
 			var dialog = Obj("PointGetDialog", go.transform, false);
-			var manager = Add<PointGetManager>(go, "mDialogAnchor", dialog, "mTouchBlock", Obj("TouchBlock", go.transform, false),
+			var manager = Add<PointGetManager>(go, "mDialogAnchor", dialog, "mTouchBlock", Cover(Obj("TouchBlock", go.transform, false)),
 				"mHavePointText", Child<TextMesh>(dialog.transform, "PointGetHavePoint"));
 			Set(manager, "videoAdButton", Button("VideoAdButton", dialog.transform, manager.ClickMovieAdButton).GetComponent<tk2dSprite>(),
 				"offerWallButton", Button("OfferWallButton", dialog.transform, manager.ClickRewardButton).gameObject);
@@ -146,9 +176,9 @@ namespace Host
 
 		static void BuildScreenShot(Transform root)
 		{
-			var go = Obj("ScreenShotManager", root);
+			var go = Centre(Obj("ScreenShotManager", root), 45f);
 			var frame = Obj("ScreenShotFrame", go.transform);
-			var fade = Obj("ScreenShotFade", go.transform);
+			var fade = Cover(Obj("ScreenShotFade", go.transform));
 			var preview = Add<GachaScreenShot>(Obj("GachaScreenShot", go.transform), "backFrame", frame,
 				"backFade", fade, "screenShotSprite", Child<SpriteRenderer>(frame.transform, "ScreenShot"));
 			var share = Button("ScreenShotShareButton", fade.transform, preview.ClickSocial);
@@ -160,7 +190,7 @@ namespace Host
 
 		static void BuildHelp(Transform root)
 		{
-			var go = Obj("Scene_Help", root);
+			var go = Centre(Obj("Scene_Help", root), 30f);
 			var help = Add<Scene_Help>(go);
 			var page = Child<SpriteRenderer>(go.transform, "HelpPage");
 			var pages = Enumerable.Range(0, HELP_PAGES).Select(i => new Sprite { name = "help_" + i }).ToArray();
@@ -169,6 +199,7 @@ namespace Host
 				"mReturnButton", Button("HelpCloseButton", go.transform, help.ClickCloseHelp).gameObject);
 			Button("HelpNextButton", page.transform, help.ClickHelp);
 			Fill(help);
+			Cover(help.mBackGround);
 			page.gameObject.SetActive(false);
 			foreach (var name in new[] { "mReturnButton", "mBackGround", "mSelectedIcon" }) Get<GameObject>(help, name).SetActive(false);
 		}

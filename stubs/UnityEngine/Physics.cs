@@ -145,6 +145,7 @@ namespace UnityEngine
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
 		static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+		static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
 
 		struct Contact
 		{
@@ -152,7 +153,14 @@ namespace UnityEngine
 			public float depth;
 		}
 
-		internal static void Reset() { touching.Clear(); gravity = new Vector3(0f, -9.81f, 0f); }
+		internal static void Reset() { touching.Clear(); ignoredLayers.Clear(); gravity = new Vector3(0f, -9.81f, 0f); }
+
+		/// <summary>The project's layer collision matrix: bodies of these two layers pass through each other.</summary>
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			if (ignore) { ignoredLayers.Add((layer1, layer2)); ignoredLayers.Add((layer2, layer1)); }
+			else { ignoredLayers.Remove((layer1, layer2)); ignoredLayers.Remove((layer2, layer1)); }
+		}
 
 		static List<Collider> Colliders()
 		{
@@ -197,6 +205,7 @@ namespace UnityEngine
 					var rb = b.attachedRigidbody;
 					if (ra == null && rb == null) continue;
 					if (ra != null && ra == rb) continue;
+					if (ignoredLayers.Contains((a.gameObject.layer, b.gameObject.layer))) continue;
 					if (!Overlap(a, b, out var contact)) continue;
 					var pair = (a, b);
 					now.Add(pair);

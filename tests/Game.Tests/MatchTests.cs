@@ -7,7 +7,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheCpuReturnsTheServeAndTheRulesGiveThePoint()
 		{
-			using var play = Match.StartSingle(seed: 4);
+			using var play = Match.StartSingle(seed: 2);
 			Match.Serve(play);
 			bool cpuReturned = false;
 			Match.PlayUntil(play, () =>

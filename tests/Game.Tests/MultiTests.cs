@@ -45,6 +45,7 @@ namespace Game.Tests
 			}
 			Assert.True(result.IsShow());
 			Assert.Equal(1, Match.Manager.ArraySet[0] + Match.Manager.ArraySet[1]);
+			play.Do("wait 2");
 			var screen = play.Game.Show();
 			Assert.Contains(Match.Manager.ArraySet[0] == 1 ? "Player0Result=win Player1Result=lose" : "Player0Result=lose Player1Result=win", screen);
 		}

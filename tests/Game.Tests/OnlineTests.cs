@@ -42,7 +42,7 @@ namespace Game.Tests
 		public void WithNoOtherPlayerOnTheServerNoRivalIsFound()
 		{
 			using var play = new Play();
-			play.Do("wait 4", "tap NetworkButton", "wait 1", "tap OnlineBattleButton", "wait 3");
+			play.Do("wait 4", "tap RoginBonusCloseButton", "tap NetworkButton", "wait 1", "tap OnlineBattleButton", "wait 3");
 			Assert.Contains("dialog: 没有找到对手", play.Game.Show());
 			Assert.Equal(SceneManager.SceneType.ONLINE_BATTLE, SingletonCustom<SceneManager>.Instance.GetNowScene());
 		}

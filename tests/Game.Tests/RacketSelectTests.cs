@@ -29,7 +29,7 @@ namespace Game.Tests
 		public void BackFromTheRacketSelectReturnsToTheTitle()
 		{
 			using var play = new Play();
-			play.Do("wait 4", "tap SingleButton", "wait 1", "back", "wait 1");
+			play.Do("wait 4", "tap RoginBonusCloseButton", "tap SingleButton", "wait 1", "back", "wait 1");
 			Assert.Equal(SceneManager.SceneType.TITLE, SingletonCustom<SceneManager>.Instance.GetNowScene());
 		}
 	}

@@ -15,7 +15,7 @@ namespace Game.Tests
 		public void RowsTakeTheirItemNumbersAsTheListsScroll()
 		{
 			using var play = new Play();
-			play.Do("wait 4", "tap SchoolSeriesButton", "wait 1");
+			play.Do("wait 4", "tap RoginBonusCloseButton", "tap SchoolSeriesButton", "wait 1");
 			var screen = play.Game.Show();
 			Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, Rows(screen, "InfiniteList"));
 			Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, Rows(screen, "LoopList"));
