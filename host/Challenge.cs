@@ -188,7 +188,7 @@ namespace Host
 					break;
 				case 2:
 					Set(stage, "clearType", ChallengeData.ClearType.CONTACT_CHECK, "clearConditions", "把球打到目标上！", "stockNum", 5);
-					var panel = Panel(t, "TargetPanel", "Target", new Vector3(0f, 0.5f, 1.7f), new Vector3(DESK_WIDTH, 1f, 3f), "IS_ONLY_ONE_CHECK", true);
+					var panel = Panel(t, "TargetPanel", "Target", new Vector3(0f, 0.05f, 1.7f), new Vector3(DESK_WIDTH, 0.1f, 3f), "IS_ONLY_ONE_CHECK", true);
 					stage.hitCheckList.Add(panel);
 					Fill(Add<ChallengeSwitch>(Obj("Switch", t), "challengeHitCheck", panel, "buttonOnTex", new Texture2D { name = "switch_on" }), 1);
 					break;
@@ -218,7 +218,7 @@ namespace Host
 					break;
 				case 7:
 					Set(stage, "clearType", ChallengeData.ClearType.TARGET_FALL, "clearConditions", "先打到墙，再把胶棒打倒！", "stockNum", 5);
-					var wall = Panel(t, "Wall", "Untagged", new Vector3(0f, 1f, DESK_HALF_LENGTH + 0.3f), new Vector3(DESK_WIDTH + 2f, 2f, 0.2f));
+					var wall = Panel(t, "Wall", "Untagged", new Vector3(0f, 0.75f, DESK_HALF_LENGTH + 0.3f), new Vector3(DESK_WIDTH + 2f, 1.5f, 0.2f));
 					Add<Stage_ReclectFallGlueStick>(Obj("GlueStickRule", t), "wall", wall,
 						"glueStick", new[] { Target(stage, "Target", new Vector3(0f, 0f, 1.5f), new Vector3(DESK_WIDTH - 0.2f, 0.9f, 0.2f)) });
 					break;
@@ -258,8 +258,10 @@ namespace Host
 					break;
 			}
 			var machine = Obj("ServeMachine", t);
-			machine.transform.localPosition = new Vector3(0f, DESK_TOP + 1f, DESK_HALF_LENGTH + 0.5f);
-			stage.serveMachineList.Add(Add<ServeMachine>(machine, "servePos", new List<Vector3> { new Vector3(0f, -1f, -5.5f), new Vector3(0.8f, -1f, -5f) }));
+			// The machine stands 2 above and 1 behind the far end and lobs over the targets onto the player's half.
+			machine.transform.localPosition = new Vector3(0f, DESK_TOP + 2f, DESK_HALF_LENGTH + 1f);
+			stage.serveMachineList.Add(Add<ServeMachine>(machine, "servePos", new List<Vector3> { new Vector3(0f, -2f, -6f), new Vector3(0.8f, -2f, -5.5f) },
+				"serveTime", new ServeMachine.ServeTime(0.5f, 0.7f)));
 			return go;
 		}
 

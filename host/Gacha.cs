@@ -26,9 +26,9 @@ namespace Host
 
 			var ball = BuildBall(world);
 			var toss = Obj("BallToss", world);
-			toss.transform.localPosition = new Vector3(0f, 8.5f, 3f);
+			toss.transform.localPosition = new Vector3(0f, 10f, 3f);
 			var target = Obj("TossTarget", world);
-			target.transform.localPosition = new Vector3(0f, 8f, 1f);
+			target.transform.localPosition = new Vector3(0f, 9.6f, 1f);
 			var ballToss = Add<GachaBallToss>(toss, "ball", ball, "rigid", ball.Rigid, "Target", target);
 
 			var listGo = Obj("CapsuleList", world);
@@ -42,7 +42,7 @@ namespace Host
 				"hitEffectPrefab", Engine.BuildPrefab(() => Obj("CapsuleHitEffect")));
 			Set(capsuleList, "capsuleList", capsuleList);
 			Add<GachaSlowMotion>(Add<BoxCollider>(Obj("SlowMotionGate", world), "isTrigger", true,
-				"center", new Vector3(0f, MainGame.DESK_TOP + 0.75f, CAPSULE_ROW_Z - 0.8f), "size", new Vector3(MainGame.DESK_WIDTH, 1.5f, 0.2f)).gameObject,
+				"center", new Vector3(0f, MainGame.DESK_TOP + 0.4f, CAPSULE_ROW_Z - 0.8f), "size", new Vector3(MainGame.DESK_WIDTH, 0.8f, 0.2f)).gameObject,
 				"capsuleList", capsuleList);
 
 			var racket = MainGame.BuildRacket<GachaRacket>(world, 0, camera);

@@ -248,12 +248,14 @@ public class GachaScreenShot : MonoBehaviour {
 		this.backFrame.transform.localPosition = new Vector3( 0f , 0f , 0f );
 		this.backFrame.transform.localScale = new Vector3( 0f , 0f , 1f );
 		iTween.Stop( this.backFrame , "scale" );
+		// The preview opens while the game's time stands still, so it scales in on real time.
 		iTween.ScaleTo( this.backFrame , iTween.Hash (
 			"x" , 1 ,
 			"y" , 1 ,
 			"islocal" , true ,
 			"time" , 0.3f ,
-			"easetype" , iTween.EaseType.linear
+			"easetype" , iTween.EaseType.linear ,
+			"ignoretimescale" , true
 		) );
 		this.backFade.SetActive( true );
 	}

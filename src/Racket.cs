@@ -552,6 +552,11 @@ public class Racket : MonoBehaviourExtension
 	}
 	protected void Update()
 	{
+		// A finger lifted while the racket was not looking still lets go of it.
+		if (playType == PlayType.Player && !SingletonCustom< TouchHelper >.Instance.IsTouchInput()) {
+			isGrip = false;
+			isCheckServeStart = false;
+		}
 		// Nothing moves while the game is paused or while DM is open.
 		if (StateBaseClass.CheckPauseFlg(StateBaseClass.PAUSE_LEVEL.GAME))
 			return;

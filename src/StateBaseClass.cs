@@ -15,6 +15,8 @@ public class StateBaseClass : MonoBehaviourExtension
 	public delegate void StateFunc();
 
 	private static PAUSE_LEVEL mPauseLevel = PAUSE_LEVEL.NONE;
+	/// <summary>ポーズ前の時間の速さ</summary>
+	private static float mTimeScale = 1f;
 
 	private StateFunc mStateInit;
 	private StateFunc mState;
@@ -23,8 +25,20 @@ public class StateBaseClass : MonoBehaviourExtension
 	/// <summary>状態を開始するまでの待ち時間</summary>
 	protected float mIntervalTime;
 
+	/// <summary>
+	/// ポーズレベルを設定する。GAME以上の間は時間を止め、解除で止める前の速さに戻す。
+	/// </summary>
 	public static void SetPauseFlg(PAUSE_LEVEL _level)
 	{
+		if (_level >= PAUSE_LEVEL.GAME && mPauseLevel < PAUSE_LEVEL.GAME)
+		{
+			mTimeScale = Time.timeScale;
+			Time.timeScale = 0f;
+		}
+		else if (_level < PAUSE_LEVEL.GAME && mPauseLevel >= PAUSE_LEVEL.GAME)
+		{
+			Time.timeScale = mTimeScale;
+		}
 		mPauseLevel = _level;
 	}
 

@@ -320,9 +320,13 @@ namespace UnityEngine
 					Call(mb, "Start");
 				}
 			}
-			foreach (var mb in Behaviours()) if (Alive(mb)) Call(mb, "FixedUpdate");
-			Physics.Simulate(Time.deltaTime);
-			RunCoroutines(Phase.Fixed);
+			// As in the engine, no fixed step runs while time stands still.
+			if (Time.timeScale > 0f)
+			{
+				foreach (var mb in Behaviours()) if (Alive(mb)) Call(mb, "FixedUpdate");
+				Physics.Simulate(Time.deltaTime);
+				RunCoroutines(Phase.Fixed);
+			}
 			foreach (var mb in Behaviours()) if (Alive(mb)) Call(mb, "Update");
 			RunInvokes();
 			RunCoroutines(Phase.Update);

@@ -18,7 +18,8 @@ namespace Game.Tests
 		public void APaidDrawIsHitIntoACapsuleWhoseRacketIsUnlockedAndShown()
 		{
 			using var play = ToGacha(700);
-			play.Do("tap GachaStartButton", "wait 10");
+			// The racket held in the ball's path returns it into a capsule.
+			play.Do("tap GachaStartButton", "wait 2", "touch 360 300", "wait 12");
 			var gacha = SingletonCustom<Scene_Gacha>.Instance;
 			int prize = gacha.GetRacketDataNum;
 			Assert.Equal(500, GameSaveData.GetHavePoint());
@@ -28,7 +29,7 @@ namespace Game.Tests
 			Assert.Contains("GachaRacketName=" + GameDataParams.GetRacketData(prize).name, screen);
 			Assert.Contains("GachaRetryButton", screen);
 
-			play.Do("tap GachaRetryButton", "wait 10");
+			play.Do("release", "tap GachaRetryButton", "wait 2", "touch 360 300", "wait 12");
 			Assert.Equal(0, GameSaveData.GetHavePoint());
 			Assert.Contains("GachaRetryButton", play.Game.Show());
 		}

@@ -25,7 +25,7 @@ namespace Game.Tests
 		[Fact]
 		public void WinningTheAreaGoesOnToTheNextWithItsAreaPoints()
 		{
-			using var play = Match.StartSingle();
+			using var play = Match.StartSingle(seed: 5);
 			Match.PlayUntil(play, () => Match.Manager.SingleAreaNum == 2, true);
 			Assert.Equal(20, GameSaveData.GetSingleAreaPoint());
 			play.Do("wait 2");

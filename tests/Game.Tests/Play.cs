@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using Host;
 using Xunit;
 
@@ -18,8 +22,32 @@ namespace Game.Tests
 		{
 			SaveFile = saveFile ?? Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
 			Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", SaveFile);
+			FreshStatics();
 			Game = new GameHost(Log);
 			Game.Start();
+		}
+
+		static Dictionary<FieldInfo, object> firstStatics;
+
+		/// <summary>
+		/// Each start is a new run of the app, as on the phone: the game's changeable static fields
+		/// go back to the values they had before its first run in this process.
+		/// </summary>
+		static void FreshStatics()
+		{
+			if (firstStatics == null)
+			{
+				firstStatics = new Dictionary<FieldInfo, object>();
+				foreach (var type in typeof(GameSaveData).Assembly.GetTypes().Where(t => !t.IsEnum && !t.ContainsGenericParameters))
+				{
+					RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+					foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => !f.IsLiteral && !f.IsInitOnly))
+					{
+						firstStatics[f] = f.GetValue(null);
+					}
+				}
+			}
+			foreach (var first in firstStatics) first.Key.SetValue(null, first.Value);
 		}
 
 		/// <summary>Runs the commands, one a line, as typed into the host.</summary>
