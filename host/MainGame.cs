@@ -128,7 +128,7 @@ namespace Host
 				"spNewRecordMark", Child<tk2dSprite>(single, "NewRecord"),
 				"objRecordEffectRoot", Obj("RecordEffect", single),
 				"arrayPlayerResultSp", new[] { Child<tk2dSprite>(multi, "Player0Result"), Child<tk2dSprite>(multi, "Player1Result") },
-				"arrayNetworkResultSp", new[] { Child<tk2dSprite>(network, "MyResult"), Child<tk2dSprite>(network, "RivalResult") },
+				"arrayNetworkResultSp", new[] { Child<tk2dSprite>(network, "MyResult", "spriteName", "win"), Child<tk2dSprite>(network, "RivalResult", "spriteName", "lose") },
 				"charAnchor", Obj("CharAnchor", go.transform));
 			Get<tk2dSprite>(result, "spNewRecordMark").SetSprite("new_record");
 			var pointGet = Scenes.Button("ResultPointGetButton", single, result.ClickPoingGet);
@@ -179,6 +179,12 @@ namespace Host
 		static GameObject[] Modes(Transform parent, string name)
 		{
 			return Enumerable.Range(0, 3).Select(i => Obj(name + i, parent, false)).ToArray();
+		}
+
+		/// <summary>A player's marks of the sets won, for up to five sets.</summary>
+		static tk2dSprite[] SetMarks(Transform parent, string name)
+		{
+			return Enumerable.Range(0, 3).Select(i => Child<tk2dSprite>(parent, name + i, "spriteName", "set_mark")).ToArray();
 		}
 
 		static tk2dSprite[] Digits(Transform parent, string name)
@@ -252,10 +258,12 @@ namespace Host
 			// A balloon for the single player, the single CPU and the versus back player; set marks for up to five sets.
 			var balloon = Fill(Add<Balloon>(Obj("Balloon", layout.transform)), 2, 3);
 			var multiGo = Obj("ScoreBoardMulti", layout.transform);
-			var multi = Add<ScoreBoardMulti>(multiGo, "arrayPointSprite", Enumerable.Range(0, 2).Select(i => Fill(Add<ScoreSprite>(Obj("MultiPoint" + i, multiGo.transform)), 2, 2)).ToArray());
+			var multi = Add<ScoreBoardMulti>(multiGo, "arrayPointSprite", Enumerable.Range(0, 2).Select(i => Fill(Add<ScoreSprite>(Obj("MultiPoint" + i, multiGo.transform)), 2, 2)).ToArray(),
+				"arrayFrontPlaterSetSprite", SetMarks(multiGo.transform, "FrontSetMark"), "arrayBackPlayerSetSprite", SetMarks(multiGo.transform, "BackSetMark"));
 			Fill(multi, 2, 3);
+			var roots = Modes(layout.transform, "LayoutRoot");
 			Set(layout, "result", result, "scoreDisplay", displayGo.GetComponent<ScoreDisplay>(), "balloon", balloon, "scoreBoardMulti", multi,
-				"arrayLayoutRoot", Modes(layout.transform, "LayoutRoot"));
+				"arrayLayoutRoot", roots, "textSingleArea", Child<TextMesh>(roots[0].transform, "textSingleArea"));
 			Fill(layout, 2, UI_ARRAY);
 			BuildPause(managers);
 			foreach (var root in Get<GameObject[]>(layout, "arrayLayoutRoot").Take(2))

@@ -96,7 +96,9 @@ namespace Host
 			var particle = Obj("Foggy", foggy.transform);
 			particle.AddComponent<ParticleSystem>();
 			particle.AddComponent<ParticleScaler>();
-			Fill(Add<CharacterManager>(character, "exclamationSprite", new GameObject[3], "foggyEffect", foggy));
+			var word = Obj("Word", character.transform);
+			Fill(Add<CharacterManager>(character, "exclamationSprite", new GameObject[3], "foggyEffect", foggy,
+				"wordObj", word, "wordText", Child<TextMesh>(word.transform, "wordText")));
 			BuildHelp(root);
 			BuildPoints(root);
 			BuildScreenShot(root);
