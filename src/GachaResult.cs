@@ -204,9 +204,9 @@ public class GachaResult : MonoBehaviour
 			"islocal" , true ,
 			"easetype" , iTween.EaseType.easeOutBounce
 		) );
-		// The colour panel slides in only when the racket has a colour; otherwise it stays off
-		// screen at x 800.
-		if( sceneGacha.GetRacketDataColor != GameSaveData.RACKET_COLOR_TYPE.MAX ) {
+		// The colour panel slides in only for a derived colour (COLOR_1 or COLOR_2); for the base
+		// colour it stays off screen at x 800.
+		if( sceneGacha.GetRacketDataColor != GameSaveData.RACKET_COLOR_TYPE.COLOR_0 ) {
 			iTween.MoveTo( this.color , iTween.Hash (
 				"x" , 187f ,
 				"time" , 0.2f ,

@@ -94,7 +94,7 @@ public class GachaScreenShot : MonoBehaviour {
 	/// <summary>
 	/// 画像保存
 	/// </summary>
-	public string Shot( ref Texture2D tex , string ImageFormat = "PNG" )
+	public string Shot( ref Texture2D tex , string ImageFormat = "PNG" , int _x = 0 , int _y = 0 )
 	{
 		if( ImageFormat == "JPG" ) {
 			ImageFormat = "JPEG";
@@ -106,7 +106,7 @@ public class GachaScreenShot : MonoBehaviour {
 		// Keeps the caller's texture so Open shows this same capture.
 		this.tex = tex;
 
-		StartCoroutine( CaptureScreen_GetTexture( imgPath, Directory.Exists( saveDir ) , ImageFormat ) );
+		StartCoroutine( CaptureScreen_GetTexture( imgPath, Directory.Exists( saveDir ) , ImageFormat , _x , _y ) );
 
 		return imgPath;
 	}
@@ -114,7 +114,7 @@ public class GachaScreenShot : MonoBehaviour {
 	/// <summary>
 	/// 画像保存 実処理
 	/// </summary>
-	public IEnumerator CaptureScreen_GetTexture( string path , bool save = true , string ImageFormat = "PNG" )
+	public IEnumerator CaptureScreen_GetTexture( string path , bool save = true , string ImageFormat = "PNG" , int _x = 0 , int _y = 0 )
 	{
 		// Screen pixels can only be read after rendering ends, so the capture waits for the end of
 		// the frame.
@@ -124,7 +124,7 @@ public class GachaScreenShot : MonoBehaviour {
 		if ( tex == null ) {
 			tex = new Texture2D( Screen.width , Screen.height , TextureFormat.ARGB32 , false );
 		}
-		tex.ReadPixels( new Rect( 0 , 0 , tex.width, tex.height ) , 0 , 0 );
+		tex.ReadPixels( new Rect( _x , _y , tex.width, tex.height ) , 0 , 0 );
 		tex.Apply();
 
 		//保存

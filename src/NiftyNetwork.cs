@@ -56,11 +56,21 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 	{
 		yield return new WaitForSeconds(ACCESS_TIME);
 		string id = GetMyId();
-		OnlineServer.Save(new OnlineServer.PlayerRecord {
-			id = id, name = myData.name, battleWin = myData.battleWin, battleLose = myData.battleLose,
-			color = myData.color, kindPen = myData.kindPen, tactics = myData.tactics, achieve = myData.achieve
-		});
-		OnlineServer.PlayerRecord rival = OnlineServer.FindRival(id);
+		OnlineServer.PlayerRecord rival;
+		try
+		{
+			OnlineServer.Save(new OnlineServer.PlayerRecord {
+				id = id, name = myData.name, battleWin = myData.battleWin, battleLose = myData.battleLose,
+				color = myData.color, kindPen = myData.kindPen, tactics = myData.tactics, achieve = myData.achieve
+			});
+			rival = OnlineServer.FindRival(id);
+		}
+		catch (Exception e)
+		{
+			// サーバーが答えられないときは相手なしとして返す
+			Debug.Log("NiftyNetwork: " + e.Message);
+			rival = null;
+		}
 		if (rival != null)
 		{
 			rivalData = new UserData {

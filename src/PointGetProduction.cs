@@ -15,9 +15,9 @@ public class PointGetProduction : SingletonCustom<PointGetProduction>
 	private TextMesh textPoint;
 
 	/// <summary>
-	/// 演出開始。_isUpdateDisplayなら所持ポイント表示を新しい値へ進める。
+	/// 演出開始。_isUpdateDisplayなら(ふつうは)所持ポイント表示を新しい値へ進める。
 	/// </summary>
-	public void Start(int _point, bool _isPlaySe = true, Action _endCallBack = null, float _delay = 0f, bool _isUpdateDisplay = false)
+	public void Start(int _point, bool _isPlaySe = true, Action _endCallBack = null, float _delay = 0f, bool _isUpdateDisplay = true)
 	{
 		StopAllCoroutines();
 		StartCoroutine(_Production(_point, _isPlaySe, _endCallBack, _delay, _isUpdateDisplay));

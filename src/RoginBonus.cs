@@ -31,12 +31,20 @@ public class RoginBonus : MonoBehaviour
 		PlayerPrefs.Save();
 		dialog.SetActive(true);
 		isShow = true;
+		// 表示中はいちばん上のレイヤー。戻るキーでも閉じる
+		SingletonCustom<SceneManager>.Instance.AddNowLayerCloseCallBack(LayerEnd);
+	}
+
+	private void LayerEnd(SceneManager.LayerCloseType _closeType)
+	{
+		ClickClose();
 	}
 
 	public void ClickClose()
 	{
 		if (!isShow) return;
 		isShow = false;
+		SingletonCustom<SceneManager>.Instance.CloseComplete();
 		SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.BUTTON_COMMON);
 		End();
 	}

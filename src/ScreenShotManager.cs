@@ -27,16 +27,16 @@ public class ScreenShotManager : SingletonCustom<ScreenShotManager>
 	public void ScreenShot(Action<bool> _beforeAfter, Action _close, int _x, int _y, int _w, int _h, string _fileName, IMAGE_FORMAT_TYPE _format = IMAGE_FORMAT_TYPE.PNG)
 	{
 		mCloseCallBack = _close;
-		StartCoroutine(_ScreenShot(_beforeAfter, _w, _h, _fileName, _format));
+		StartCoroutine(_ScreenShot(_beforeAfter, _x, _y, _w, _h, _fileName, _format));
 	}
 
-	private IEnumerator _ScreenShot(Action<bool> _beforeAfter, int _w, int _h, string _fileName, IMAGE_FORMAT_TYPE _format)
+	private IEnumerator _ScreenShot(Action<bool> _beforeAfter, int _x, int _y, int _w, int _h, string _fileName, IMAGE_FORMAT_TYPE _format)
 	{
 		_beforeAfter(true);
 		screenShot.Initialize();
 		screenShot.saveName = _fileName;
 		Texture2D tex = new Texture2D(_w, _h, TextureFormat.ARGB32, false);
-		string path = screenShot.Shot(ref tex, _format == IMAGE_FORMAT_TYPE.JPEG ? "JPEG" : "PNG");
+		string path = screenShot.Shot(ref tex, _format == IMAGE_FORMAT_TYPE.JPEG ? "JPEG" : "PNG", _x, _y);
 		screenShot.SetTexturePath(path);
 		Debug.Log("ScreenShot : " + path);
 		// 撮影はフレームの終わりに行われる

@@ -46,6 +46,7 @@ public class TutorialRacket : Racket
 		// 受けたボールを打ち返す
 		hitMethod = () => {
 			TargetBall.SetRacketHit(racketNo);
+			OnHit();
 			if (TargetBall.IsSmashReady)
 			{
 				TargetBall.SetSmashEffect();
@@ -65,6 +66,7 @@ public class TutorialRacket : Racket
 			TargetBall.Standby(false);
 			TargetBall.Rigid.velocity = _velocity;
 			TargetBall.SetRacketHit(racketNo, true);
+			OnHit();
 			CreateHitEffect();
 		};
 
@@ -92,6 +94,15 @@ public class TutorialRacket : Racket
 		TargetBall.transform.SetLocalPositionX(ballServePos.x);
 	}
 
+	/// <summary>
+	/// 打ったラケットは続けて受けられない。ボールの軌跡は打ったラケットの色になる。
+	/// </summary>
+	private void OnHit()
+	{
+		IsReceiveEnable = false;
+		TargetBall.ChangeTrailColor(racketNo);
+	}
+
 	private void CreateHitEffect()
 	{
 		GameObject obj = Instantiate(Resources.Load("EffectReceive_" + GameDataParams.GetRacketData(selectNo).hitEffect)) as GameObject;
@@ -107,10 +118,11 @@ public class TutorialRacket : Racket
 		}
 
 		Vector3 prevPos = transform.position;
+		bool wasGrip = isGrip;
 		base.Update();
 
-		// 移動の練習:持って一定量動かしたら次へ
-		if (SingletonCustom<TutorialManager>.Instance.IsWaitBasicMove && isGrip)
+		// 移動の練習:持ったまま一定量動かしたら次へ(指へ飛びつく動きは数えない)
+		if (SingletonCustom<TutorialManager>.Instance.IsWaitBasicMove && wasGrip && isGrip)
 		{
 			moveLength += (transform.position - prevPos).magnitude;
 			if (moveLength >= BASIC_MOVE_NEED_LENGTH)

@@ -29,7 +29,9 @@ public static class OnlineServer
 
 	static List<PlayerRecord> Load()
 	{
-		return File.Exists(FilePath) ? JsonSerializer.Deserialize<List<PlayerRecord>>(File.ReadAllText(FilePath)) : new List<PlayerRecord>();
+		// A missing or empty file holds no players.
+		string text = File.Exists(FilePath) ? File.ReadAllText(FilePath) : "";
+		return text.Trim().Length > 0 ? JsonSerializer.Deserialize<List<PlayerRecord>>(text) : new List<PlayerRecord>();
 	}
 
 	/// <summary>Stores the record, replacing the one with the same id.</summary>
