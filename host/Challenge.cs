@@ -205,7 +205,7 @@ namespace Host
 				case 5:
 					// The boxes light up in an order to hit them in; each is a note of the scale.
 					Set(stage, "clearType", ChallengeData.ClearType.CONTACT_CHECK, "clearConditions", "按闪光的顺序打中盒子！", "clearNeedNum", 3, "stockNum", 10);
-					var boxes = Enumerable.Range(0, 8).Select(i => Panel(t, "PianoBox" + i, "Untagged", new Vector3(-2.1f + 0.6f * i, 0.15f, 1.5f), new Vector3(0.6f, 0.3f, 2.5f),
+					var boxes = Enumerable.Range(0, 8).Select(i => Panel(t, "PianoBox" + i, "Untagged", new Vector3(-2.4f + 0.6f * i, 0.15f, 1.5f), new Vector3(0.6f, 0.3f, 2.5f),
 						"seIndex", AudioManager.SE_INDEX.SE_PIANO_DO + i)).ToArray();
 					foreach (var box in boxes) box.gameObject.AddComponent<SpriteRenderer>();
 					stage.hitCheckList.AddRange(boxes);

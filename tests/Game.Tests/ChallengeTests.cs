@@ -11,8 +11,13 @@ namespace Game.Tests
 		/// <summary>From the title to the challenge areas, with the clears already made in area 0.</summary>
 		static Play ToSelect(params int[] cleared)
 		{
+			return ToSelect(3, cleared);
+		}
+
+		static Play ToSelect(int seed, int[] cleared)
+		{
 			var play = new Play();
-			UnityEngine.Random.InitState(3);
+			UnityEngine.Random.InitState(seed);
 			play.Do("wait 4", "tap RoginBonusCloseButton", "wait 1");
 			foreach (int no in cleared) GameSaveData.SetChallengeClearData(0, no);
 			play.Do("tap ChallengeButton", "wait 1");
@@ -78,17 +83,18 @@ namespace Game.Tests
 		[Fact]
 		public void MissedBallsSpendTheStockUntilTheStageFailsAndARetrySkipsTheConditions()
 		{
+			// The contact stage: the machine's serve alone never reaches the target panel.
 			using var play = ToSelect();
-			play.Do("tap StageButton0", "wait 1", "tap DialogButton0", "touch 700 200");
+			play.Do("tap StageButton2", "wait 1", "tap DialogButton0", "touch 700 200");
 			PlayUntil(play, () => Scene_Challenge.isStageFailed, false);
 			Assert.Equal(0, SingletonCustom<ChallengePlayerManager>.Instance.GetStockNum());
 			WaitResult(play);
-			Assert.False(GameSaveData.IsChallengeClear(0, 0));
+			Assert.False(GameSaveData.IsChallengeClear(0, 2));
 			Assert.Contains("resultMark=challenge_result_1", play.Game.Show());
 
 			play.Do("tap ResultRetryButton", "wait 1");
 			Assert.DoesNotContain("dialog:", play.Game.Show());
-			Assert.Equal(3, SingletonCustom<ChallengePlayerManager>.Instance.GetStockNum());
+			Assert.Equal(5, SingletonCustom<ChallengePlayerManager>.Instance.GetStockNum());
 			Assert.False(Scene_Challenge.isStageFailed);
 		}
 
@@ -149,23 +155,29 @@ namespace Game.Tests
 			}
 			using (var play = ToSelect(0, 1))
 			{
-				play.Do("tap RightArrowButton", "wait 1", "tap LockButton");
+				play.Do("tap RightArrowButton", "wait 1", "tap StageButton1");
+				Assert.Contains("StageButton1 is covered by Lock", play.Log.ToString());
+				play.Do("tap LockButton");
 				Assert.Contains("dialog: 点数不足", play.Game.Show());
-				play.Do("tap DialogButton1");
+				// The points offered instead: a video's 100P, counted up on the screen beneath.
+				play.Do("tap DialogButton0", "wait 1", "tap VideoAdButton", "wait 2", "tap PointGetCloseButton", "wait 1");
+				Assert.Contains("havePointText=400", play.Game.Show());
 				GameSaveData.AddHavePoint(2000);
 				play.Do("tap LockButton");
 				Assert.Contains("dialog: 2000要使用点数解锁", play.Game.Show());
 				play.Do("tap DialogButton0", "wait 2");
-				Assert.Equal(300, GameSaveData.GetHavePoint());
+				Assert.Equal(400, GameSaveData.GetHavePoint());
 				Assert.DoesNotContain("LockButton", play.Game.Show());
 				Assert.True(ChallengeSelectAreaBase.IsUnlockChallenge(1));
+				play.Do("tap StageButton1", "wait 1");
+				Assert.Equal(SceneManager.SceneType.CHALLENGE, SingletonCustom<SceneManager>.Instance.GetNowScene());
 			}
 		}
 	
 		/// <summary>Picks the stage of that area (area 1 opened by three clears in area 0) and closes its conditions.</summary>
-		static Play StartStage(int area, int no)
+		static Play StartStage(int area, int no, int seed = 3)
 		{
-			var play = ToSelect(0, 1, 2);
+			var play = ToSelect(seed, new[] { 0, 1, 2 });
 			if (area == 1) play.Do("tap RightArrowButton", "wait 1");
 			play.Do("tap StageButton" + no, "wait 1", "tap DialogButton0", "touch 360 200");
 			return play;
@@ -244,19 +256,30 @@ namespace Game.Tests
 		[Fact]
 		public void TheFlashingBoxesCountOnlyInTheirOrder()
 		{
-			using var play = StartStage(1, 0);
-			var boxes = Stage.hitCheckList;
-			Assert.Single(boxes, b => b.tag == "Target");
-			PlayUntil(play, () => boxes.Exists(b => b.GetHitCnt() > 0));
-			var hit = boxes.Find(b => b.GetHitCnt() > 0);
-			play.Do("wait 0.1");
-			if (hit.tag == "Target")
+			// Stages with other serves until the first shot has landed on the flashing box once and on another box once.
+			bool right = false, wrong = false;
+			for (int seed = 1; seed <= 20 && !(right && wrong); seed++)
 			{
-				Assert.Equal(1, Stage.GetNowClearNum());
-				Assert.Equal(2, boxes.FindAll(b => b.tag == "Target").Count);
-				Assert.False(Scene_Challenge.isStageOnceFailed);
+				using var play = StartStage(1, 0, seed);
+				var boxes = Stage.hitCheckList;
+				Assert.Single(boxes, b => b.tag == "Target");
+				PlayUntil(play, () => boxes.Exists(b => b.GetHitCnt() > 0));
+				var hit = boxes.Find(b => b.GetHitCnt() > 0);
+				if (hit.tag == "Target")
+				{
+					right = true;
+					Assert.Equal(1, Stage.GetNowClearNum());
+					Assert.Equal(2, boxes.FindAll(b => b.tag == "Target").Count);
+					Assert.False(Scene_Challenge.isStageOnceFailed);
+				}
+				else
+				{
+					wrong = true;
+					Assert.Equal(0, Stage.GetNowClearNum());
+					Assert.True(Scene_Challenge.isStageOnceFailed);
+				}
 			}
-			else Assert.True(Scene_Challenge.isStageOnceFailed);
+			Assert.True(right && wrong);
 		}
 	}
 }

@@ -18,8 +18,10 @@ namespace Game.Tests
 		public void APaidDrawIsHitIntoACapsuleWhoseRacketIsUnlockedAndShown()
 		{
 			using var play = ToGacha(700);
-			// The racket held in the ball's path returns it into a capsule.
-			play.Do("tap GachaStartButton", "wait 2", "touch 360 300", "wait 12");
+			// The racket held aside misses the tossed balls; held in their path, it returns one into a capsule.
+			play.Do("tap GachaStartButton", "wait 2", "touch 100 300", "wait 8");
+			Assert.DoesNotContain("GachaRetryButton", play.Game.Show());
+			play.Do("move 360 300", "wait 12");
 			var gacha = SingletonCustom<Scene_Gacha>.Instance;
 			int prize = gacha.GetRacketDataNum;
 			Assert.Equal(500, GameSaveData.GetHavePoint());
@@ -28,6 +30,9 @@ namespace Game.Tests
 			var screen = play.Game.Show();
 			Assert.Contains("GachaRacketName=" + GameDataParams.GetRacketData(prize).name, screen);
 			Assert.Contains("GachaRetryButton", screen);
+			// The colour panel slides in only for a derived colour.
+			Assert.Equal(gacha.GetRacketDataColor == GameSaveData.RACKET_COLOR_TYPE.COLOR_0 ? 800f : 187f,
+				Host.Build.Get<UnityEngine.GameObject>(SingletonCustom<GachaResult>.Instance, "color").transform.localPosition.x);
 
 			play.Do("release", "tap GachaRetryButton", "wait 2", "touch 360 300", "wait 12");
 			Assert.Equal(0, GameSaveData.GetHavePoint());

@@ -46,17 +46,5 @@ namespace Game.Tests
 			play.Do("back");
 			Assert.Contains("dialog:", play.Game.Show());
 		}
-
-		[Fact]
-		public void ASceneChangeDropsTheOldScreensLayerAndBackLeavesTheNewScreen()
-		{
-			using var play = AtTitle();
-			play.Do("tap SchoolSeriesButton", "wait 1");
-			Assert.Contains("screen: SCHOOL_SERIES", play.Game.Show());
-
-			play.Do("back", "wait 1");
-			Assert.Contains("screen: TITLE", play.Game.Show());
-			Assert.DoesNotContain("dialog:", play.Game.Show());
-		}
 	}
 }

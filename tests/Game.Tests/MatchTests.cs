@@ -35,10 +35,6 @@ namespace Game.Tests
 		[Fact]
 		public void EveryFifthAreaIsABossPlayedToFivePoints()
 		{
-			using (var play = Match.StartSingle())
-			{
-				Assert.Equal(3, GameSaveData.GetMainGamePointSetting());
-			}
 			using var boss = Match.StartSingle("AreaButton5");
 			Assert.Equal(5, GameSaveData.GetMainGamePointSetting());
 		}

@@ -8,8 +8,10 @@ namespace Game.Tests
 		{
 			var play = new Play();
 			UnityEngine.Random.InitState(5);
-			play.Do("wait 4", "tap RoginBonusCloseButton", "wait 1", "tap MultiButton", "wait 1", "tap SinglesButton", "wait 1", "tap " + point, "tap " + set,
-				"tap MultiRacketSelectButton", "wait 1", "tap Racket50_0", "tap DecideButton", "wait 0.5", "tap DecideButton", "wait 1");
+			play.Do("wait 4", "tap RoginBonusCloseButton", "wait 1");
+			GameSaveData.SetUnlockRacket(7, true);
+			play.Do("tap MultiButton", "wait 1", "tap SinglesButton", "wait 1", "tap " + point, "tap " + set,
+				"tap MultiRacketSelectButton", "wait 1", "tap Racket50_0", "tap DecideButton", "wait 0.5", "tap Racket7_0", "tap DecideButton", "wait 1");
 			return play;
 		}
 
@@ -20,7 +22,7 @@ namespace Game.Tests
 			Assert.Equal(5, GameSaveData.GetMainGamePointSetting());
 			Assert.Equal(3, GameSaveData.GetMainGameSetSetting());
 			Assert.Equal(50, GameSaveData.GetSelectRacketNo(0));
-			Assert.Equal(0, GameSaveData.GetSelectRacketNo(1));
+			Assert.Equal(7, GameSaveData.GetSelectRacketNo(1));
 			Assert.True(Scene_MultiMenu.IsDeskSelectFlg());
 			Assert.Contains("PageTitle=desk_select", play.Game.Show());
 
@@ -28,6 +30,7 @@ namespace Game.Tests
 			Assert.Equal(2, GameSaveData.GetSelectDeskNo());
 			Assert.Equal(SceneManager.SceneType.MAIN_GAME, SingletonCustom<SceneManager>.Instance.GetNowScene());
 			Assert.Equal(50, Match.Manager.ArrayRacket[0].SelectNo);
+			Assert.Equal(7, Match.Manager.ArrayRacket[1].SelectNo);
 		}
 
 		[Fact]

@@ -41,6 +41,7 @@ namespace Game.Tests
 		[Fact]
 		public void WithNoOtherPlayerOnTheServerNoRivalIsFound()
 		{
+			File.WriteAllText(server, "");
 			using var play = new Play();
 			play.Do("wait 4", "tap RoginBonusCloseButton", "tap NetworkButton", "wait 1", "tap OnlineBattleButton", "wait 3");
 			Assert.Contains("dialog: 没有找到对手", play.Game.Show());

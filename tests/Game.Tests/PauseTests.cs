@@ -8,18 +8,28 @@ namespace Game.Tests
 		public void TheBackKeyPausesTheMatchWithSoundHelpCharacterAndTitle()
 		{
 			using var play = Match.StartSingle();
+			Match.Serve(play);
 			play.Do("back");
 			Assert.Contains("PauseCloseButton", play.Game.Show());
 			Assert.True(StateBaseClass.CheckPauseFlg(StateBaseClass.PAUSE_LEVEL.GAME));
+			// The match stands still behind the pause menu.
+			var ball = Match.Ball.transform.position;
+			play.Do("wait 2");
+			Assert.Equal(ball, Match.Ball.transform.position);
+			Assert.Equal(new[] { 0, 0 }, Match.Manager.ArrayPoint);
 
 			play.Do("tap PauseSoundButton", "tap SupporterBoyButton", "tap PauseHelpButton");
 			Assert.False(SingletonCustom<AudioManager>.Instance.IsSound());
 			Assert.Equal(GameSaveData.CharacterType.BOY, GameSaveData.GetSelectCharacter());
 			Assert.Contains("HelpPage=help_0", play.Game.Show());
 
-			play.Do("back", "tap PauseCloseButton");
+			// The help lies over the pause menu until it closes.
+			play.Do("tap PauseCloseButton");
+			Assert.Contains("PauseCloseButton is covered", play.Log.ToString());
+			play.Do("back", "tap PauseCloseButton", "wait 0.1");
 			Assert.DoesNotContain("PauseCloseButton", play.Game.Show());
 			Assert.False(StateBaseClass.CheckPauseFlg(StateBaseClass.PAUSE_LEVEL.GAME));
+			Assert.NotEqual(ball, Match.Ball.transform.position);
 
 			play.Do("tap PauseButton", "tap PauseTitleButton", "tap DialogButton0", "wait 1");
 			Assert.Equal(SceneManager.SceneType.TITLE, SingletonCustom<SceneManager>.Instance.GetNowScene());

@@ -18,11 +18,22 @@ namespace Game.Tests
 		public readonly GameHost Game;
 		public readonly string SaveFile;
 
+		/// <summary>The save files of the runs, which a later run may read; deleted when the tests end.</summary>
+		static readonly HashSet<string> saveFiles = new HashSet<string>();
+
+		static Play()
+		{
+			AppDomain.CurrentDomain.ProcessExit += (s, e) => { foreach (var f in saveFiles) File.Delete(f); };
+		}
+
 		public Play(string saveFile = null)
 		{
 			SaveFile = saveFile ?? Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
+			saveFiles.Add(SaveFile);
 			Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", SaveFile);
 			FreshStatics();
+			// The engine seeds its random numbers afresh on each start; a test's start takes the same seed every time.
+			UnityEngine.Random.InitState(0);
 			Game = new GameHost(Log);
 			Game.Start();
 		}

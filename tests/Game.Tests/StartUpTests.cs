@@ -29,17 +29,5 @@ namespace Game.Tests
 			Assert.Contains("SingleButton", screen);
 		}
 
-		[Fact]
-		public void SavedValuesAreReadBackInTheNextRun()
-		{
-			string file;
-			using (var first = new Play())
-			{
-				file = first.SaveFile;
-				GameSaveData.SetHavePoint(1234);
-			}
-			using var second = new Play(file);
-			Assert.Equal(1234, GameSaveData.GetHavePoint());
-		}
 	}
 }

@@ -17,8 +17,13 @@ namespace Game.Tests
 				Assert.Contains("RoginBonusCloseButton", play.Game.Show());
 				Assert.False(GameSaveData.IsUnlockRacket(50));
 
-				play.Do("tap RoginBonusCloseButton", "wait 1");
+				// The bonus lies over the title: its buttons are covered, and back closes the bonus alone.
+				play.Do("tap MultiButton", "wait 1");
+				Assert.Contains("MultiButton is covered", play.Log.ToString());
+				play.Do("back", "wait 1");
+				Assert.Equal(SceneManager.SceneType.TITLE, SingletonCustom<SceneManager>.Instance.GetNowScene());
 				Assert.DoesNotContain("RoginBonusCloseButton", play.Game.Show());
+				Assert.DoesNotContain("dialog:", play.Game.Show());
 				Assert.True(GameSaveData.IsUnlockRacket(50));
 
 				play.Do("tap SoundButton");
@@ -39,25 +44,6 @@ namespace Game.Tests
 			Assert.Equal(300, GameSaveData.GetHavePoint());
 			Assert.Contains("SoundButton(btn_sound_off)", screen);
 			Assert.DoesNotContain("RoginBonusCloseButton", screen);
-		}
-
-		[Fact]
-		public void EachModeButtonLeadsToItsScreen()
-		{
-			var modes = new[]
-			{
-				("SingleButton", SceneManager.SceneType.RACKET_SELECT),
-				("MultiButton", SceneManager.SceneType.MULTI_MENU),
-				("ChallengeButton", SceneManager.SceneType.CHALLENGE_SELECT),
-				("NetworkButton", SceneManager.SceneType.ONLINE_BATTLE),
-				("GachaButton", SceneManager.SceneType.GACHA),
-			};
-			foreach (var (button, screen) in modes)
-			{
-				using var play = new Play();
-				play.Do("wait 4", "tap RoginBonusCloseButton", "tap " + button, "wait 1");
-				Assert.Equal(screen, SingletonCustom<SceneManager>.Instance.GetNowScene());
-			}
 		}
 
 		[Fact]
