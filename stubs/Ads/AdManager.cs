@@ -1,5 +1,5 @@
 // Stand-in for the ad services (banners, interstitials, native ads, rewarded video, offer wall and
-// the SDK's quit dialog): nothing is shown, each call is logged; a native-ad load completes, a
+// the SDK's quit dialog): nothing is shown, each call but a native ad's is logged; a native-ad load completes, a
 // rewarded video plays to its end and reports success, the offer wall pays 0 points, and the
 // SDK's own quit dialog is never there.
 using System;
@@ -8,8 +8,8 @@ using UnityEngine;
 
 public class AdManager : MonoBehaviour
 {
-	public enum BANNER_POS { TOP, BOTTOM }
-	public enum CUSTOM_AD_KIND : byte { ICON, TWO_LINE, RECTANGLE }
+	public enum BANNER_POS { BOTTOM }
+	public enum CUSTOM_AD_KIND : byte { TWO_LINE }
 
 	/// <summary>Native-ad slots named by where they are shown.</summary>
 	public static class AD_TYPE
@@ -50,8 +50,8 @@ public class AdManager : MonoBehaviour
 	public void ShowBanner(BANNER_POS pos, bool show) { Debug.Log("Ad: banner " + pos + (show ? " shown" : " hidden")); }
 	public void ShowFullScreen(int kind = 0) { Debug.Log("Ad: full screen " + kind); }
 
-	public void ShowNativeAd(int kind, bool show = true) { Debug.Log("Ad: native " + kind + (show ? " shown" : " hidden")); }
-	/// <summary>Nothing is ever on the screen, so no native ad covers it.</summary>
+	/// <summary>Nothing is ever on the screen, so no native ad covers it, and none is logged as shown.</summary>
+	public void ShowNativeAd(int kind, bool show = true) { }
 	public bool IsShowNativeAd(int kind) { return false; }
 
 	public void NativeLoadStart(Action onLoaded)

@@ -17,8 +17,6 @@ namespace UnityEngine
 		public static int frameCount { get; private set; }
 		public static float deltaTime { get { return FrameTime * timeScale; } }
 		public static float unscaledDeltaTime { get { return FrameTime; } }
-		public static float fixedDeltaTime { get { return FrameTime; } set { } }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		internal static void Advance()
 		{
 			time += deltaTime;
@@ -32,10 +30,8 @@ namespace UnityEngine
 	{
 		public static Action<string> Output = s => Console.WriteLine(s);
 		public static void Log(object message) { Output(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Log(message); }
 		public static void LogError(object message) { Log(message); }
 		public static void LogException(Exception e) { Log("Exception: " + e); }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c = default(Color)) { }
 		public static void DrawRay(Vector3 a, Vector3 d, Color c = default(Color)) { }
 	}
 
@@ -58,9 +54,6 @@ namespace UnityEngine
 		}
 
 		public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Values)); }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); }
-		public static void DeleteAll() { Values.Clear(); }
 		public static void SetInt(string key, int value) { Values[key] = JsonSerializer.SerializeToElement(value); }
 		public static void SetFloat(string key, float value) { Values[key] = JsonSerializer.SerializeToElement(value); }
 		public static void SetString(string key, string value) { Values[key] = JsonSerializer.SerializeToElement(value); }
@@ -109,28 +102,19 @@ namespace UnityEngine
 		public TouchPhase phase;
 	}
 
-	public enum KeyCode { None, Escape, Return, Space, K, Backspace }
+	public enum KeyCode { None, Escape, K }
 
 	/// <summary>Input as the host sets it: touches and keys last for the frame they are set in.</summary>
 	public static class Input
 	{
 		public static Touch[] touches = new Touch[0];
 		public static int touchCount { get { return touches.Length; } }
-		public static Touch GetTouch(int index) { return touches[index]; }
-		public static Vector3 mousePosition;
-		public static readonly HashSet<int> buttonsDown = new HashSet<int>();
-		public static readonly HashSet<int> buttonsHeld = new HashSet<int>();
-		public static readonly HashSet<int> buttonsUp = new HashSet<int>();
 		public static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-		public static bool GetMouseButtonDown(int b) { return buttonsDown.Contains(b); }
-		public static bool GetMouseButton(int b) { return buttonsHeld.Contains(b); }
-		public static bool GetMouseButtonUp(int b) { return buttonsUp.Contains(b); }
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-		public static bool GetKey(KeyCode key) { return keysDown.Contains(key); }
 		internal static void Reset()
 		{
 			touches = new Touch[0];
-			buttonsDown.Clear(); buttonsHeld.Clear(); buttonsUp.Clear(); keysDown.Clear();
+			keysDown.Clear();
 		}
 	}
 
@@ -177,7 +161,6 @@ namespace UnityEngine
 			return new ResourceRequest { asset = Load(path, typeof(T)) };
 		}
 		public static ResourceRequest LoadAsync(string path) { return LoadAsync<Object>(path); }
-		public static void UnloadUnusedAssets() { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
@@ -186,8 +169,6 @@ namespace UnityEngine
 	public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 	[AttributeUsage(AttributeTargets.Field)]
 	public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Field)]
-	public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute
 	{
@@ -195,7 +176,6 @@ namespace UnityEngine
 		public RequireComponent(Type t) { m_Type0 = t; }
 	}
 	[AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
 }
 
 namespace UnityEngine.SceneManagement

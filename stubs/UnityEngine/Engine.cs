@@ -16,7 +16,6 @@ namespace UnityEngine
 		{
 			public string method;
 			public float at;
-			public float repeat = -1f;
 		}
 
 		static readonly List<GameObject> objects = new List<GameObject>();
@@ -369,7 +368,7 @@ namespace UnityEngine
 				foreach (var inv in mb.invokes.ToList())
 				{
 					if (inv.at > Time.time + 1e-5f || !Alive(mb)) continue;
-					if (inv.repeat > 0f) inv.at += inv.repeat; else mb.invokes.Remove(inv);
+					mb.invokes.Remove(inv);
 					Call(mb, inv.method);
 				}
 			}

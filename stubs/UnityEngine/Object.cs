@@ -266,16 +266,8 @@ namespace UnityEngine
 		{
 			invokes.Add(new Engine.Invocation { method = methodName, at = Time.time + time });
 		}
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			invokes.Add(new Engine.Invocation { method = methodName, at = Time.time + time, repeat = repeatRate });
-		}
 		public void CancelInvoke() { invokes.Clear(); }
 		public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
-		public bool IsInvoking(string methodName) { return invokes.Any(i => i.method == methodName); }
-		public bool IsInvoking() { return invokes.Count > 0; }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }

@@ -8,8 +8,6 @@ using StbImageWriteSharp;
 
 namespace UnityEngine
 {
-	public class Shader : Object { }
-
 	public class Material : Object, ICloneableAsset
 	{
 		readonly Dictionary<string, object> props = new Dictionary<string, object>();
@@ -51,8 +49,6 @@ namespace UnityEngine
 			this.format = format;
 			pixels = new Color[width * height];
 		}
-		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
-		public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
 		/// <summary>Copies the screen's pixels; the stand-in screen draws nothing, so they are black.</summary>
 		public void ReadPixels(Rect source, int destX, int destY)
 		{
@@ -218,7 +214,6 @@ namespace UnityEngine
 		}
 		public void Stop() { playing = null; }
 		public bool isPlaying { get { return playing != null && Time.time - playedAt < playing.length; } }
-		public bool IsPlaying(string name) { return isPlaying && playing.name == name; }
 	}
 
 	public class Animator : Behaviour
@@ -227,7 +222,6 @@ namespace UnityEngine
 		public string state;
 		public void Play(string stateName) { state = stateName; }
 		public void SetBool(string n, bool v) { bools[n] = v; }
-		public bool GetBool(string n) { return bools.TryGetValue(n, out var v) && v; }
 	}
 
 	public class AudioClip : Object

@@ -57,10 +57,7 @@ namespace UnityEngine
 				return t;
 			}
 		}
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-		public int GetSiblingIndex() { return parentT == null ? 0 : parentT.children.IndexOf(this); }
 		public bool IsChildOf(Transform p)
 		{
 			for (var t = this; t != null; t = t.parentT) if (t == p) return true;

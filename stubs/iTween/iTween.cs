@@ -12,10 +12,10 @@ public class iTween : MonoBehaviour
 {
 	public enum EaseType
 	{
-		linear, easeInQuad, easeOutQuad, easeInOutQuad, easeInCubic, easeOutCubic, easeInOutCubic,
-		easeInQuart, easeOutQuart, easeInOutQuart, easeInSine, easeOutSine, easeInOutSine,
-		easeInExpo, easeOutExpo, easeInCirc, easeOutCirc, easeInBack, easeOutBack,
-		easeOutBounce, easeOutElastic, spring
+		linear, easeInQuad, easeOutQuad, easeInOutQuad, easeOutCubic,
+		easeInQuart, easeOutQuart, easeInOutSine,
+		easeOutExpo, easeInCirc, easeOutCirc, easeInBack, easeOutBack,
+		easeOutBounce, easeOutElastic
 	}
 
 	public enum LoopType { none, loop, pingPong }
@@ -283,16 +283,10 @@ public class iTween : MonoBehaviour
 			case EaseType.easeInQuad: return t * t;
 			case EaseType.easeOutQuad: return 1f - (1f - t) * (1f - t);
 			case EaseType.easeInOutQuad: return t < 0.5f ? 2f * t * t : 1f - Mathf.Pow(-2f * t + 2f, 2f) / 2f;
-			case EaseType.easeInCubic: return t * t * t;
 			case EaseType.easeOutCubic: return 1f - Mathf.Pow(1f - t, 3f);
-			case EaseType.easeInOutCubic: return t < 0.5f ? 4f * t * t * t : 1f - Mathf.Pow(-2f * t + 2f, 3f) / 2f;
 			case EaseType.easeInQuart: return t * t * t * t;
 			case EaseType.easeOutQuart: return 1f - Mathf.Pow(1f - t, 4f);
-			case EaseType.easeInOutQuart: return t < 0.5f ? 8f * t * t * t * t : 1f - Mathf.Pow(-2f * t + 2f, 4f) / 2f;
-			case EaseType.easeInSine: return 1f - Mathf.Cos(t * Mathf.PI / 2f);
-			case EaseType.easeOutSine: return Mathf.Sin(t * Mathf.PI / 2f);
 			case EaseType.easeInOutSine: return -(Mathf.Cos(Mathf.PI * t) - 1f) / 2f;
-			case EaseType.easeInExpo: return t <= 0f ? 0f : Mathf.Pow(2f, 10f * t - 10f);
 			case EaseType.easeOutExpo: return t >= 1f ? 1f : 1f - Mathf.Pow(2f, -10f * t);
 			case EaseType.easeInCirc: return 1f - Mathf.Sqrt(1f - t * t);
 			case EaseType.easeOutCirc: return Mathf.Sqrt(1f - (t - 1f) * (t - 1f));

@@ -23,7 +23,6 @@ public class tk2dBaseSprite : MonoBehaviour
 	public tk2dSpriteCollectionData Collection;
 	public string spriteName = "";
 	public int spriteId;
-	public int buildCount { get; private set; }
 
 	public tk2dSpriteDefinition CurrentSprite
 	{
@@ -41,7 +40,7 @@ public class tk2dBaseSprite : MonoBehaviour
 		spriteId = id;
 		spriteName = CurrentSprite.name;
 	}
-	public void Build() { buildCount++; }
+	public void Build() { }
 }
 
 public class tk2dSprite : tk2dBaseSprite { }
