@@ -106,7 +106,7 @@ namespace Host
 
 		static Camera UiCamera()
 		{
-			return SingletonCustom<TouchManager>.Instance.myCamera;
+			return SingletonCustom<TouchManager>.Instance?.myCamera;
 		}
 
 		/// <summary>Where the object is on the screen, in pixels.</summary>

@@ -80,6 +80,7 @@ namespace Host
 		{
 			var root = Obj("Scene_TableTennis").transform;
 			var uiCamera = Obj("UICamera", root);
+			// Behind every part of the screen; the login bonus stands 300 in front of the title.
 			uiCamera.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, -1000f);
 			var camera = Add<Camera>(uiCamera, "orthographic", true, "orthographicSize", Screen.height / 2f);
 			var tk2dCamera = Add<tk2dCamera>(uiCamera);
