@@ -247,11 +247,7 @@ namespace Host
 			var fade = Obj("TransFade", managers);
 			Add<TransFade>(Scenes.Front(fade, 60f), "matTransition", new[] { new Material { name = "transition" } }, "touchObj", Scenes.Cover(Obj("TouchBlock", fade.transform, false)));
 			var layout = Add<LayoutManager>(Obj("LayoutManager", layer));
-			var accessGo = Scenes.Front(Obj("OnlineAccessDialog", layout.transform), 40f);
-			var access = Add<OnlineAccessDialog>(accessGo, "dialog", Scenes.Cover(Obj("Dialog", accessGo.transform, false)), "findDialog", Scenes.Cover(Obj("FindDialog", accessGo.transform, false)));
-			Fill(access, 2, 0, Get<GameObject>(access, "dialog").transform);
-			Get<AccessAnimation>(access, "accessAnimation").gameObject.SetActive(false);
-			layout.dialog = access;
+			layout.dialog = Scenes.AccessDialog(layout.transform, "OnlineAccessDialog", "Dialog");
 			var result = BuildResult(layout);
 			var displayGo = Obj("ScoreDisplay", layout.transform);
 			Fill(Add<ScoreDisplay>(displayGo, "arrayRoot", Modes(displayGo.transform, "DisplayRoot")), 2, UI_ARRAY);

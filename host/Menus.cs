@@ -91,10 +91,7 @@ namespace Host
 		{
 			var t = layer.transform;
 			var scene = Add<Scene_Online>(layer, "myData", Add<OnlineUserData>(layer, "name", "玩家"));
-			var accessGo = Scenes.Front(Obj("OnlineAccess", t), 40f);
-			var access = Add<OnlineAccessDialog>(accessGo, "dialog", Scenes.Cover(Obj("AccessDialog", accessGo.transform, false)), "findDialog", Scenes.Cover(Obj("FindDialog", accessGo.transform, false)));
-			Fill(access, 2, 0, Get<GameObject>(access, "dialog").transform);
-			Get<AccessAnimation>(access, "accessAnimation").gameObject.SetActive(false);
+			var access = Scenes.AccessDialog(t, "OnlineAccess", "AccessDialog");
 			var rewardGo = Scenes.Front(Obj("OnlineReward", t), 40f);
 			var dialog = Obj("RewardDialog", rewardGo.transform, false);
 			var reward = Add<OnlineRewardManager>(rewardGo, "mSceneOnline", scene, "mRewardDialog", dialog,

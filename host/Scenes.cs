@@ -152,6 +152,16 @@ namespace Host
 			return Front(part, depth);
 		}
 
+		/// <summary>The online access dialog: the connecting and the finding dialogs over the screen, the animation hidden.</summary>
+		public static OnlineAccessDialog AccessDialog(Transform parent, string name, string dialogName)
+		{
+			var go = Front(Obj(name, parent), 40f);
+			var access = Add<OnlineAccessDialog>(go, "dialog", Cover(Obj(dialogName, go.transform, false)), "findDialog", Cover(Obj("FindDialog", go.transform, false)));
+			Fill(access, 2, 0, Get<GameObject>(access, "dialog").transform);
+			Get<AccessAnimation>(access, "accessAnimation").gameObject.SetActive(false);
+			return access;
+		}
+
 		static void BuildDialog(Transform root)
 		{
 			var go = Centre(Obj("DM", root), 50f);
