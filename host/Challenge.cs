@@ -18,6 +18,8 @@ namespace Host
 	{
 		const int AREA_NUM = 2;
 		static readonly float PAGE_WIDTH = Screen.width;
+		/// <summary>Where the challenge screen's parts stand: the top middle of the screen.</summary>
+		static readonly Vector3 UI_POS = new Vector3(Screen.width / 2f, Screen.height - 100f, 0f);
 
 		public static void Build(GameObject[] layers, Transform managers)
 		{
@@ -93,7 +95,7 @@ namespace Host
 			foreach (var racket in rackets) Set(racket, "effectReceiveDefault", Obj("EffectReceiveDefault", racket.transform));
 
 			var ui = Obj("ChallengeUI", layer.transform);
-			ui.transform.localPosition = new Vector3(Screen.width / 2f, Screen.height - 100f, 0f);
+			ui.transform.localPosition = UI_POS;
 			var texts = new[] { "limitTimeText", "limitTimeValueText", "rallyText", "rallynumText", "customTitleText", "customText" }
 				.SelectMany(name => new object[] { name, Child<TextMesh>(ui.transform, name.Replace("Text", "")) }).ToList();
 			foreach (var text in texts.OfType<TextMesh>()) text.gameObject.AddComponent<MeshRenderer>();
@@ -152,7 +154,7 @@ namespace Host
 				path.nodes.Add(Vector3.zero);
 				return path;
 			}).ToArray();
-			var result = Add<ChallengeResult>(go, "resultMarkMovePath", paths);
+			var result = Add<ChallengeResult>(go, "resultMarkMovePath", paths, "characterAnchor", Scenes.CharaAnchor(go.transform, UI_POS));
 			var screenShot = Scenes.Button("ResultScreenShotButton", go.transform, result.ClickScreenShotBtn);
 			screenShot.transform.localScale = Vector3.zero;
 			Set(result, "screenShotBtn", screenShot.gameObject, "retryBtn", Scenes.Button("ResultRetryButton", go.transform, result.ClickRetryBtn).gameObject);

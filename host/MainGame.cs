@@ -129,7 +129,7 @@ namespace Host
 				"objRecordEffectRoot", Obj("RecordEffect", single),
 				"arrayPlayerResultSp", new[] { Child<tk2dSprite>(multi, "Player0Result"), Child<tk2dSprite>(multi, "Player1Result") },
 				"arrayNetworkResultSp", new[] { Child<tk2dSprite>(network, "MyResult", "spriteName", "win"), Child<tk2dSprite>(network, "RivalResult", "spriteName", "lose") },
-				"charAnchor", Obj("CharAnchor", go.transform));
+				"charAnchor", Scenes.CharaAnchor(go.transform).gameObject);
 			Get<tk2dSprite>(result, "spNewRecordMark").SetSprite("new_record");
 			var pointGet = Scenes.Button("ResultPointGetButton", single, result.ClickPoingGet);
 			Set(result, "pointGetButton", pointGet.GetComponent<tk2dSprite>(),
@@ -250,7 +250,7 @@ namespace Host
 			layout.dialog = Scenes.AccessDialog(layout.transform, "OnlineAccessDialog", "Dialog");
 			var result = BuildResult(layout);
 			var displayGo = Obj("ScoreDisplay", layout.transform);
-			Fill(Add<ScoreDisplay>(displayGo, "arrayRoot", Modes(displayGo.transform, "DisplayRoot")), 2, UI_ARRAY);
+			Fill(Add<ScoreDisplay>(displayGo, "arrayRoot", Modes(displayGo.transform, "DisplayRoot"), "charAnchor", Scenes.CharaAnchor(displayGo.transform)), 2, UI_ARRAY);
 			// A balloon for the single player, the single CPU and the versus back player; set marks for up to five sets.
 			var balloon = Fill(Add<Balloon>(Obj("Balloon", layout.transform)), 2, 3);
 			var multiGo = Obj("ScoreBoardMulti", layout.transform);

@@ -98,8 +98,12 @@ namespace Host
 			particle.AddComponent<ParticleSystem>();
 			particle.AddComponent<ParticleScaler>();
 			var word = Obj("Word", character.transform);
+			// The face and the hands stand on the body: they show, move and hide with it.
+			var body = Child<tk2dSprite>(character.transform, "caddieSprite");
 			Fill(Add<CharacterManager>(character, "exclamationSprite", new GameObject[3], "foggyEffect", foggy,
-				"wordObj", word, "wordText", Child<TextMesh>(word.transform, "wordText")));
+				"wordObj", word, "wordText", Child<TextMesh>(word.transform, "wordText"), "caddieSprite", body,
+				"faceSprite", Child<tk2dSprite>(body.transform, "faceSprite"), "boyHandSprite", Child<tk2dSprite>(body.transform, "boyHandSprite"),
+				"girlHandSprite", new[] { Child<tk2dSprite>(body.transform, "girlHandSprite0"), Child<tk2dSprite>(body.transform, "girlHandSprite1") }));
 			BuildHelp(root);
 			BuildPoints(root);
 			BuildScreenShot(root);
@@ -136,6 +140,17 @@ namespace Host
 			go.layer = UI_LAYER;
 			Add<BoxCollider>(go, "size", new Vector3(extent.x, extent.y, 0f));
 			return go;
+		}
+
+		/// <summary>
+		/// Where a screen shows the guide character: at 560 x 900, so that the bubble opening 302 to
+		/// its left is on the screen too. rootPos is where the anchor's root will stand.
+		/// </summary>
+		public static Transform CharaAnchor(Transform parent, Vector3 rootPos = default)
+		{
+			var anchor = Obj("CharaAnchor", parent).transform;
+			anchor.localPosition = new Vector3(560f, 900f, 0f) - rootPos;
+			return anchor;
 		}
 
 		/// <summary>Puts a part of the screen that far in front of what it shows over.</summary>

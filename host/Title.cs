@@ -30,7 +30,7 @@ namespace Host
 				"textHavePoint", Child<TextMesh>(t, "HavePoint"),
 				"textHighestArea", Child<TextMesh>(t, "HighestArea"),
 				"animButton", modeButtons.Select(b => b.gameObject).ToArray(),
-				"schoolSeriesButton", schoolSeries.gameObject,
+				"schoolSeriesButton", schoolSeries.gameObject, "charaAnchor", Scenes.CharaAnchor(t),
 				"ballMovePath", new[] { Path(t, "TitleBallPath0"), Path(t, "TitleBallPath1") });
 			Fill(title);
 		}

@@ -27,7 +27,7 @@ namespace Host
 				"animator", Add<Animator>(Obj("TutorialAnimation", world, false)),
 				"arrayRacket", new[] { MainGame.BuildRacket<TutorialRacket>(world, 0, camera), MainGame.BuildRacket<TutorialRacket>(world, 1, camera) },
 				"tutorialTouchBloack", touchBlock, "tutorialFade", fade,
-				"arrayColDesk", desk.GetComponents<BoxCollider>().Take(2).ToArray());
+				"arrayColDesk", desk.GetComponents<BoxCollider>().Take(2).ToArray(), "tutorialAnchor", Scenes.CharaAnchor(world).gameObject);
 			Scenes.Button("TutorialNextButton", fade.transform, manager.ClickTutorial);
 			Fill(manager);
 		}

@@ -17,6 +17,8 @@ namespace Game.Tests
 			Assert.DoesNotContain("AreaButton1 ", play.Game.Show());
 			play.Do("tap LeftArrow", "wait 2", "tap AreaButton1", "wait 4");
 			Assert.Equal(SceneManager.SceneType.TUTORIAL, SingletonCustom<SceneManager>.Instance.GetNowScene());
+			// The guide's bubble opens on the screen beside the character, with the first page's words.
+			Assert.Contains("wordText=" + TutorialTextData.arrayText[0].Replace("\n", " "), play.Game.Show());
 			var tutorial = SingletonCustom<TutorialManager>.Instance;
 			var ball = Host.Build.Get<TutorialBall>(tutorial, "ball");
 			var racket = Host.Build.Get<TutorialRacket[]>(tutorial, "arrayRacket")[0];
