@@ -485,7 +485,7 @@ public class Ball : MonoBehaviourExtension
     {
         for (int i = 0; i < arrayTrail.Length; i++)
         {
-            arrayTrail[i].time = 0f;
+            if (arrayTrail[i] != null) arrayTrail[i].time = 0f;
         }
         Rigid.useGravity = false;
         Rigid.velocity = Vector3.zero;
@@ -695,8 +695,8 @@ public class Ball : MonoBehaviourExtension
 
 	void Awake()
 	{
-		// Init needs the trails, rigidbody and smash effect assigned; arrayTrail entries are null
-		// until SetTrailColor runs.
+		// Init needs the rigidbody and smash effect assigned; arrayTrail entries stay null until
+		// SetTrailColor runs, and Init skips them until then.
 		Init();
 	}
 }

@@ -239,14 +239,14 @@ public class LayoutManager : SingletonCustom<LayoutManager> {
     }
 
     /// <summary>
-    /// Runs _method when the fade-in ends. A second call before then replaces the pending method,
-    /// so only the latest one runs, and it may run twice.
+    /// Runs _method when the fade-in ends. A second call before then keeps the first one's method
+    /// for its own delay.
     /// </summary>
     public void TransFadeIn(FadeMethod _method, float _time = 0.75f)
     {
         fadeMethod = _method;
         transFade.FadeIn(_time);
-        WaitAfterExec(_time, () => { if (fadeMethod != null) { fadeMethod(); } });
+        WaitAfterExec(_time, () => { if (_method != null) { _method(); } });
     }
 
     /// <summary>
@@ -257,7 +257,7 @@ public class LayoutManager : SingletonCustom<LayoutManager> {
     {
         fadeMethod = _method;
         transFade.FadeOut(_time);
-        WaitAfterExec(_time * 0.5f, () => { if (fadeMethod != null) { fadeMethod(); } });
+        WaitAfterExec(_time * 0.5f, () => { if (_method != null) { _method(); } });
     }
 
     public void ClickPause() {

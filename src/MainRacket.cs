@@ -57,12 +57,12 @@ public class MainRacket : Racket {
 		// AI初期化
 		if( this.cpuAi != null )
 		{
-			// The modulo keeps the index inside the table for any area number. Areas above the
-			// table length are overridden just below.
+			// The modulo keeps the index inside the table for any area number. Areas from the
+			// table length on are overridden just below.
 			this.aiStrength = GameDataParams.arraySingleAreaAiStrength[ SingletonCustom<MainGameManager>.Instance.SingleAreaNum % GameDataParams.arraySingleAreaAiStrength.Length ];
 
 			// 攻撃力最大を超えた分は動かなくする
-			if( SingletonCustom<MainGameManager>.Instance.SingleAreaNum > GameDataParams.arraySingleAreaAiStrength.Length )
+			if( SingletonCustom<MainGameManager>.Instance.SingleAreaNum >= GameDataParams.arraySingleAreaAiStrength.Length )
 			{
 				this.aiStrength = CpuArtificialIntelligence.AiStrength.GIVE_UP_NOW;
 			}
@@ -474,9 +474,9 @@ public class MainRacket : Racket {
 	{
 		Vector2 intersection = Vector2.zero;
 
-		Vector2 b = origin1 - direction1;
+		Vector2 b = direction1;
 		float tangent1 = b.y / b.x;
-		Vector2 e = origin2 - direction2;
+		Vector2 e = direction2;
 		float tangen2 = e.y / e.x;
 
 		// Equal slopes divide by zero, giving infinity or NaN. The smash path falls back on a NaN

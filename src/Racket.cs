@@ -177,10 +177,10 @@ public class Racket : MonoBehaviourExtension
 		//この距離ならBoxCastで判定を行う
 		RaycastHit raycastHit;
 		// First a short sweep along checkPoint.forward. If that misses, an overlap test at the
-		// racket's own position catches a ball already inside the box.
+		// same hit centre catches a ball already inside the box.
 		bool isHit = Physics.BoxCast( HitCheckColCenterPos, size, checkPoint.forward, out raycastHit, checkPoint.rotation, CHECK_LENGTH, checkLayer );
 		if (!isHit) {
-			isHit = Physics.CheckBox (transform.position, size, checkPoint.rotation, checkLayer);
+			isHit = Physics.CheckBox (HitCheckColCenterPos, size, checkPoint.rotation, checkLayer);
 		}
 
 		//もし、当たっていなければ、一回前の位置から当たったかどうか見る

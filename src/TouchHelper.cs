@@ -216,6 +216,7 @@ public class TouchHelper : SingletonCustom<TouchHelper> {
                 if (CheckTouchDown((TouchType)i)) {
                     arrayIsDoubleTap[i] = false;
                     arrayStartDoubleTap[i] = true;
+                    arrayPrevTouchTime[i] = 0;
                 }
             }
         }

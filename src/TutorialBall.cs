@@ -363,7 +363,7 @@ public class TutorialBall : MonoBehaviourExtension
     {
         for ( int i = 0; i < arrayTrail.Length; i++ )
         {
-            arrayTrail[i].time = 0;
+            if ( arrayTrail[i] != null ) arrayTrail[i].time = 0;
         }
         // With gravity off and velocities cleared, the ball hangs at POS_DEFAULT until Standby is
         // called.

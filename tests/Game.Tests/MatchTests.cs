@@ -33,6 +33,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void PastTheStrengthTableTheCpuPlaysItsStrongestAndSmashesToTheEndOfTheDesk()
+		{
+			using var play = new Play();
+			play.Do("wait 4", "tap RoginBonusCloseButton");
+			GameSaveData.SetTutorial(true);
+			GameSaveData.SetSuspendData(GameDataParams.arraySingleAreaAiStrength.Length + ",0,0");
+			UnityEngine.Random.InitState(4);
+			play.Do("tap SingleButton", "tap DialogButton0", "wait 2");
+			var cpu = Match.Manager.ArrayRacket[MainGameManager.CPU_RACKET_NO];
+			Assert.Equal(CpuArtificialIntelligence.AiStrength.GIVE_UP_NOW, Host.Build.Get<CpuArtificialIntelligence.AiStrength>(cpu, "aiStrength"));
+
+			Match.PlayUntil(play, () => Match.Ball.IsSmash, true);
+			Assert.Equal(MainGameManager.CPU_RACKET_NO, Match.Ball.LastTouchRacketNo);
+			// The smash is aimed down its return's line at the far end of the player's half, at the desk's height.
+			var pos = Match.Ball.transform.localPosition;
+			var v = Match.Ball.Rigid.velocity;
+			float g = UnityEngine.Physics.gravity.y;
+			float t = (-v.y - UnityEngine.Mathf.Sqrt(v.y * v.y - 2f * g * (pos.y - Host.MainGame.DESK_TOP))) / g;
+			Assert.InRange(pos.z + v.z * t, -Host.MainGame.DESK_HALF_LENGTH - 0.05f, -Host.MainGame.DESK_HALF_LENGTH + 0.05f);
+		}
+
+		[Fact]
 		public void EveryFifthAreaIsABossPlayedToFivePoints()
 		{
 			using var boss = Match.StartSingle("AreaButton5");
