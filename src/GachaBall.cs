@@ -158,6 +158,7 @@ public class GachaBall : MonoBehaviourExtension
     //トレイル色の変更
     public void ChangeTrailColor(int _racket_no)
     {
+        if (arrayTrail[_racket_no] == null || arrayTrail[1 - _racket_no] == null) return;
         arrayTrail[_racket_no].startWidth =0.15f;
         arrayTrail[_racket_no].endWidth = 0.05f;
         arrayTrail[1 - _racket_no].startWidth = 0f;
@@ -209,10 +210,10 @@ public class GachaBall : MonoBehaviourExtension
     //スタンバイする
     public void Standby(bool _is_toss_serve = false)
     {
-        // Every entry in arrayTrail must already be assigned here.
+        // Entries of arrayTrail that were never assigned are skipped; the trail effect shows instead.
         for (int i = 0; i < arrayTrail.Length; i++)
         {
-            arrayTrail[i].time = 0.75f;
+            if (arrayTrail[i] != null) arrayTrail[i].time = 0.75f;
         }
 
         Rigid.useGravity = true;
@@ -332,7 +333,7 @@ public class GachaBall : MonoBehaviourExtension
         this.rendererShadow.material.SetTextureOffset("_MainTex", new Vector2(floorOffsetX, floorOffsetY));
 
         //スマッシュ判定
-        if (transform.localPosition.y >= 7.7f){
+        if (boundCnt > 0 && transform.localPosition.y >= 7.7f){
             IsSmash = true;
         }
     }

@@ -70,7 +70,7 @@ public class GachaCapsule : MonoBehaviour
             Rigid.AddForce(Vector3.forward * 2f, ForceMode.VelocityChange);
             
             effect = Instantiate(capsuleList.hitEffectPrefab) as GameObject;
-            capsuleList.transform.parent = this.transform;
+            effect.transform.parent = this.transform;
             // The effect is placed 1 unit above and 0.6 units in front of the first contact point.
             Vector3 v = collision.contacts[0].point;//当たっているところの座標（ワールド座標）を返す
             v.y += 1f;
@@ -82,9 +82,10 @@ public class GachaCapsule : MonoBehaviour
 
     private IEnumerator _Effect()
     {
-        // The effect object lives for 0.5 s.
+        // The effect object lives for 0.5 s, even when a later hit makes a new one.
+        GameObject hitEffect = effect;
         yield return new WaitForSeconds(0.5f);
-        Destroy(effect);
+        Destroy(hitEffect);
     }
 
 
@@ -137,14 +138,14 @@ public class GachaCapsule : MonoBehaviour
     {
 
         // Locking x, z and rotation during the jump makes the capsule rise straight up. The random
-        // torque only acts once the constraints are lifted.
+        // torque is given once the constraints are lifted.
         Rigid.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
         jumpWaitFlg = true;
         Rigid.AddForce(Vector3.up * 2f, ForceMode.Impulse);
-        Rigid.AddRelativeTorque(Random.Range(-0.05f, 0.05f), Random.Range(-0.05f, 0.05f), Random.Range(-0.05f, 0.05f), ForceMode.Impulse);
         yield return new WaitForSeconds(0.3f);
         jumpWaitFlg = false;
 
         Rigid.constraints = RigidbodyConstraints.None;
+        Rigid.AddRelativeTorque(Random.Range(-0.05f, 0.05f), Random.Range(-0.05f, 0.05f), Random.Range(-0.05f, 0.05f), ForceMode.Impulse);
     }
 }

@@ -132,8 +132,9 @@ public class GachaResult : MonoBehaviour
 			"time" , 0.6f ,
 			"easetype" , iTween.EaseType.easeOutQuart
 		) );
-		// Started by string name, so StopCoroutine("Fase0") can cancel it; renaming the method
-		// silently breaks the call.
+		// Started by string name, so StopCoroutine("Fase0") cancels an earlier reveal still waiting;
+		// renaming the method silently breaks both calls.
+		StopCoroutine( "Fase0" );
 		StartCoroutine( "Fase0" );
 	}
 
@@ -144,7 +145,7 @@ public class GachaResult : MonoBehaviour
 
 	private IEnumerator Fase0()
 	{
-		// Reset here too, because Show can run again while the previous reveal is still waiting.
+		// Reset here too, because Show can run again after the previous reveal.
 		this.waitFlg = true;
 		// 表示リセット
 		iTween.Stop( this.title , "scale" );

@@ -140,7 +140,7 @@ public class GachaScreenShot : MonoBehaviour {
 			png = null;
 
 			//撮影ファイルをスキャンする。
-			ScanMedia( path , ImageFormat );
+			if ( Application.platform == RuntimePlatform.Android ) ScanMedia( path , ImageFormat );
 		}
 	}
 

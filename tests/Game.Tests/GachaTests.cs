@@ -21,7 +21,16 @@ namespace Game.Tests
 			// The racket held aside misses the tossed balls; held in their path, it returns one into a capsule.
 			play.Do("tap GachaStartButton", "wait 2", "touch 100 300", "wait 8");
 			Assert.DoesNotContain("GachaRetryButton", play.Game.Show());
-			play.Do("move 360 300", "wait 12");
+			play.Do("move 360 300");
+			// The capsule the ball hits carries the hit's effect.
+			UnityEngine.GameObject effect = null;
+			for (int i = 0; i < 600 && effect == null; i++)
+			{
+				play.Do("wait 0.016");
+				effect = UnityEngine.GameObject.Find("CapsuleHitEffect(Clone)");
+			}
+			Assert.NotNull(effect.transform.parent.GetComponent<GachaCapsule>());
+			play.Do("wait 12");
 			var gacha = SingletonCustom<Scene_Gacha>.Instance;
 			int prize = gacha.GetRacketDataNum;
 			Assert.Equal(500, GameSaveData.GetHavePoint());
