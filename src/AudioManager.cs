@@ -412,6 +412,7 @@ public class AudioManager : SingletonCustom<AudioManager>
 			// above raises it to _volume through SetBgmFade.
 			mBgmObjs[(int)_bgmIndex].GetComponent<AudioSource>().time			= _setTime;
 			mBgmObjs[(int)_bgmIndex].GetComponent<AudioSource>().volume			= 0;
+			mBgmObjs[(int)_bgmIndex].GetComponent<AudioSource>().pitch			= _pitch;
 			mBgmObjs[(int)_bgmIndex].GetComponent<AudioSource>().Play();
 			mBgmObjs[(int)_bgmIndex].GetComponent<AudioSource>().loop			= _loop;
 
@@ -446,13 +447,14 @@ public class AudioManager : SingletonCustom<AudioManager>
         // SEを鳴らす
         if( (int)_seIndex < (int)SE_INDEX.MAX_NUM )
         {
-            // Only the first frame of the settings is applied before PlayOneShot. Because of
-            // PlayOneShot, the time and loop settings do not affect the one-shot that is playing.
+            // A looping effect or one from a start time plays on the source itself, so SeStop can
+            // stop it; any other effect is a one-shot, which the time and loop settings do not affect.
             mSeObjs[(int)_seIndex].GetComponent<AudioSource>().time      = _setTime;
             mSeObjs[(int)_seIndex].GetComponent<AudioSource>().volume    = _volume;
             mSeObjs[(int)_seIndex].GetComponent<AudioSource>().pitch     = _pitch;
-            mSeObjs[(int)_seIndex].GetComponent<AudioSource>().PlayOneShot(mSeObjs[(int)_seIndex].GetComponent<AudioSource>().clip);
             mSeObjs[(int)_seIndex].GetComponent<AudioSource>().loop      = _loop;
+            if( _loop || _setTime > 0f ){ mSeObjs[(int)_seIndex].GetComponent<AudioSource>().Play(); }
+            else{ mSeObjs[(int)_seIndex].GetComponent<AudioSource>().PlayOneShot(mSeObjs[(int)_seIndex].GetComponent<AudioSource>().clip); }
         }
         else
         {

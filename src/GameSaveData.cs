@@ -1030,9 +1030,9 @@ public class GameSaveData : MonoBehaviour
 	// インパクトゲージの位置情報
 	public static void SetImpactGaugePos(int _no, Vector3 _pos, bool _save = true)
     {
-		// Stored as "x,y,z" using the float's default ToString. GetImpactGaugePos reads it back
-		// with float.Parse, so both sides depend on the same culture's decimal separator.
-		stringTemp = _pos.x + "," + _pos.y + "," + _pos.z;
+		// Stored as "x,y,z" in the invariant culture, which GetImpactGaugePos also reads, so the
+		// decimal separator never clashes with the commas.
+		stringTemp = _pos.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + _pos.y.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + _pos.z.ToString(System.Globalization.CultureInfo.InvariantCulture);
         PlayerPrefs.SetString(IMPACT_GAUGE_POS + _no, stringTemp);
         if (_save)
         {
@@ -1045,7 +1045,7 @@ public class GameSaveData : MonoBehaviour
 	/// </summary>
 	public static void SetImpactGaugePos(Vector3 _pos, bool _save = true)
     {
-		stringTemp = _pos.x + "," + _pos.y + "," + _pos.z;
+		stringTemp = _pos.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + _pos.y.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + _pos.z.ToString(System.Globalization.CultureInfo.InvariantCulture);
         PlayerPrefs.SetString(IMPACT_GAUGE_POS, stringTemp);
         if (_save)
         {
@@ -1081,9 +1081,9 @@ public class GameSaveData : MonoBehaviour
         }
         // All three fields are written into a shared static before it is returned. Since Vector3
         // is a struct, the caller receives a copy.
-        vec3Temp.x = float.Parse(stringListTemp[0]);
-        vec3Temp.y = float.Parse(stringListTemp[1]);
-        vec3Temp.z = float.Parse(stringListTemp[2]);
+        vec3Temp.x = float.Parse(stringListTemp[0], System.Globalization.CultureInfo.InvariantCulture);
+        vec3Temp.y = float.Parse(stringListTemp[1], System.Globalization.CultureInfo.InvariantCulture);
+        vec3Temp.z = float.Parse(stringListTemp[2], System.Globalization.CultureInfo.InvariantCulture);
         return vec3Temp;
     }
 

@@ -134,7 +134,7 @@ public class PointGetManager : SingletonCustom< PointGetManager >
 		
 		// mDialogShowFlg turns true only after the 0.5 s open tween, so text updates start once
 		// the dialog is fully shown.
-		StartCoroutine( _OpenDialogFinish() );
+		StartCoroutine( "_OpenDialogFinish" );
 	}
 	
 	public IEnumerator _OpenDialogFinish()
@@ -153,8 +153,10 @@ public class PointGetManager : SingletonCustom< PointGetManager >
 			iTween.PARAM_LIST.EASE_TYPE, iTween.EaseType.easeInBack
 		) );
 		
-		// The flag is cleared immediately so polling stops touching the text during the shrink.
-		// DialogClose deactivates the dialog and the touch block after the 0.5 s tween.
+		// The flag is cleared immediately so polling stops touching the text during the shrink, and
+		// an open still finishing cannot set it again. DialogClose deactivates the dialog and the
+		// touch block after the 0.5 s tween.
+		StopCoroutine( "_OpenDialogFinish" );
 		mDialogShowFlg = false;
 		StartCoroutine( DialogClose() );
 	   	//SE「ボタンを押す音」再生

@@ -175,9 +175,9 @@ public partial class Scene_Title : MonoBehaviourExtension
         // エレパーコラボ開始の一日限定ラケットを付与
         if (PlayerPrefs.GetInt(PREF_ERASER_PARTY_COLLABO, 0) == 0)
         {
+            PlayerPrefs.SetInt(PREF_ERASER_PARTY_COLLABO, 1);
             GameSaveData.SetUnlockRacket(50, true, true, GameSaveData.RACKET_COLOR_TYPE.COLOR_0);
             PlayerPrefs.Save();
-            PlayerPrefs.SetInt(PREF_ERASER_PARTY_COLLABO, 1);
         }
     }
 
@@ -185,12 +185,12 @@ public partial class Scene_Title : MonoBehaviourExtension
     {
         if (PlayerPrefs.GetInt(PREF_2018_NEW_YEAR, 0) == 0)
         {
+            PlayerPrefs.SetInt(PREF_2018_NEW_YEAR, 1);
             GameSaveData.AddHavePoint(3000, true);
             PlayerPrefs.Save();
 
             GameObject dialog = (GameObject)Instantiate(Resources.Load("2018NewYearDialog"), transform.position, Quaternion.identity, transform);
             dialog.transform.SetLocalPositionZ(100f);
-            PlayerPrefs.SetInt(PREF_2018_NEW_YEAR, 1);
         }
     }
 
@@ -243,7 +243,7 @@ public partial class Scene_Title : MonoBehaviourExtension
         if (ballMoveDelayTime <= 0)
         {
             ballMoveTime += Time.deltaTime;
-            if (ballMoveTime < BALL_MOVE_TIME && ballMoveTime > BALL_MOVE_TIME)
+            if (ballMoveTime > BALL_MOVE_TIME)
             {
                 ballMoveTime = BALL_MOVE_TIME;
             }
@@ -573,7 +573,7 @@ public partial class Scene_Title : MonoBehaviourExtension
     {
         if (showRecommendAppNo < 0)
         {
-            showRecommendAppNo = UnityEngine.Random.Range(0, 6);
+            showRecommendAppNo = UnityEngine.Random.Range(0, 7);
         }
 
         switch (showRecommendAppNo)

@@ -542,9 +542,10 @@ public class ScrollManager : StateBaseClass {
 	public void StateAutoScroll()
 	{
 		// Axes that do not scroll keep their current coordinates, so easing only changes the axes
-		// that scroll. Vertical scrolling keeps z but not x.
+		// that scroll.
 		if (mScrollTypeVertical == SCROLL_TYPE.UP || mScrollTypeVertical == SCROLL_TYPE.DOWN)
 		{
+			mAutoScrollPos.x = mScrollObj.transform.localPosition.x;
 			mAutoScrollPos.z = mScrollObj.transform.localPosition.z;
 		}
 		if (mScrollTypeHorizon == SCROLL_TYPE.LEFT || mScrollTypeHorizon == SCROLL_TYPE.RIGHT)
@@ -914,23 +915,23 @@ public class ScrollManager : StateBaseClass {
 				// 移動した座標が設定した値を上回った場合のタイミングで差し替えを行う
 				if (TouchManager.Instance.MoveDir().x > 0)
 				{
-					ReplaceRepeatObj(RepeatScrollDir.LEFT);
-					
 					// A single call may move the current anchor by at most one step in the drag
-					// direction.
+					// direction; the panels are swapped for that clamped anchor.
 					if( mNowAnchorNo < saveNo - 1)
 					{
 						mNowAnchorNo = saveNo - 1;
 					}
+					
+					ReplaceRepeatObj(RepeatScrollDir.LEFT);
 				}
 				else if (TouchManager.Instance.MoveDir().x < 0)
 				{
-					ReplaceRepeatObj(RepeatScrollDir.RIGHT);
-					
 					if( mNowAnchorNo > saveNo + 1)
 					{
 						mNowAnchorNo = saveNo + 1;
 					}
+					
+					ReplaceRepeatObj(RepeatScrollDir.RIGHT);
 				}
 			}
 		}

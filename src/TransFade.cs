@@ -57,7 +57,8 @@ public class TransFade : MonoBehaviour
             yield return new WaitForEndOfFrame();
         }
 
-        // The final frame may stop short of 1, so the shader value is set to exactly 1 here.
+        // The final frame may stop short of 1, so the alpha and the shader value are set to exactly 1 here.
+        transImage.color = new Color(transitionColor.r, transitionColor.g, transitionColor.b, 1f);
         transImage.material.SetFloat("_TransValue", 1f);
 
         // touchObj blocks input during the fade and is released once the fade has finished.
@@ -79,6 +80,8 @@ public class TransFade : MonoBehaviour
 	/// <param name="_trans_time">フェードにかかる時間</param>
 	IEnumerator _TransFadeOut(float _trans_time)
     {
+        touchObj.SetActive(true);
+
         float timeCnt = 0;
         float lerp = 1f;
 

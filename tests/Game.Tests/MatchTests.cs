@@ -30,6 +30,9 @@ namespace Game.Tests
 			Assert.Equal(20, GameSaveData.GetSingleAreaPoint());
 			play.Do("wait 2");
 			Assert.Contains("textSingleArea=2", play.Game.Show());
+			// The fade that covered the change of desk ended fully opaque.
+			var fade = Host.Build.Get<TransFade>(LayoutManager.Instance, "transFade");
+			Assert.Equal(1f, Host.Build.Get<UnityEngine.UI.Image>(fade, "transImage").color.a);
 		}
 
 		[Fact]
