@@ -508,7 +508,7 @@ public class ChallengeBall : StateBaseClass
         {
             // The outline turns red only for a toss that is falling, between y 7.3 and
             // Racket.BALL_HEIGHT_MAX; that is the moment to hit. Every other case resets it to the
-            // thin black outline.
+            // thin black outline, at the transparency SetAlpha gave it.
             if (Racket.BALL_HEIGHT_MAX > transform.localPosition.y)
             {
                 if (transform.localPosition.y > 7.3f && rigid.velocity.y < 0f)
@@ -519,13 +519,13 @@ public class ChallengeBall : StateBaseClass
                 else
                 {
                     mat.SetFloat("_Outline", 0.2f);
-                    mat.SetColor("_OutlineColor", Color.black);
+                    mat.SetColor("_OutlineColor", new Color(0, 0, 0, mat.GetColor("_OutlineColor").a));
                 }
             }
             else
             {
                 mat.SetFloat("_Outline", 0.2f);
-                mat.SetColor("_OutlineColor", Color.black);
+                mat.SetColor("_OutlineColor", new Color(0, 0, 0, mat.GetColor("_OutlineColor").a));
             }
             
             
@@ -533,7 +533,7 @@ public class ChallengeBall : StateBaseClass
         else
         {
             mat.SetFloat("_Outline", 0.2f);
-            mat.SetColor("_OutlineColor", Color.black);
+            mat.SetColor("_OutlineColor", new Color(0, 0, 0, mat.GetColor("_OutlineColor").a));
         
         }
 

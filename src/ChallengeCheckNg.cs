@@ -89,9 +89,8 @@ public class ChallengeCheckNg : MonoBehaviour {
 	/// </summary>
 	/// <param name="_col">Col.</param>
 	private void OnTriggerStay(Collider _col) {
-		// Stay events also pass true, so contact NG keeps firing on every frame of contact, not
-		// just the first.
-		NgCheck (_col.gameObject, true);
+		// Stay events pass false, so contact NG fires on the first frame of contact only.
+		NgCheck (_col.gameObject, false);
 	}
 
 	/// <summary>
@@ -99,7 +98,7 @@ public class ChallengeCheckNg : MonoBehaviour {
 	/// </summary>
 	/// <param name="_col">Col.</param>
 	private void OnCollisionStay(Collision _col) {
-		NgCheck (_col.gameObject, true);
+		NgCheck (_col.gameObject, false);
 	}
 
 	/// <summary>

@@ -121,12 +121,12 @@ public class InvisibleArea : MonoBehaviour
         // The first hit that gets past the flag wins; later hits in the same window are ignored
         // even if they come from another object.
         if (isHit) { return; }
+        // An object the stage has not registered is neither hidden nor counted, as in the stay checks.
+        if (_obj.tag != "Ball" && SingletonCustom<ChallengeStageManager>.Instance.GetObj(_obj) == null) { return; }
         Debug.Log("_obj = " + _obj.name);
         isHit = true;
         if (IS_COLLIDER_ONLY)
         {
-            // Non-ball objects go through GetObj with no null check, so a tagged object that is
-            // not registered will throw here.
             if (_obj.tag == "Ball") { SingletonCustom<ChallengePlayerManager>.Instance.GetBall().BallInvisible(); }
             else { SingletonCustom<ChallengeStageManager>.Instance.GetObj(_obj).SetInvisible(); }
         }

@@ -80,8 +80,8 @@ public class ObjMove : MonoBehaviour
                 if (obj != null) { obj.Rigid.MovePosition(transform.position + moveDir * MOVE_SPEED * Time.deltaTime); }
                 else { transform.position += moveDir * MOVE_SPEED * Time.deltaTime; }
                 // 57.29578 turns radians into degrees, so the roll angle matches the distance
-                // travelled for a radius of 1.
-                if (IS_ROLLING) { transform.Rotate(-moveDir.z * MOVE_SPEED * Time.deltaTime * 57.29578f, -moveDir.x * MOVE_SPEED * Time.deltaTime * 57.29578f, -moveDir.y * MOVE_SPEED * Time.deltaTime * 57.29578f); }
+                // travelled for a radius of 1: z motion rolls about x, x motion about z.
+                if (IS_ROLLING) { transform.Rotate(moveDir.z * MOVE_SPEED * Time.deltaTime * 57.29578f, 0f, -moveDir.x * MOVE_SPEED * Time.deltaTime * 57.29578f); }
             }
         }
         else

@@ -201,8 +201,8 @@ public class ObjMoveYOnObjHitVer : MonoBehaviour
                 if(IS_ROLLING == true)
                 {
                     // Rolling turns by distance divided by an assumed radius of 1, converted to
-                    // degrees.
-                    transform.Rotate(-moveDir.z * MOVE_SPEED * Time.deltaTime * Mathf.Rad2Deg, -moveDir.x * MOVE_SPEED * Time.deltaTime * Mathf.Rad2Deg, -moveDir.y * MOVE_SPEED * Time.deltaTime * Mathf.Rad2Deg);
+                    // degrees: z motion rolls about x, x motion about z.
+                    transform.Rotate(moveDir.z * MOVE_SPEED * Time.deltaTime * Mathf.Rad2Deg, 0f, -moveDir.x * MOVE_SPEED * Time.deltaTime * Mathf.Rad2Deg);
                 }
             }
         }
@@ -245,7 +245,7 @@ public class ObjMoveYOnObjHitVer : MonoBehaviour
                     if(IS_LOOP == true)
                     {
                         // Without looping, isMove stays false until FixedUpdate sees the body fall
-                        // asleep and turns it back on.
+                        // asleep and turns it back on, at the last target.
                         moveTargetNo = 0;
                     }
                     //=============
@@ -254,6 +254,7 @@ public class ObjMoveYOnObjHitVer : MonoBehaviour
                     //=============
                     else
                     {
+                        moveTargetNo = moveTarget.Length - 1;
                         isMove = false;
                     }
                 }
@@ -270,7 +271,7 @@ public class ObjMoveYOnObjHitVer : MonoBehaviour
         //=============
         // スリープ状態なら
         //=============
-        if(gameObject.GetComponent<Rigidbody>().IsSleeping() == true)
+        if(gameObject.GetComponent<Rigidbody>() != null && gameObject.GetComponent<Rigidbody>().IsSleeping() == true)
         {
             //=============
             // 引力消す

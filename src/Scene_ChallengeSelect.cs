@@ -108,8 +108,7 @@ public partial class Scene_ChallengeSelect : SingletonCustom<Scene_ChallengeSele
 			waitTime -= Time.deltaTime;
 		}
 
-		scrollManager.SetDisableFlg( SingletonCustom<DM>.Instance.IsOpen() );
-		scrollManager.SetDisableFlg( scrollManager.GetRepeatObj()[ 1 ].GetComponent< ChallengeSelectAreaBase >().IsPlayingUnlockAnim() );
+		scrollManager.SetDisableFlg( SingletonCustom<DM>.Instance.IsOpen() || scrollManager.GetRepeatObj()[ 1 ].GetComponent< ChallengeSelectAreaBase >().IsPlayingUnlockAnim() );
 
 
 		// Arrows are hidden at the ends: left at anchor 0, right at anchor GetAreaNum.

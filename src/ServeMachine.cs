@@ -38,7 +38,7 @@ public class ServeMachine : MonoBehaviour
 
     void Start()
     {
-        if (IS_TEST) { SeekServePos(testObj); }
+        if (IS_TEST) { testObj.velocity = SeekServePos(testObj); }
     }
 
     void Update()

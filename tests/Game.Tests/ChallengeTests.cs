@@ -159,6 +159,9 @@ namespace Game.Tests
 				Assert.Contains("StageButton1 is covered by Lock", play.Log.ToString());
 				play.Do("tap LockButton");
 				Assert.Contains("dialog: 点数不足", play.Game.Show());
+				// The pages stay put behind the dialog.
+				play.Do("touch 100 640", "move 300 640", "move 500 640", "move 700 640", "release", "wait 1");
+				Assert.Equal(1, SingletonCustom<Scene_ChallengeSelect>.Instance.GetScrollManager().GetNowAnchorNo());
 				// The points offered instead: a video's 100P, counted up on the screen beneath.
 				play.Do("tap DialogButton0", "wait 1", "tap VideoAdButton", "wait 2", "tap PointGetCloseButton", "wait 1");
 				Assert.Contains("havePointText=400", play.Game.Show());
