@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Static wrapper over PlayerPrefs that holds game settings and progress. Each value has one key.
@@ -1032,7 +1033,7 @@ public class GameSaveData : MonoBehaviour
     {
 		// Stored as "x,y,z" in the invariant culture, which GetImpactGaugePos also reads, so the
 		// decimal separator never clashes with the commas.
-		stringTemp = _pos.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + _pos.y.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + _pos.z.ToString(System.Globalization.CultureInfo.InvariantCulture);
+		stringTemp = _pos.x.ToString(CultureInfo.InvariantCulture) + "," + _pos.y.ToString(CultureInfo.InvariantCulture) + "," + _pos.z.ToString(CultureInfo.InvariantCulture);
         PlayerPrefs.SetString(IMPACT_GAUGE_POS + _no, stringTemp);
         if (_save)
         {
@@ -1045,7 +1046,7 @@ public class GameSaveData : MonoBehaviour
 	/// </summary>
 	public static void SetImpactGaugePos(Vector3 _pos, bool _save = true)
     {
-		stringTemp = _pos.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + _pos.y.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + _pos.z.ToString(System.Globalization.CultureInfo.InvariantCulture);
+		stringTemp = _pos.x.ToString(CultureInfo.InvariantCulture) + "," + _pos.y.ToString(CultureInfo.InvariantCulture) + "," + _pos.z.ToString(CultureInfo.InvariantCulture);
         PlayerPrefs.SetString(IMPACT_GAUGE_POS, stringTemp);
         if (_save)
         {
@@ -1081,9 +1082,9 @@ public class GameSaveData : MonoBehaviour
         }
         // All three fields are written into a shared static before it is returned. Since Vector3
         // is a struct, the caller receives a copy.
-        vec3Temp.x = float.Parse(stringListTemp[0], System.Globalization.CultureInfo.InvariantCulture);
-        vec3Temp.y = float.Parse(stringListTemp[1], System.Globalization.CultureInfo.InvariantCulture);
-        vec3Temp.z = float.Parse(stringListTemp[2], System.Globalization.CultureInfo.InvariantCulture);
+        vec3Temp.x = float.Parse(stringListTemp[0], CultureInfo.InvariantCulture);
+        vec3Temp.y = float.Parse(stringListTemp[1], CultureInfo.InvariantCulture);
+        vec3Temp.z = float.Parse(stringListTemp[2], CultureInfo.InvariantCulture);
         return vec3Temp;
     }
 

@@ -57,7 +57,8 @@ public class TransFade : MonoBehaviour
             yield return new WaitForEndOfFrame();
         }
 
-        // The final frame may stop short of 1, so the alpha and the shader value are set to exactly 1 here.
+        // The final frame may stop short of 1, so the alpha and the shader value are set to exactly 1
+        // here.
         transImage.color = new Color(transitionColor.r, transitionColor.g, transitionColor.b, 1f);
         transImage.material.SetFloat("_TransValue", 1f);
 
