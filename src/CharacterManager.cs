@@ -373,59 +373,59 @@ public class CharacterManager : SingletonCustom<CharacterManager>
 	{
 		if (_charaNo == 0)
 		{
-			bool flag = false;
+			bool isShowHand = false;
 			switch (_faceType)
 			{
 			case FaceType.NORMAL:
-				flag = true;
+				isShowHand = true;
 				break;
 			case FaceType.SP_0:
-				flag = true;
+				isShowHand = true;
 				break;
 			case FaceType.SP_1:
-				flag = true;
+				isShowHand = true;
 				break;
 			case FaceType.SP_2:
-				flag = false;
+				isShowHand = false;
 				break;
 			case FaceType.SP_3:
-				flag = false;
+				isShowHand = false;
 				break;
 			default:
-				flag = true;
+				isShowHand = true;
 				break;
 			}
 			for (int i = 0; i < girlHandSprite.Length; i++)
 			{
-				girlHandSprite[i].gameObject.SetActive(flag);
+				girlHandSprite[i].gameObject.SetActive(isShowHand);
 			}
 			boyHandSprite.gameObject.SetActive(false);
 		}
 		else if (_charaNo == 1)
 		{
-			bool flag2 = false;
+			bool isShowHand = false;
 			switch (_faceType)
 			{
 			case FaceType.NORMAL:
-				flag2 = true;
+				isShowHand = true;
 				break;
 			case FaceType.SP_0:
-				flag2 = true;
+				isShowHand = true;
 				break;
 			case FaceType.SP_1:
-				flag2 = true;
+				isShowHand = true;
 				break;
 			case FaceType.SP_2:
-				flag2 = false;
+				isShowHand = false;
 				break;
 			case FaceType.SP_3:
-				flag2 = false;
+				isShowHand = false;
 				break;
 			default:
-				flag2 = true;
+				isShowHand = true;
 				break;
 			}
-			boyHandSprite.gameObject.SetActive(flag2);
+			boyHandSprite.gameObject.SetActive(isShowHand);
 			for (int j = 0; j < girlHandSprite.Length; j++)
 			{
 				girlHandSprite[j].gameObject.SetActive(false);

@@ -833,7 +833,7 @@ public class CpuArtificialIntelligence : MonoBehaviour {
 				ActionAfterReceive(_racket);
 				break;
 			case ActionType.BEFORE_SERVE_RECEIVE:
-				ActionBeforServeReceive(_racket);
+				ActionBeforeServeReceive(_racket);
 				break;
 
 		}
@@ -1513,7 +1513,7 @@ public class CpuArtificialIntelligence : MonoBehaviour {
 		}
 	}
 
-	private void ActionBeforServeReceive(Racket _racket) {
+	private void ActionBeforeServeReceive(Racket _racket) {
 		if(moveDelayTime <= 0) {
 			moveTime += Time.deltaTime * (moveSpeed / (moveStartPos - standbyPos).magnitude);
 

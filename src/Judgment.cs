@@ -53,7 +53,7 @@ public class Judgment : MonoBehaviour
     /// <summary>
     /// decide target number
     /// </summary>
-    private int FastQuestion;
+    private int FirstQuestion;
 
     /// <summary>
     /// ON/OFF JudgmentColorChange
@@ -89,7 +89,7 @@ public class Judgment : MonoBehaviour
 
             // Tags only the first answer's box at the start. The later answers are tagged by
             // TargetOrder as the clear count rises.
-            hitCheckList[TargetNo[FastQuestion]].gameObject.tag = "Target";
+            hitCheckList[TargetNo[FirstQuestion]].gameObject.tag = "Target";
         }
     }
 
@@ -131,18 +131,14 @@ public class Judgment : MonoBehaviour
 
         // Returns true as soon as the new pick matches any earlier pick, so the caller draws
         // again.
-        bool ret = false;
-
         for(int i = 0; i < _nowNo; i++)
         {
             if(TargetNo[_nowNo] == TargetNo[i])
             {
-                ret = true;
-                return ret;
+                return true;
             }
-            ret = false;
         }
-        return ret;
+        return false;
     }
 
     /// <summary>

@@ -597,7 +597,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
 			}
 			break;
 		case GameSaveData.MainGameMode.MULTI:
-			SetMulitArea();
+			SetMultiArea();
 			cameraTarget.transform.parent.SetLocalPosition( 0f, 17.5f, 0f );
 			cameraTarget.transform.parent.SetEulerAnglesX( 90f );
 
@@ -606,7 +606,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
 			IsWait = false;
 			break;
 		case GameSaveData.MainGameMode.NETWORK:
-			SetNetwokArea();
+			SetNetworkArea();
 			cameraTarget.transform.parent.SetLocalPosition( 0f, 16.48f, -5.06f );
 			cameraTarget.transform.parent.SetEulerAnglesX( 68.395f );
 			break;
@@ -903,7 +903,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
 	/// <summary>
 	/// マルチエリアの割り当て
 	/// </summary>
-	private void SetMulitArea(){
+	private void SetMultiArea(){
 		if( instanceBossEffect != null ){
 			DestroyImmediate( instanceBossEffect );
 			instanceBossEffect = null;
@@ -927,7 +927,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
 	/// <summary>
 	/// ネットワークエリアの割り当て
 	/// </summary>
-	private void SetNetwokArea(){
+	private void SetNetworkArea(){
 		GameSaveData.SetMainGamePointSetting( 3 );
 		GameSaveData.SetMainGameSetSetting( 1 );
 

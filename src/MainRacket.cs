@@ -269,7 +269,7 @@ public class MainRacket : Racket {
 					TargetBall.Rigid.velocity = vecResult;
 
 					this.isReceiveReverberation = false;
-					this.reverbeRationCnt = 0;
+					this.reverberationCnt = 0;
 
 					// ミスレシーブ
 					SingletonCustom<LayoutManager>.Instance.MissShotBalloon( racketNo );
@@ -474,14 +474,12 @@ public class MainRacket : Racket {
 	{
 		Vector2 intersection = Vector2.zero;
 
-		Vector2 b = direction1;
-		float tangent1 = b.y / b.x;
-		Vector2 e = direction2;
-		float tangen2 = e.y / e.x;
+		float tangent1 = direction1.y / direction1.x;
+		float tangent2 = direction2.y / direction2.x;
 
 		// Equal slopes divide by zero, giving infinity or NaN. The smash path falls back on a NaN
 		// velocity.
-		intersection.x = ( tangent1 * origin1.x - tangen2 * origin2.x + origin2.y - origin1.y ) / ( tangent1 - tangen2 );
+		intersection.x = ( tangent1 * origin1.x - tangent2 * origin2.x + origin2.y - origin1.y ) / ( tangent1 - tangent2 );
 		intersection.y = tangent1 * ( intersection.x - origin1.x ) + origin1.y;
 
 		return intersection;

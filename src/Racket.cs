@@ -90,8 +90,8 @@ public class Racket : MonoBehaviourExtension
 	protected TossMethod tossMethod;
 
 	//受け補正時のメソッド
-	protected delegate void FixControllMethod();
-	protected FixControllMethod fixControlMethod;
+	protected delegate void FixControlMethod();
+	protected FixControlMethod fixControlMethod;
 
 	protected Vector3 CHECK_SIZE = new Vector3( 0.4f, 1.4f, 0.2f );
 	protected readonly float CHECK_LENGTH = 0.15f;
@@ -118,7 +118,7 @@ public class Racket : MonoBehaviourExtension
 	protected GameObject objModel;
 
 	private Rigidbody ballRigid;
-	protected int reverbeRationCnt = 0;
+	protected int reverberationCnt = 0;
 
 	public bool IsServe { get; set;}
 	public bool IsToss { get; set;}
@@ -224,15 +224,15 @@ public class Racket : MonoBehaviourExtension
 			float additionalHeight = (7.8f - _rigid.transform.localPosition.y) * 2f;
 			// Arms the follow-through. UpdateMoveData adds the racket's motion to this ball for
 			// the next REVERBERATION_CNT calls.
-			reverbeRationCnt = REVERBERATION_CNT;
+			reverberationCnt = REVERBERATION_CNT;
 			isReceiveReverberation = true;
 			ballRigid = _rigid;
 			if (IsServe) {//サーブ受付時
 				// A serve hit is aimed downward (-6 plus lift) with 1.5 times the receive power
 				// forward. Example: power 2.7 and lift 0.6 give z = 4.65 * facing.
 				Vector3 velocity = new Vector3 (0f, (-6f) + additionalHeight, transform.parent.forward.z * (baseReceivePower * 1.5f + additionalHeight));
-				Vector3 velocity2 = new Vector3(vecPrevMove.x,0f,0f);
-				velocity += velocity2;
+				Vector3 swingVelocity = new Vector3(vecPrevMove.x,0f,0f);
+				velocity += swingVelocity;
 				IsServe = false;
 				IsToss = false;
 				PlayReceiveSe ();
@@ -246,8 +246,8 @@ public class Racket : MonoBehaviourExtension
 				if( playType == PlayType.Cpu && vecPrevMove.y > 0f ) vecPrevMove.y = 0f;
 				// vecPrevMove.y holds the forward (world z) movement because posPrev stores its
 				// components in x, z, y order.
-				Vector3 velocity2 = new Vector3 (vecPrevMove.x, 0f, vecPrevMove.y);
-				_rigid.velocity += velocity2;
+				Vector3 swingVelocity = new Vector3 (vecPrevMove.x, 0f, vecPrevMove.y);
+				_rigid.velocity += swingVelocity;
 				if( hitMethod != null ) hitMethod();
 			}
 
@@ -443,9 +443,9 @@ public class Racket : MonoBehaviourExtension
 			vecPrevMove.y = -1f;
 
 		//ボールとの衝突フレーム
-		if( ballRigid != null && isReceiveReverberation && reverbeRationCnt > 0 ) {
+		if( ballRigid != null && isReceiveReverberation && reverberationCnt > 0 ) {
 			// Runs for REVERBERATION_CNT calls after a hit, then stops.
-			if( (--reverbeRationCnt) == 0 ) {
+			if( (--reverberationCnt) == 0 ) {
 				isReceiveReverberation = false;
 			}
 
@@ -617,8 +617,8 @@ public class Racket : MonoBehaviourExtension
 					if( transform.localPosition.z > servePoint.localPosition.z * transform.forward.z ) {
 
 						Vector3 velocity = new Vector3( 0f, (-6f), transform.parent.forward.z * 7f);
-						Vector3 velocity2 = new Vector3(vecPrevMove.x,0f,vecPrevMove.y);
-						velocity += velocity2;
+						Vector3 swingVelocity = new Vector3(vecPrevMove.x,0f,vecPrevMove.y);
+						velocity += swingVelocity;
 
 						if( serveMethod != null ) serveMethod( velocity );
 

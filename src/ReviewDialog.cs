@@ -39,21 +39,21 @@ public class ReviewDialog : MonoBehaviour
 
 	private static void ShowDialog()
 	{
-		string a = "<color=#FFFF00FF>非常感谢您游玩" + Environment.NewLine + "《课桌乒乓球》！</color>" + Environment.NewLine + Environment.NewLine + "如果觉得本游戏" + Environment.NewLine + "还不错的话，" + Environment.NewLine + "能请您给个" + Environment.NewLine + "5☆评价吗？";
-		string empty = string.Empty;
-		string empty2 = string.Empty;
+		string message = "<color=#FFFF00FF>非常感谢您游玩" + Environment.NewLine + "《课桌乒乓球》！</color>" + Environment.NewLine + Environment.NewLine + "如果觉得本游戏" + Environment.NewLine + "还不错的话，" + Environment.NewLine + "能请您给个" + Environment.NewLine + "5☆评价吗？";
+		string rateButtonText = string.Empty;
+		string laterButtonText = string.Empty;
 		if (Define.IsEnglishLanguage())
 		{
-			a = "If you enjoy playing TableTennis on Desk," + Environment.NewLine + "please take a moment" + Environment.NewLine + "to rate the app." + Environment.NewLine + "Thank you for your support!";
-			empty = "Rate now";
-			empty2 = "Not now";
+			message = "If you enjoy playing TableTennis on Desk," + Environment.NewLine + "please take a moment" + Environment.NewLine + "to rate the app." + Environment.NewLine + "Thank you for your support!";
+			rateButtonText = "Rate now";
+			laterButtonText = "Not now";
 		}
 		else
 		{
-			empty = "现在去评价";
-			empty2 = "等会儿";
+			rateButtonText = "现在去评价";
+			laterButtonText = "等会儿";
 		}
-		SingletonCustom<DM>.Instance.OpenDialog(DM.PARAM_LIST.DIALOG_TEXT, a, DM.PARAM_LIST.CHAR_SIZE, 7f, DM.PARAM_LIST.BUTTON_TEXT, DM.List(empty, empty2), DM.PARAM_LIST.CALL_BACK, DM.List(OpenStore, ReviewLater), DM.PARAM_LIST.BUTTON_CHAR_SIZE, 6f, DM.PARAM_LIST.SHOW_BACK_FADE, true, DM.PARAM_LIST.DIALOG_SIZE_W, 630f, DM.PARAM_LIST.DIALOG_SIZE_H, 500f);
+		SingletonCustom<DM>.Instance.OpenDialog(DM.PARAM_LIST.DIALOG_TEXT, message, DM.PARAM_LIST.CHAR_SIZE, 7f, DM.PARAM_LIST.BUTTON_TEXT, DM.List(rateButtonText, laterButtonText), DM.PARAM_LIST.CALL_BACK, DM.List(OpenStore, ReviewLater), DM.PARAM_LIST.BUTTON_CHAR_SIZE, 6f, DM.PARAM_LIST.SHOW_BACK_FADE, true, DM.PARAM_LIST.DIALOG_SIZE_W, 630f, DM.PARAM_LIST.DIALOG_SIZE_H, 500f);
 		isOpen = true;
 	}
 

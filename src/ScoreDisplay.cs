@@ -207,15 +207,15 @@ public class ScoreDisplay : MonoBehaviourExtension
 				// 条件が整ったら表情をつける
 				SingletonCustom<CharacterManager>.Instance.Show( (int)char_type, charAnchor.position, face_type );				
 				// キャラクターを退場
-				bool flag = false;
-				 // This repeats the outer condition, so flag is always true here and the hide
+				bool isBossArea = false;
+				 // This repeats the outer condition, so isBossArea is always true here and the hide
 				 // delay is 1.8 seconds.
 				 if ( GameSaveData.GetSelectMainGameMode() == GameSaveData.MainGameMode.SINGLE &&
 	                 SingletonCustom<MainGameManager>.Instance.SingleAreaNum % MainGameManager.AREA_BOSS_SEPARATION == 0 )
 		        {
-					flag = true;
+					isBossArea = true;
 		        }
-				SingletonCustom<CharacterManager>.Instance.Hide( flag ? 1.8f : 1.25f );  
+				SingletonCustom<CharacterManager>.Instance.Hide( isBossArea ? 1.8f : 1.25f );  
             }
         }
     }
