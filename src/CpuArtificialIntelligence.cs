@@ -409,15 +409,15 @@ public class CpuArtificialIntelligence : MonoBehaviour {
 		public RandomSeed<float> receiveHeightTiming;
 		public int receiveMissPer;
 		public int smashBallReceiveMissPer;
-		public int smashPre;
-		public int smashMissPre;
+		public int smashPer;
+		public int smashMissPer;
 		public RandomSeed<float> receiveSmashBallBlur;
 
 		public StrengthParameter(float _moveSpeed,
 			RandomSeed<float> _moveDelayTime, RandomSeed<float> _serveHeightTiming, RandomSeed<float> _serveSpeedSeed, Vector3 _serveTargetRange,
 			int _serveMissPer,
 			RandomSeed<float> _receiveSpeedSeed, Vector3 _receiveTargetRange, RandomSeed<float> _receiveHeightTiming,
-			int _receiveMissPer, int _smashBallReceiveMissPer, int _smashPre, int _smashMissPre,
+			int _receiveMissPer, int _smashBallReceiveMissPer, int _smashPer, int _smashMissPer,
 			RandomSeed<float> _receiveSmashBallBlur
 			) {
 
@@ -435,8 +435,8 @@ public class CpuArtificialIntelligence : MonoBehaviour {
 			receiveMissPer = _receiveMissPer;
 
 			smashBallReceiveMissPer = _smashBallReceiveMissPer;
-			smashPre = _smashPre;
-			smashMissPre = _smashMissPre;
+			smashPer = _smashPer;
+			smashMissPer = _smashMissPer;
 			receiveSmashBallBlur = _receiveSmashBallBlur;
 		}
 	}
@@ -551,7 +551,7 @@ public class CpuArtificialIntelligence : MonoBehaviour {
 			strengthParameter.serveTargetRange.x *= 0.8f;
 			strengthParameter.serveTargetRange.z *= 0.8f;
 
-			strengthParameter.smashMissPre = 0;
+			strengthParameter.smashMissPer = 0;
 			strengthParameter.receiveMissPer = 0;
 			strengthParameter.receiveSmashBallBlur.baseValue *= 0.75f;
 			strengthParameter.receiveSmashBallBlur.flucValue *= 0.75f;
@@ -1121,12 +1121,12 @@ public class CpuArtificialIntelligence : MonoBehaviour {
 					UpdateMoveData(_racket.transform.position, false);
 
 					// The smash decision is checked in order: the miss roll first, then the smash
-					// roll. A roll of smashMissPre forces no smash even when smashPre would have
+					// roll. A roll of smashMissPer forces no smash even when smashPer would have
 					// passed.
-					if(IsPerCheck(strengthParameter.smashMissPre)) {
+					if(IsPerCheck(strengthParameter.smashMissPer)) {
 						smashState = Racket.SmashState.NOT;
 					}
-					else if(IsPerCheck(strengthParameter.smashPre)) {
+					else if(IsPerCheck(strengthParameter.smashPer)) {
 						smashState = Racket.SmashState.CONFIRM;
 					}
 					else {
@@ -1178,10 +1178,10 @@ public class CpuArtificialIntelligence : MonoBehaviour {
 						actionType = ActionType.RECEIVE;
 						UpdateMoveData(_racket.transform.position);
 
-						if(IsPerCheck(strengthParameter.smashMissPre)) {
+						if(IsPerCheck(strengthParameter.smashMissPer)) {
 							smashState = Racket.SmashState.NOT;
 						}
-						else if(IsPerCheck(strengthParameter.smashPre)) {
+						else if(IsPerCheck(strengthParameter.smashPer)) {
 							smashState = Racket.SmashState.CONFIRM;
 						}
 						else {

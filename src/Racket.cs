@@ -150,7 +150,7 @@ public class Racket : MonoBehaviourExtension
 	protected BoxCollider colModel;
 	private float sizeFix;
 	public Vector3 SizeRacketCol{ get{ return CHECK_SIZE; }}
-	public Vector3 VecPreMove{ get{ return vecPrevMove; }} 
+	public Vector3 VecPrevMove{ get{ return vecPrevMove; }} 
 	public bool IsBoss { get; set;}
 
 
