@@ -66,10 +66,9 @@ public class DragonBall : MonoBehaviour
 	
 	void FixedUpdate()
 	{
-		Vector3 temp = SpeedControl.velocity;
 		// A speed under 2.9 is pushed back to 3. A zero velocity normalizes to zero and stays at
 		// rest.
-		if( temp.magnitude < 2.9f)
+		if( SpeedControl.velocity.magnitude < 2.9f)
 		{
 				SpeedControl.velocity = SpeedControl.velocity.normalized * speed;
 		}

@@ -46,7 +46,7 @@ public class Stage_CupBingo : MonoBehaviour {
 		if(SingletonCustom<ChallengePlayerManager>.Instance.GetBall().IsStop() || 
 			SingletonCustom<ChallengePlayerManager>.Instance.GetBall().IsDrop()){
 
-			if(CheckBing()){
+			if(CheckBingo()){
 				Scene_Challenge.isStageClear = true;
 			}else{
 				// With 2 or fewer stocks left, at least a reach must exist; with 3, at least one
@@ -68,8 +68,8 @@ public class Stage_CupBingo : MonoBehaviour {
 	/// <summary>
 	/// ビンゴをしているか
 	/// </summary>
-	/// <returns><c>true</c> if this instance is check bing; otherwise, <c>false</c>.</returns>
-	private bool CheckBing(){
+	/// <returns><c>true</c> if this instance is check bingo; otherwise, <c>false</c>.</returns>
+	private bool CheckBingo(){
 		
 		// 縦確認
 		for (int i = 0; i < BINGO_V_NUM; i++) {
