@@ -135,12 +135,12 @@ public class DM : SingletonCustom<DM>
 
 	private int ActiveButtonNum()
 	{
-		int num = 0;
+		int activeNum = 0;
 		for (int i = 0; i < arrayButton.Length; i++)
 		{
-			if (arrayButton[i].gameObject.activeSelf) num++;
+			if (arrayButton[i].gameObject.activeSelf) activeNum++;
 		}
-		return num;
+		return activeNum;
 	}
 
 	/// <summary>

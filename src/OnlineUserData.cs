@@ -689,12 +689,7 @@ public class OnlineUserData : MonoBehaviour {
     // 新ヘッダー情報が存在するか確認
     public static bool CheckNewAchieve()
     {
-        bool b = false;
-        if(newAchieveList.Count > 0)
-        {
-            b = true;
-        }
-        return b;
+        return newAchieveList.Count > 0;
     }
 
     // 受け取ったそれぞれの称号を保存する
@@ -771,12 +766,7 @@ public class OnlineUserData : MonoBehaviour {
     // -------------
     public static bool CheckOpenAchieve(int index)
     {
-        bool b = false;
-        if(PlayerPrefs.GetInt(ACHIEVE_OPEN + index,0) == 1)
-        {
-            b = true;
-        }
-        return b;
+        return PlayerPrefs.GetInt(ACHIEVE_OPEN + index,0) == 1;
     }
 
     // 最初から称号を開いておく
@@ -847,12 +837,7 @@ public class OnlineUserData : MonoBehaviour {
 
         index += IndexBase;
 
-        bool b = false;
-        if(PlayerPrefs.GetInt(ACHIEVE_OPEN + index,0) == 1)
-        {
-            b = true;
-        }
-        return b;
+        return PlayerPrefs.GetInt(ACHIEVE_OPEN + index,0) == 1;
     }
 
     public static void SetAchieveInt(ACHIEVE_TYPE type,int num)
@@ -872,9 +857,9 @@ public class OnlineUserData : MonoBehaviour {
         CheckIndexBase(type);
 
         // An absent counter starts from 0. num may be negative, and the sum wraps on int overflow.
-        int _num = PlayerPrefs.GetInt(ACHIEVE_INT + (int)type,0);
-        _num += num;
-        PlayerPrefs.SetInt(ACHIEVE_INT + (int)type,_num);
+        int achieveInt = PlayerPrefs.GetInt(ACHIEVE_INT + (int)type,0);
+        achieveInt += num;
+        PlayerPrefs.SetInt(ACHIEVE_INT + (int)type,achieveInt);
         PlayerPrefs.Save();
     }
 

@@ -1158,7 +1158,7 @@ public class ScrollManager : StateBaseClass {
 	/// <summary>
 	/// スクロールしたかどうか
 	/// </summary>
-	public bool IsDidScrool()
+	public bool IsDidScroll()
 	{
 		// The threshold of 30 is fixed, unlike BUTTON_INVALID_LENGTH. It measures world-space
 		// movement of the object since the last press.
