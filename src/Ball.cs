@@ -71,7 +71,7 @@ public class Ball : MonoBehaviourExtension
 	/// <summary>
 	/// 最後に触れたラケット番号
 	/// </summary>
-	private int lastTouchRacktNo = 0;
+	private int lastTouchRacketNo = 0;
 	/// <summary>
 	/// バウンド回数
 	/// </summary>
@@ -125,8 +125,8 @@ public class Ball : MonoBehaviourExtension
     /// </summary>
     public int LastTouchRacketNo
 	{
-        get { return lastTouchRacktNo; }
-		set { lastTouchRacktNo = value;}
+        get { return lastTouchRacketNo; }
+		set { lastTouchRacketNo = value;}
     }
     /// <summary>
     /// 衝突判定
@@ -245,13 +245,13 @@ public class Ball : MonoBehaviourExtension
                 // measured from the last hitter.
                 if (boundCnt > 1)
                 {
-                    if (lastTouchRacktNo == 0)
+                    if (lastTouchRacketNo == 0)
                     {
-                        SingletonCustom<LayoutManager>.Instance.AddPoint(transform.localPosition.z < 0 ? (1 - lastTouchRacktNo) : lastTouchRacktNo);
+                        SingletonCustom<LayoutManager>.Instance.AddPoint(transform.localPosition.z < 0 ? (1 - lastTouchRacketNo) : lastTouchRacketNo);
                     }
                     else
                     {
-                        SingletonCustom<LayoutManager>.Instance.AddPoint(transform.localPosition.z >= 0 ? (1 - lastTouchRacktNo) : lastTouchRacktNo);
+                        SingletonCustom<LayoutManager>.Instance.AddPoint(transform.localPosition.z >= 0 ? (1 - lastTouchRacketNo) : lastTouchRacketNo);
                     }
 
                     isPointConfirmed = true;
@@ -262,11 +262,11 @@ public class Ball : MonoBehaviourExtension
                 // point to the other racket.
                 if (!isCheckServe)
                 {
-                    if (lastTouchRacktNo == 0)
+                    if (lastTouchRacketNo == 0)
                     {
                         if (transform.localPosition.z < 0)
                         {
-                            SingletonCustom<MainGameManager>.Instance.OnOut("失误", 1 - lastTouchRacktNo);
+                            SingletonCustom<MainGameManager>.Instance.OnOut("失误", 1 - lastTouchRacketNo);
                             isPointConfirmed = true;
                         }
                     }
@@ -274,7 +274,7 @@ public class Ball : MonoBehaviourExtension
                     {
                         if (transform.localPosition.z >= 0)
                         {
-                            SingletonCustom<MainGameManager>.Instance.OnOut("失误", 1 - lastTouchRacktNo);
+                            SingletonCustom<MainGameManager>.Instance.OnOut("失误", 1 - lastTouchRacketNo);
                             isPointConfirmed = true;
                         }
                     }
@@ -305,16 +305,16 @@ public class Ball : MonoBehaviourExtension
 		{
 			if(isCheckServe )
 			{
-				SingletonCustom<LayoutManager>.Instance.AddPoint(1 - lastTouchRacktNo);
+				SingletonCustom<LayoutManager>.Instance.AddPoint(1 - lastTouchRacketNo);
 			}
 			else
 			{
-				SingletonCustom<MainGameManager>.Instance.OnOut("OVER", 1 - lastTouchRacktNo);
+				SingletonCustom<MainGameManager>.Instance.OnOut("OVER", 1 - lastTouchRacketNo);
 			}
 		}
 		else
 		{
-			SingletonCustom<LayoutManager>.Instance.AddPoint(lastTouchRacktNo);
+			SingletonCustom<LayoutManager>.Instance.AddPoint(lastTouchRacketNo);
 		}
 		isPointConfirmed = true;
 	}
@@ -324,7 +324,7 @@ public class Ball : MonoBehaviourExtension
     /// </summary>
     public void SetRacketHit(int _racket_no, bool _is_serve = false)
     {
-		lastTouchRacktNo = _racket_no;
+		lastTouchRacketNo = _racket_no;
         // Each hit resets the bounce count and the serve-bounce state so the rules above start
         // over for the new shot.
         boundCnt = 0;

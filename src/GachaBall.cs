@@ -36,7 +36,7 @@ public class GachaBall : MonoBehaviourExtension
     private Material mat;
     private Color baseBallColor = Color.white;
     private Color baseOutLineColor = Color.black;
-    private int lastTouchRacktNo;
+    private int lastTouchRacketNo;
     private int boundCnt;
     private bool isCheckServe;
     private bool isServeBound;//サーブ時に2回以上バウンドしたか
@@ -125,9 +125,9 @@ public class GachaBall : MonoBehaviourExtension
         // has not bounced since the last hit.
         if (_is_serve == false)
         {
-            if (lastTouchRacktNo == _racket_no || boundCnt <= 0)
+            if (lastTouchRacketNo == _racket_no || boundCnt <= 0)
             {
-                lastTouchRacktNo = _racket_no;
+                lastTouchRacketNo = _racket_no;
                 //ポイントを確定する。あるいは失敗を表示する
                 isPointConfirmed = true;
             }
@@ -135,7 +135,7 @@ public class GachaBall : MonoBehaviourExtension
 
         // Only one racket hit is accepted until hitEnable is set true again from outside.
         hitEnable = false;
-        lastTouchRacktNo = _racket_no;
+        lastTouchRacketNo = _racket_no;
         boundCnt = 0;
         isServeBound = false;
         smashEffect.SetActive(false);

@@ -72,10 +72,10 @@ public class GachaCapsule : MonoBehaviour
             effect = Instantiate(capsuleList.hitEffectPrefab) as GameObject;
             effect.transform.parent = this.transform;
             // The effect is placed 1 unit above and 0.6 units in front of the first contact point.
-            Vector3 v = collision.contacts[0].point;//当たっているところの座標（ワールド座標）を返す
-            v.y += 1f;
-            v.z -= 0.6f;
-            effect.transform.position = v;
+            Vector3 effectPos = collision.contacts[0].point;//当たっているところの座標（ワールド座標）を返す
+            effectPos.y += 1f;
+            effectPos.z -= 0.6f;
+            effect.transform.position = effectPos;
             StartCoroutine("_Effect");
         }
     }

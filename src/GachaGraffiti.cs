@@ -79,7 +79,7 @@ public class GachaGraffiti : MonoBehaviour
 	{
 	}
 
-	public void SetGrafifiti()
+	public void SetGraffiti()
 	{
 		// A row is chosen uniformly from the 7 in SettingTable.
 		int ram = UnityEngine.Random.Range(0, SettingTable.Length);

@@ -179,14 +179,14 @@ public class GachaRacket : Racket
 
         Vector2 start1 = origin1 - direction1;
 
-        float diere1 = start1.y / start1.x;
+        float tangent1 = start1.y / start1.x;
 
         Vector2 start2 = origin2 - direction2;
 
-        float diere2 = start2.y / start2.x;
+        float tangent2 = start2.y / start2.x;
 
-        intersection.x = (diere1 * origin1.x - diere2 * origin2.x + origin2.y - origin1.y) / (diere1 - diere2);
-        intersection.y = diere1 * (intersection.x - origin1.x) + origin1.y;
+        intersection.x = (tangent1 * origin1.x - tangent2 * origin2.x + origin2.y - origin1.y) / (tangent1 - tangent2);
+        intersection.y = tangent1 * (intersection.x - origin1.x) + origin1.y;
 
         return intersection;
     }

@@ -10,23 +10,23 @@ public class PostShare
 	/// </summary>
 	public static void ToLINE(string _addText = "")
 	{
-		string empty = string.Empty;
+		string shareText = string.Empty;
 		if (_addText != string.Empty)
 		{
 			_addText += Environment.NewLine;
 		}
-		empty = Define.SHARE_TEXT + _addText + Define.URL_ANDROID_STORE;
-		Application.OpenURL("http://line.naver.jp/R/msg/text/?" + WWW.EscapeURL(empty, Encoding.UTF8));
+		shareText = Define.SHARE_TEXT + _addText + Define.URL_ANDROID_STORE;
+		Application.OpenURL("http://line.naver.jp/R/msg/text/?" + WWW.EscapeURL(shareText, Encoding.UTF8));
 	}
 
 	public static void ToTwitter(string _addText = "", string _img_path = "")
 	{
-		string empty = string.Empty;
+		string shareText = string.Empty;
 		if (_addText != string.Empty)
 		{
 			_addText += Environment.NewLine;
 		}
-		empty = Define.SHARE_TEXT + _addText + Define.URL_ANDROID_STORE;
-		Twitter.Post(empty, string.Empty, _img_path);
+		shareText = Define.SHARE_TEXT + _addText + Define.URL_ANDROID_STORE;
+		Twitter.Post(shareText, string.Empty, _img_path);
 	}
 }

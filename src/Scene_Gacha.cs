@@ -118,8 +118,7 @@ public class Scene_Gacha : StateBaseClass
 		RareBallCheck();
 
 		//現状はラケットプレハブは１個しか使っていないので0で固定。
-		int a = 0;
-		racket.CreateRacket(a);
+		racket.CreateRacket(0);
 		racket.Init();
 		racket.SetBall(ball);
 		racket.SetServe();
@@ -307,12 +306,12 @@ public class Scene_Gacha : StateBaseClass
 		}
 
 
-		var list1 = new System.Collections.Generic.List<int>();
+		var racketNoList = new System.Collections.Generic.List<int>();
 		for (int i = 0; i < GameDataParams.GetRacketNum(); i++)
 		{
 			if (GameDataParams.GetRacketData(i).rarity == _rarity)
 			{
-				list1.Add(i);
+				racketNoList.Add(i);
 			}
 		}
 
@@ -324,17 +323,17 @@ public class Scene_Gacha : StateBaseClass
             GameDataParams.RACKET_UNLOCK_NEED_NUM.Keys.CopyTo(racketIndexes,0);
 			for (int i = 0; i < racketIndexes.Length; i++)
 			{
-				list1.Remove(racketIndexes[i]);
+				racketNoList.Remove(racketIndexes[i]);
 			}
 		}
 
 		// Index 50 is also kept out of the draw.
-		list1.Remove(50);
+		racketNoList.Remove(50);
 
-		// Each rarity must keep at least one candidate after these removals, or list1[num1]
-		// throws.
-		int num1 = UnityEngine.Random.Range(0, list1.Count);
-		GetRacketDataNum = list1[num1];		//何番のラケットを獲得したか
+		// Each rarity must keep at least one candidate after these removals, or
+		// racketNoList[racketListIndex] throws.
+		int racketListIndex = UnityEngine.Random.Range(0, racketNoList.Count);
+		GetRacketDataNum = racketNoList[racketListIndex];		//何番のラケットを獲得したか
 
 		bool getColor0 = GameSaveData.IsUnlockRacket(GetRacketDataNum, GameSaveData.RACKET_COLOR_TYPE.COLOR_0);
 		bool getColor1 = GameSaveData.IsUnlockRacket(GetRacketDataNum, GameSaveData.RACKET_COLOR_TYPE.COLOR_1);
@@ -361,8 +360,8 @@ public class Scene_Gacha : StateBaseClass
         }
         else if (getColor0 == true && getColor1 == false && getColor2 == false)
         {   
-			int num = UnityEngine.Random.Range(0,2);
-			if(num == 0){GetRacketDataColor = GameSaveData.RACKET_COLOR_TYPE.COLOR_1;}
+			int colorRand = UnityEngine.Random.Range(0,2);
+			if(colorRand == 0){GetRacketDataColor = GameSaveData.RACKET_COLOR_TYPE.COLOR_1;}
 			else{GetRacketDataColor = GameSaveData.RACKET_COLOR_TYPE.COLOR_2;}
 			Debug.Log("カラー0が解放されててカラー1とカラー2が解放されてなかったら:"+GetRacketDataColor);
         }
@@ -370,9 +369,9 @@ public class Scene_Gacha : StateBaseClass
         {
             if(getColor1 == true){
 				if(getColor2 == true){
-					int num = UnityEngine.Random.Range(0,3);
-            		if(num==0){GetRacketDataColor =  GameSaveData.RACKET_COLOR_TYPE.COLOR_0;}
-					else if(num==1){GetRacketDataColor =  GameSaveData.RACKET_COLOR_TYPE.COLOR_1;}
+					int colorRand = UnityEngine.Random.Range(0,3);
+            		if(colorRand==0){GetRacketDataColor =  GameSaveData.RACKET_COLOR_TYPE.COLOR_0;}
+					else if(colorRand==1){GetRacketDataColor =  GameSaveData.RACKET_COLOR_TYPE.COLOR_1;}
 					else{GetRacketDataColor =  GameSaveData.RACKET_COLOR_TYPE.COLOR_2;}
 					Debug.Log("全色解放されてたらランダム:"+GetRacketDataColor);
 				}
