@@ -111,7 +111,7 @@ public class TutorialManager : SingletonCustom<TutorialManager>
         WaitAfterExec( animCamera.clip.length, () =>
         {
             tutorialFade.SetActive( true );
-            SingletonCustom<CharacterManager>.Instance.Show( (int)0, tutorialAnchor.transform.position, CharacterManager.FaceType.SP_1, 1f, true, 0.5f );
+            SingletonCustom<CharacterManager>.Instance.Show( 0, tutorialAnchor.transform.position, CharacterManager.FaceType.SP_1, 1f, true, 0.5f );
             tutorialIdx = 0;
             SingletonCustom<CharacterManager>.Instance.ShowWord( TutorialTextData.arrayText[tutorialIdx], 0.5f );
         } );
@@ -174,20 +174,20 @@ public class TutorialManager : SingletonCustom<TutorialManager>
                 case 23:
                 case 25:
                     //進む時のテキスト用エモーション
-                    SingletonCustom<CharacterManager>.Instance.Show( (int)0, tutorialAnchor.transform.position, CharacterManager.FaceType.SP_1, 1f, false, 0.5f );
+                    SingletonCustom<CharacterManager>.Instance.Show( 0, tutorialAnchor.transform.position, CharacterManager.FaceType.SP_1, 1f, false, 0.5f );
                     break;
                 case 7:
                 case 11:
                 case 21:
                     //返す
-                    SingletonCustom<CharacterManager>.Instance.Show( (int)0, tutorialAnchor.transform.position, CharacterManager.FaceType.SP_0, 1f, false, 0.5f );
+                    SingletonCustom<CharacterManager>.Instance.Show( 0, tutorialAnchor.transform.position, CharacterManager.FaceType.SP_0, 1f, false, 0.5f );
                     break;
                 case 9:
                     //バックハンド用テキスト用エモーション
-                    SingletonCustom<CharacterManager>.Instance.Show( (int)0, tutorialAnchor.transform.position, CharacterManager.FaceType.SP_3, 1f, false, 0.5f );
+                    SingletonCustom<CharacterManager>.Instance.Show( 0, tutorialAnchor.transform.position, CharacterManager.FaceType.SP_3, 1f, false, 0.5f );
                     break;
                 default:
-                    SingletonCustom<CharacterManager>.Instance.Show( (int)0, tutorialAnchor.transform.position, CharacterManager.FaceType.NORMAL, 1f, false, 0.5f );
+                    SingletonCustom<CharacterManager>.Instance.Show( 0, tutorialAnchor.transform.position, CharacterManager.FaceType.NORMAL, 1f, false, 0.5f );
                     break;
             }
             SingletonCustom<CharacterManager>.Instance.ShowWord( TutorialTextData.arrayText[tutorialIdx], 0 );
