@@ -477,7 +477,7 @@ public class CpuArtificialIntelligence : MonoBehaviour {
 			// The win ratio is taken over all recorded battles. For example, 45 wins and 15 losses
 			// gives 0.75, which reaches EXPERT only if battleWin is at least 40 or a 1% roll hits;
 			// 45 wins qualifies.
-			float winRate = (float)SingletonCustom<NiftyNetwork>.Instance.rivalData.battleWin / (float)(SingletonCustom<NiftyNetwork>.Instance.rivalData.battleWin + SingletonCustom<NiftyNetwork>.Instance.rivalData.battleLose);
+			float winRate = (float)SingletonCustom<NiftyNetwork>.Instance.rivalData.battleWin / (SingletonCustom<NiftyNetwork>.Instance.rivalData.battleWin + SingletonCustom<NiftyNetwork>.Instance.rivalData.battleLose);
 			
 			// The branches are tried in order, so the low-rate and few-wins checks win over every
 			// high-rate tier. Each Random.Range(0, 100) == n test is a flat 1% chance (the int
