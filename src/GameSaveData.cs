@@ -978,13 +978,11 @@ public class GameSaveData : MonoBehaviour
         }
         else if(_color == RACKET_COLOR_TYPE.COLOR_1)
         {
-			int initValue = 0;
-			return PlayerPrefs.GetInt(IS_RACKET_UNLOCK + _no + "_" + _color, initValue) == 1;
+			return PlayerPrefs.GetInt(IS_RACKET_UNLOCK + _no + "_" + _color, 0) == 1;
         }
         else
         {
-			int initValue = 0;
-			return PlayerPrefs.GetInt(IS_RACKET_UNLOCK + _no + "_" + _color, initValue) == 1;
+			return PlayerPrefs.GetInt(IS_RACKET_UNLOCK + _no + "_" + _color, 0) == 1;
         }
     }
     // アンロック状態のラケット数のカウント

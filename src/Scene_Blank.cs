@@ -27,8 +27,7 @@ public class Scene_Blank : MonoBehaviour
 		while (frame > 0.0f)
 		{
 			Color color = spFade.color;
-			float alpha = frame;
-			color.a = alpha;
+			color.a = frame;
 			spFade.color = color;
 			yield return new WaitForEndOfFrame();
 			// 0.025 per frame takes 40 frames to fade out, about 0.67 s at 60 fps.

@@ -149,7 +149,7 @@ public class TransFade : MonoBehaviour
         transImage.sprite = null;
 
         //縦横比からスケールを算出
-        float aspectScale = (float)Screen.height / (float)Screen.width;
+        float aspectScale = (float)Screen.height / Screen.width;
         if (aspectScale < 1f)
         {
             aspectScale = 1f;
