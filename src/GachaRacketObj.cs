@@ -73,7 +73,7 @@ public class GachaRacketObj : MonoBehaviour
         jumpWaitFlg = true;
 
         // The integer Range excludes 7, so the upward impulse is 4, 5 or 6.
-        Rigid.AddForce(Vector3.up * (float)UnityEngine.Random.Range(4, 7), ForceMode.Impulse);
+        Rigid.AddForce(Vector3.up * UnityEngine.Random.Range(4, 7), ForceMode.Impulse);
         Rigid.AddRelativeTorque(UnityEngine.Random.Range(-0.05f, 0.05f), UnityEngine.Random.Range(-0.05f, 0.05f), UnityEngine.Random.Range(-0.05f, 0.05f), ForceMode.Impulse);
 
         // No new jump can start for 0.7 s after one begins.
