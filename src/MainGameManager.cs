@@ -109,7 +109,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
 	/// <summary> カメラのデフォルトポジション </summary>
 	private readonly Vector3 CAMERA_DEF_POS = new Vector3( 0f, 17.86f, -5.61f );
 	/// <summary> 現在の机情報 </summary>
-	private GameObject objCurrentjDesk = null;
+	private GameObject objCurrentDesk = null;
 	/// <summary> 現在の机情報の机コリジョン情報 </summary>
 	private DeskSetting currentDeskSetting = null;
 	/// <summary> 現在のシングルプレイエリア番号 </summary>
@@ -492,12 +492,12 @@ public class MainGameManager : SingletonCustom<MainGameManager>
 		}
 
 		GameObject objDesk = Resources.Load( "Desk/" + deskPath ) as GameObject;
-		objCurrentjDesk = Instantiate<GameObject>( objDesk );
-		objCurrentjDesk.transform.parent = rootDesk;
-		objCurrentjDesk.transform.localPosition = objDesk.transform.localPosition;
-		objCurrentjDesk.name = "fbx_Desk";
-		posDesk = objCurrentjDesk.transform.localPosition;
-		currentDeskSetting = objCurrentjDesk.GetComponent< DeskSetting >();
+		objCurrentDesk = Instantiate<GameObject>( objDesk );
+		objCurrentDesk.transform.parent = rootDesk;
+		objCurrentDesk.transform.localPosition = objDesk.transform.localPosition;
+		objCurrentDesk.name = "fbx_Desk";
+		posDesk = objCurrentDesk.transform.localPosition;
+		currentDeskSetting = objCurrentDesk.GetComponent< DeskSetting >();
 		arrayColDesk[ 0 ] = currentDeskSetting.GetFrontCol();
 		arrayColDesk[ 1 ] = currentDeskSetting.GetBackCol();
 
@@ -540,21 +540,21 @@ public class MainGameManager : SingletonCustom<MainGameManager>
 			renderFloor.material.mainTexture = arrayTexFloor[ 0 ];
 			renderFloor.material.color = Color.white;
 			GameObject objSubsetNormal = Instantiate(Resources.Load("DeskSubset/Desk_0_subset_" + deskSubsetIdx)) as GameObject;
-			objSubsetNormal.transform.parent = objCurrentjDesk.transform;
+			objSubsetNormal.transform.parent = objCurrentDesk.transform;
 			objSubsetNormal.transform.SetLocalPosition( 0f, 0f, 0f );
 			break;
 		case GameDataParams.DeskType.SCIENCE:
 			renderFloor.material.mainTexture = arrayTexFloor[ 1 ];
 			renderFloor.material.color = Color.white;
 			GameObject objSubsetScience = Instantiate(Resources.Load("DeskSubset/Desk_1_subset_" + deskSubsetIdx)) as GameObject;
-			objSubsetScience.transform.parent = objCurrentjDesk.transform;
+			objSubsetScience.transform.parent = objCurrentDesk.transform;
 			objSubsetScience.transform.SetLocalPosition( 0f, 0f, 0f );
 			break;
 		case GameDataParams.DeskType.CRAFT:
 			renderFloor.material.mainTexture = arrayTexFloor[ 1 ];
 			renderFloor.material.color = new Color32( 186, 174, 168, 255 );
 			GameObject objSubsetCraft = Instantiate(Resources.Load("DeskSubset/Desk_2_subset_" + deskSubsetIdx)) as GameObject;
-			objSubsetCraft.transform.parent = objCurrentjDesk.transform;
+			objSubsetCraft.transform.parent = objCurrentDesk.transform;
 			objSubsetCraft.transform.SetLocalPosition( 0f, 0f, 0f );
 			break;
 		case GameDataParams.DeskType.PINGPONG_TABLE:
@@ -710,12 +710,12 @@ public class MainGameManager : SingletonCustom<MainGameManager>
 			string deskPath = "Desk_single_" + ( SingleAreaNum % GameDataParams.AREA_NUM );
 
 			GameObject objDesk = Resources.Load( "Desk/" + deskPath ) as GameObject;
-			objCurrentjDesk = Instantiate<GameObject>( objDesk );
-			objCurrentjDesk.transform.parent = rootDesk;
-			objCurrentjDesk.transform.localPosition = objDesk.transform.localPosition;
-			objCurrentjDesk.name = "fbx_Desk";
-			posDesk = objCurrentjDesk.transform.localPosition;
-			currentDeskSetting = objCurrentjDesk.GetComponent< DeskSetting >();
+			objCurrentDesk = Instantiate<GameObject>( objDesk );
+			objCurrentDesk.transform.parent = rootDesk;
+			objCurrentDesk.transform.localPosition = objDesk.transform.localPosition;
+			objCurrentDesk.name = "fbx_Desk";
+			posDesk = objCurrentDesk.transform.localPosition;
+			currentDeskSetting = objCurrentDesk.GetComponent< DeskSetting >();
 			arrayColDesk[ 0 ] = currentDeskSetting.GetFrontCol();
 			arrayColDesk[ 1 ] = currentDeskSetting.GetBackCol();
 
@@ -745,21 +745,21 @@ public class MainGameManager : SingletonCustom<MainGameManager>
 				renderFloor.material.mainTexture = arrayTexFloor[ 0 ];
 				renderFloor.material.color = Color.white;
 				GameObject objSubsetNormal = Instantiate(Resources.Load("DeskSubset/Desk_0_subset_" + deskSubsetIdx)) as GameObject;
-				objSubsetNormal.transform.parent = objCurrentjDesk.transform;
+				objSubsetNormal.transform.parent = objCurrentDesk.transform;
 				objSubsetNormal.transform.SetLocalPosition( 0f, 0f, 0f );
 				break;
 			case GameDataParams.DeskType.SCIENCE:
 				renderFloor.material.mainTexture = arrayTexFloor[ 1 ];
 				renderFloor.material.color = Color.white;
 				GameObject objSubsetScience = Instantiate(Resources.Load("DeskSubset/Desk_1_subset_" + deskSubsetIdx)) as GameObject;
-				objSubsetScience.transform.parent = objCurrentjDesk.transform;
+				objSubsetScience.transform.parent = objCurrentDesk.transform;
 				objSubsetScience.transform.SetLocalPosition( 0f, 0f, 0f );
 				break;
 			case GameDataParams.DeskType.CRAFT:
 				renderFloor.material.mainTexture = arrayTexFloor[ 1 ];
 				renderFloor.material.color = new Color32( 186, 174, 168, 255 );
 				GameObject objSubsetCraft = Instantiate(Resources.Load("DeskSubset/Desk_2_subset_" + deskSubsetIdx)) as GameObject;
-				objSubsetCraft.transform.parent = objCurrentjDesk.transform;
+				objSubsetCraft.transform.parent = objCurrentDesk.transform;
 				objSubsetCraft.transform.SetLocalPosition( 0f, 0f, 0f );
 				break;
 			case GameDataParams.DeskType.PINGPONG_TABLE:
