@@ -49,7 +49,7 @@ public class DragonBreath : MonoBehaviour
     /// <summary>
     /// 砲台がターゲットに対し回転する速さ
     /// </summary>
-    private float turretRotionSmooth = 99999f;
+    private float turretRotationSmooth = 99999f;
  
     /// <summary>
     /// lastAttackTime starts at 0, so the first shot fires as soon as Time.time passes 2 seconds
@@ -69,7 +69,7 @@ public class DragonBreath : MonoBehaviour
         Quaternion turretTargetRotation = Quaternion.LookRotation(ObjectTarget.gameObject.transform.position - turret.position);
  
         // 砲台部分からターゲットに対し特定の回転数で回転
-        turret.rotation = Quaternion.Slerp(turret.rotation, turretTargetRotation, Time.deltaTime * turretRotionSmooth);
+        turret.rotation = Quaternion.Slerp(turret.rotation, turretTargetRotation, Time.deltaTime * turretRotationSmooth);
 
         if (Scene_Challenge.isGameStart == true)
         {
