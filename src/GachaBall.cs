@@ -50,7 +50,7 @@ public class GachaBall : MonoBehaviourExtension
 
     public Rigidbody Rigid { get { return rigid; } set { rigid = value; } }
     public Material Mat { get { return mat; } set { mat = value; } }
-    public int BoundCnet { get { return boundCnt; } set { boundCnt = value; } }
+    public int BoundCnt { get { return boundCnt; } set { boundCnt = value; } }
     public bool IsCheckServe { get { return isCheckServe; } }
 
     public bool IsSmash { get; set; }
