@@ -701,12 +701,12 @@ public class OnlineUserData : MonoBehaviour {
         // empty string, which LoadNewAchieve reads back as an empty list. There is no
         // PlayerPrefs.Save here, so the disk write waits for a later Save or Unity's own flush on
         // quit.
-        string[] _arr = new string[arr.Length];
+        string[] strArr = new string[arr.Length];
         for(int i = 0 ;i < arr.Length; i++)
         {
-            _arr[i] = arr[i].ToString();
+            strArr[i] = arr[i].ToString();
         }
-        string joinedStr = string.Join(",", _arr);
+        string joinedStr = string.Join(",", strArr);
         PlayerPrefs.SetString("NEW_ACHIEVE_FLG", joinedStr);
     }
 
@@ -714,23 +714,23 @@ public class OnlineUserData : MonoBehaviour {
     public static void LoadNewAchieve()
     {
         // An absent key reads as empty and gives an empty list.
-        string _tmp = PlayerPrefs.GetString("NEW_ACHIEVE_FLG", string.Empty);
-        if(_tmp == string.Empty)
+        string savedStr = PlayerPrefs.GetString("NEW_ACHIEVE_FLG", string.Empty);
+        if(savedStr == string.Empty)
         {
             newAchieveList = new List<int>();
         }
         else
         {
             //string→string[]→List<int>
-            string[] splitedStr = _tmp.Split(',');
-            int[] _tmp2 = new int[splitedStr.Length];
-            for(int i = 0; i < _tmp2.Length; ++i)
+            string[] splitStr = savedStr.Split(',');
+            int[] achieveArr = new int[splitStr.Length];
+            for(int i = 0; i < achieveArr.Length; ++i)
             {
                 // int.Parse throws FormatException on any non-numeric piece, so this text has to
                 // come from SaveNewAchieve.
-                _tmp2[i] = int.Parse(splitedStr[i]);
+                achieveArr[i] = int.Parse(splitStr[i]);
             }
-            newAchieveList = new List<int>(_tmp2);
+            newAchieveList = new List<int>(achieveArr);
         }
     }
 
