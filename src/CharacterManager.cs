@@ -135,13 +135,13 @@ public class CharacterManager : SingletonCustom<CharacterManager>
 		}
 		else
 		{
-			caddieSprite.color = new Color(1f, 1f, 1f, 1f);
-			faceSprite.color = new Color(1f, 1f, 1f, 1f);
+			caddieSprite.color = Color.white;
+			faceSprite.color = Color.white;
 			for (int j = 0; j < girlHandSprite.Length; j++)
 			{
-				girlHandSprite[j].color = new Color(1f, 1f, 1f, 1f);
+				girlHandSprite[j].color = Color.white;
 			}
-			boyHandSprite.color = new Color(1f, 1f, 1f, 1f);
+			boyHandSprite.color = Color.white;
 			ShowEffect(_faceType);
 		}
 		// For example, character 1 gives "cady01_body".
@@ -189,13 +189,13 @@ public class CharacterManager : SingletonCustom<CharacterManager>
 		iTween.Stop(caddieSprite.gameObject);
 		caddieSprite.gameObject.SetActive(false);
 		// Alpha is reset to opaque so that a later non-faded show starts out visible.
-		caddieSprite.color = new Color(1f, 1f, 1f, 1f);
-		faceSprite.color = new Color(1f, 1f, 1f, 1f);
+		caddieSprite.color = Color.white;
+		faceSprite.color = Color.white;
 		for (int i = 0; i < girlHandSprite.Length; i++)
 		{
-			girlHandSprite[i].color = new Color(1f, 1f, 1f, 1f);
+			girlHandSprite[i].color = Color.white;
 		}
-		boyHandSprite.color = new Color(1f, 1f, 1f, 1f);
+		boyHandSprite.color = Color.white;
 		HideEffect();
 		exclamationNum = 1;
 	}
@@ -320,13 +320,13 @@ public class CharacterManager : SingletonCustom<CharacterManager>
 	private void FadeOutStart()
 	{
 		caddieSprite.gameObject.SetActive(true);
-		caddieSprite.color = new Color(1f, 1f, 1f, 1f);
-		faceSprite.color = new Color(1f, 1f, 1f, 1f);
+		caddieSprite.color = Color.white;
+		faceSprite.color = Color.white;
 		for (int i = 0; i < girlHandSprite.Length; i++)
 		{
-			girlHandSprite[i].color = new Color(1f, 1f, 1f, 1f);
+			girlHandSprite[i].color = Color.white;
 		}
-		boyHandSprite.color = new Color(1f, 1f, 1f, 1f);
+		boyHandSprite.color = Color.white;
 		HideEffect();
 		exclamationNum = 1;
 	}
@@ -484,13 +484,13 @@ public class CharacterManager : SingletonCustom<CharacterManager>
 				iTween.ValueTo(base.gameObject, iTween.Hash("from", 0f, "to", 1f, "time", _fadeTime, "easetype", iTween.EaseType.linear, "onupdate", "SetFadeAlpha", "oncomplete", "CompleteFadeIn"));
 				return;
 			}
-			caddieSprite.color = new Color(1f, 1f, 1f, 1f);
-			faceSprite.color = new Color(1f, 1f, 1f, 1f);
+			caddieSprite.color = Color.white;
+			faceSprite.color = Color.white;
 			for (int j = 0; j < girlHandSprite.Length; j++)
 			{
-				girlHandSprite[j].color = new Color(1f, 1f, 1f, 1f);
+				girlHandSprite[j].color = Color.white;
 			}
-			boyHandSprite.color = new Color(1f, 1f, 1f, 1f);
+			boyHandSprite.color = Color.white;
 			if (isPlayEffect)
 			{
 				ShowEffect(faceType);
@@ -508,13 +508,13 @@ public class CharacterManager : SingletonCustom<CharacterManager>
 			iTween.Stop(base.gameObject);
 			iTween.Stop(caddieSprite.gameObject);
 			caddieSprite.gameObject.SetActive(false);
-			caddieSprite.color = new Color(1f, 1f, 1f, 1f);
-			faceSprite.color = new Color(1f, 1f, 1f, 1f);
+			caddieSprite.color = Color.white;
+			faceSprite.color = Color.white;
 			for (int k = 0; k < girlHandSprite.Length; k++)
 			{
-				girlHandSprite[k].color = new Color(1f, 1f, 1f, 1f);
+				girlHandSprite[k].color = Color.white;
 			}
-			boyHandSprite.color = new Color(1f, 1f, 1f, 1f);
+			boyHandSprite.color = Color.white;
 			HideEffect();
 		}
 	}
