@@ -53,7 +53,7 @@ public class PointGetManager : SingletonCustom< PointGetManager >
 				
 				if( AdManager.Instance.IsCanPlayVideoAds() == true )
 				{
-					videoAdButton.color = new Color( 1.0f , 1.0f , 1.0f , 1.0f );
+					videoAdButton.color = Color.white;
 				}
 				else
 				{
@@ -108,7 +108,7 @@ public class PointGetManager : SingletonCustom< PointGetManager >
 		
 		if( AdManager.Instance.IsCanPlayVideoAds() == true )
 		{
-			videoAdButton.color = new Color( 1.0f , 1.0f , 1.0f , 1.0f );
+			videoAdButton.color = Color.white;
 		}
 		else
 		{
