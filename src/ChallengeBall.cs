@@ -371,8 +371,8 @@ public class ChallengeBall : StateBaseClass
 		if(_is_enable){
 			// Alpha 1 shows the ball fully; any other input gives half transparency to both body
 			// and outline.
-			mat.SetColor("_Color", new Color(1, 1, 1, 1));
-			mat.SetColor("_OutlineColor", new Color(0, 0, 0, 1));
+			mat.SetColor("_Color", Color.white);
+			mat.SetColor("_OutlineColor", Color.black);
 		}else{
 			mat.SetColor("_Color", new Color(1, 1, 1, 0.5f));
 			mat.SetColor("_OutlineColor", new Color(0, 0, 0, 0.5f));

@@ -17,7 +17,7 @@ public class DragonBall : MonoBehaviour
 	
 	private float speed = 3f;
 	public float DestroyTime = 6f;
-	public Vector3 BallPosition = new Vector3( 0f, 0f, 0f);
+	public Vector3 BallPosition = Vector3.zero;
 	
 	void Start()
 	{
