@@ -84,7 +84,7 @@ public class GachaDialog : MonoBehaviour
 
 	public void Open()
 	{
-		backFrame.transform.localPosition = new Vector3(0, 0, 0);
+		backFrame.transform.localPosition = Vector3.zero;
 		backFrame.transform.localScale = new Vector3(0,0,1);
 		iTween.ScaleTo(backFrame,iTween.Hash("x",1,"y",1,"islocal",true,"time",0.3f,"easetype",iTween.EaseType.linear));
 		iTween.RotateAdd(backFrame,iTween.Hash("z",720,"islocal",true,"time",0.3f,"easetype",iTween.EaseType.linear));

@@ -245,7 +245,7 @@ public class GachaScreenShot : MonoBehaviour {
 		this.screenShotSprite.transform.localScale = new Vector3( ratio , ratio , 1f );
 		this.backFade.transform.localPosition = new Vector3( 0f , -175f , 1f );
 
-		this.backFrame.transform.localPosition = new Vector3( 0f , 0f , 0f );
+		this.backFrame.transform.localPosition = Vector3.zero;
 		this.backFrame.transform.localScale = new Vector3( 0f , 0f , 1f );
 		iTween.Stop( this.backFrame , "scale" );
 		// The preview opens while the game's time stands still, so it scales in on real time.
